@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[AddComponentMenu("Ganesha - Performances/Records/Change Bool Record Toggle")]
+public class ChangeBoolRecordToggle : Performance 
+{
+    public string Record;
+    
+    public override float LumpUpdate(float timePassed)
+    {
+        // Any value other than 1 reads as false and so flips to 1. A missing record is created at
+        // 0 and then set to 1.
+        RecordsLibrary.GlobalSet(Record, !RecordsLibrary.GlobalValueOfBool(Record));
+        return timePassed;
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SimpleGroundPointOrienter : MonoBehaviour
+{
+	public Transform targetGroundPoint;
+
+	private Transform myTransform;
+
+	void Start()
+	{
+		myTransform = transform;
+	}
+
+	void Update()
+	{
+		// Points up away from the target point; if the two positions match, the offset is zero.
+		Vector3 offset = (myTransform.position - targetGroundPoint.position).normalized;
+		Quaternion newTofu = Quaternion.FromToRotation(myTransform.up, offset);
+		// Moves 20% of the way each frame, so the turn eases in and its speed depends on frame
+		// rate.
+		myTransform.rotation = Quaternion.Lerp(myTransform.rotation, newTofu * myTransform.rotation, 0.2f);
+	}
+}
