@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.HideFlags: editor visibility flags, kept and ignored.
+namespace UnityEngine
+{
+    [System.Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSave = 4,
+        NotEditable = 8,
+        HideAndDontSave = 13
+    }
+}
