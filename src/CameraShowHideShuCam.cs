@@ -23,8 +23,8 @@ public class CameraShowHideShuCam : MonoBehaviour
     {
         // The thumbnail camera renders only during player control with no active power and with
         // camera touch controls selected.
-        if (GameState.inputMode == GameState.InputMode.ShuControl && GameState.shuCurrentPower == GameState.ShuPowers.NoPower
-            && GameState.uiTouchMode == GameState.UITouchModes.CameraTouchControls)
+        if (GameState.inputMode == GameState.InputMode.ShuControl && GameState.shuCurrentPower == GameState.ShuCurrentPower.None
+            && GameState.uiTouchMode == GameState.UITouchMode.CameraTouchControls)
         {
             cameraRef.enabled = true;
         }

@@ -141,7 +141,7 @@ public abstract class Folk : MonoBehaviour
 				MyController.RespondToCollisionWFolk (lastFolkCollidedWith);
 			}
 		} else if (Vector3.Dot (LastCollisionNormal, LastUpVector) > 0.95f) {
-			LastCollisionType = CollisionType.OnGround;
+			LastCollisionType = CollisionType.Terrain;
 		} else {
 			LastCollisionType = CollisionType.Unknown;
 		}

@@ -31,7 +31,7 @@ public class FolkControllerHumanInput : FolkController
 	protected override void InnerUpdate ()
 	{
 		bool noThing = true;
-		if (GameState.inputMode == Mode.In_Game) {
+		if (GameState.inputMode == GameState.InputMode.ShuControl) {
 			MyFolk.Control_PewPew = Input.GetButtonDown ("PewPew");
 			Vector3 accel = Vector3.Reflect (Input.acceleration, Vector3.back);
 			shakeCooldownTimer -= Time.deltaTime;

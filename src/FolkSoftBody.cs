@@ -52,7 +52,7 @@ public class FolkSoftBody : StartUpShutDownBehaviour {
 					
 					// SoftBodyHitThisFixedUpdate stops several soft bodies from adding an impact
 					// to the same folk in one physics step.
-					if(dropFolk.MyJumpState == JumpState.None && !dropFolk.SoftBodyHitThisFixedUpdate)
+					if(dropFolk.MyJumpState == JumpState.NotJumping && !dropFolk.SoftBodyHitThisFixedUpdate)
 					{
 						dropFolk.SoftBodyHitThisFixedUpdate = true;
 					

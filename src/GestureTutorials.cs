@@ -108,7 +108,7 @@ public class GestureTutorials : MonoBehaviour
 		private void TiltToRollUpdate()
 		{
 			// If tilt controls enabled
-			if ( GameState.inputMode == InputMode.ACCEROMETER )
+			if ( GameState.inputMode == GameState.InputMode.ShuControl )
 			{	
 				// If roll timer is 0, set it to true.
 				if ( rollTimer == 0f )
@@ -208,7 +208,7 @@ public class GestureTutorials : MonoBehaviour
 		private void ShakeToPlantUpdate()
 		{
 			// If tilt controls enabled
-			if ( GameState.inputMode == InputMode.ACCEROMETER )
+			if ( GameState.inputMode == GameState.InputMode.ShuControl )
 			{
 				// If blossoms not zero and player is not underneath a plant
 				if ( myShu.HasMoreBlossoms && !myShu.HasPlantUnder )
@@ -255,7 +255,7 @@ public class GestureTutorials : MonoBehaviour
 		void ShakeToPlantUpdate2() 
 		{
 				// If tilt controls enabled
-				if ( GameState.inputMode == InputMode.ACCEROMETER )
+				if ( GameState.inputMode == GameState.InputMode.ShuControl )
 				{
 						// If player is full of blossoms and player is not underneath a plant
 						if ( myShu.IsFullOfBlossoms && !myShu.HasPlantUnder )

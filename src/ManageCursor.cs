@@ -12,7 +12,7 @@ public class ManageCursor : MonoBehaviour {
 		
 		
 		// Only the Windows player swaps the system cursor for the sprite.
-		if(ApplicationOptions.Platform==RuntimePlatform.WindowsPlayer) {
+		if(Application.platform==RuntimePlatform.WindowsPlayer) {
 			Screen.showCursor=false;
 			
 		}
@@ -24,7 +24,7 @@ public class ManageCursor : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if(ApplicationOptions.Platform==RuntimePlatform.WindowsPlayer) {
+		if(Application.platform==RuntimePlatform.WindowsPlayer) {
 			if(GameState.inputMode == GameState.InputMode.MenuControl) {
 				
 				cursorSprite.enabled = true;

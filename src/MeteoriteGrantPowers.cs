@@ -13,7 +13,7 @@ public class MeteoriteGrantPowers : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player" && GameState.shuCurrentPower == SpecialPowerType.NONE)
+        if (other.tag == "Player" && GameState.shuCurrentPower == GameState.ShuCurrentPower.None)
         {
             PlayMakerFSM.BroadcastEvent("ShuGrantPower");
         }

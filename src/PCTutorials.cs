@@ -137,10 +137,10 @@ public class PCTutorials : MonoBehaviour
     private void RollUpdate()
     {
 
-        if (GameState.inputMode == InputMode.PLAY)
+        if (GameState.inputMode == GameState.InputMode.ShuControl)
         {
             // Zero means "not started". Time.time is only exactly zero on the first frame, so the
-            // start time is taken on the first PLAY frame.
+            // start time is taken on the first ShuControl frame.
             if (rollTimer == 0f)
             {
                 rollTimer = Time.time;
@@ -208,7 +208,7 @@ public class PCTutorials : MonoBehaviour
     #region Jumping Tut
     private void JumpUpdate()
     {
-        if (GameState.inputMode == InputMode.PLAY)
+        if (GameState.inputMode == GameState.InputMode.ShuControl)
         {
             if (jumpTimer == 0f)
             {
@@ -252,7 +252,7 @@ public class PCTutorials : MonoBehaviour
     #region Shaking Tut
     private void ShakeToPlantUpdate()
     {
-        if (GameState.inputMode == InputMode.PLAY)
+        if (GameState.inputMode == GameState.InputMode.ShuControl)
         {
             // The timer starts only while the player carries blossoms and is off a plant, which is
             // when shaking can plant them. Once set, it is never cleared here.
@@ -300,7 +300,7 @@ public class PCTutorials : MonoBehaviour
     #region Eat Tut
     private void EatUpdate()
     {
-        if (GameState.inputMode == InputMode.PLAY)
+        if (GameState.inputMode == GameState.InputMode.ShuControl)
         {
             if (myShu.IsFullOfBlossoms == false && myShu.HasPlantUnder == true && eatTimer == 0f)
             {
@@ -329,7 +329,7 @@ public class PCTutorials : MonoBehaviour
     #region Tut after Tut2&3 done, just to help impatient player
     private void ShakeToPlantUpdate2()
     {
-        if (GameState.inputMode == InputMode.PLAY)
+        if (GameState.inputMode == GameState.InputMode.ShuControl)
         {
             if (myShu.IsFullOfBlossoms == true && myShu.HasPlantUnder == false)
             {

@@ -65,8 +65,8 @@ public class TouchChargeNGUI : MonoBehaviour
 
 		// The meter shows only with tilt input and in-game UI touch mode; otherwise it is hidden
 		// and reset every frame.
-		if ( GameState.inputMode == InputMode.ACCEROMETER 
-		    && GameState.uiTouchMode == UITouchMode.IN_GAME ) 
+		if ( GameState.inputMode == GameState.InputMode.ShuControl 
+		    && GameState.uiTouchMode == GameState.UITouchMode.TouchCharge ) 
 		{
 			// If the button is pressed and there are touches.
 			if ( isTouching && Input.touchCount > 0 )

@@ -40,7 +40,7 @@ public class TouchChargeUI : MonoBehaviour
 			return;
 		}
 
-			if ( GameState.inputMode == InputMode.ACCEROMETER )
+			if ( GameState.inputMode == GameState.InputMode.ShuControl )
 			{
 				// If there are touches.
 				if ( Input.touchCount > 0 )

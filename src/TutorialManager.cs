@@ -18,7 +18,7 @@ public class TutorialManager : MonoBehaviour
 
     void Update()
     {
-        if (ApplicationOptions.InputType == InputType.MobileAccelerometer)
+        if (ApplicationOptions.InputType == InputType.Mobile)
         {
             gestureTutorials.SetActive(true);
             pcTutorials.SetActive(false);

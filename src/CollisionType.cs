@@ -1,0 +1,9 @@
+public enum CollisionType
+{
+    None,
+    Unknown,
+    WithOtherFolk,
+    Terrain,
+    SoftBody,
+    Water
+}

@@ -1,0 +1,9 @@
+public enum CubeFaceType
+{
+    Zpos,
+    Zneg,
+    Xpos,
+    Xneg,
+    Ypos,
+    Yneg
+}

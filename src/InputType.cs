@@ -1,0 +1,8 @@
+public enum InputType
+{
+    Keyboard,
+    Mobile,
+    OuyaController,
+    XBoxController,
+    GenericJoystick
+}

@@ -1,0 +1,6 @@
+public enum JumpState
+{
+    NotJumping,
+    LookingToJump,
+    JumpExecuting
+}

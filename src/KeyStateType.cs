@@ -1,0 +1,6 @@
+public enum KeyStateType
+{
+    JustPressed,
+    JustReleased,
+    IsDown
+}

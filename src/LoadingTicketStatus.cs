@@ -1,0 +1,5 @@
+public enum LoadingTicketStatus
+{
+    Waiting,
+    Loading
+}

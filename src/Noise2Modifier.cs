@@ -1,0 +1,8 @@
+public enum Noise2Modifier
+{
+    Off,
+    Abs,
+    Clamp,
+    Invert,
+    Exponent
+}

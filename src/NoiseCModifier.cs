@@ -1,0 +1,8 @@
+public enum NoiseCModifier
+{
+    Off,
+    Abs,
+    Clamp,
+    Invert,
+    Exponent
+}

@@ -1,0 +1,12 @@
+public enum NoiseCType
+{
+    Nothing,
+    Billow,
+    Checkerboard,
+    Const,
+    Cylinders,
+    Perlin,
+    RidgedMulti,
+    Spheres,
+    Voronoi
+}

@@ -1,0 +1,9 @@
+public enum NoiseCombiner
+{
+    Off,
+    Add,
+    Max,
+    Min,
+    Multiply,
+    Power
+}

@@ -1,0 +1,8 @@
+public enum NoiseModifier
+{
+    Off,
+    Abs,
+    Clamp,
+    Invert,
+    Exponent
+}

@@ -1,0 +1,6 @@
+public enum NoiseSelector
+{
+    Off,
+    Blend,
+    Select
+}

@@ -1,0 +1,9 @@
+public enum NoiseType
+{
+    Billow,
+    Cylinders,
+    Perlin,
+    RidgedMulti,
+    Spheres,
+    Voronoi
+}

@@ -1,0 +1,5 @@
+public enum OffshootAngleType
+{
+    OppositeCurve,
+    RandomChoice
+}

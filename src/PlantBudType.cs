@@ -1,0 +1,9 @@
+public enum PlantBudType
+{
+    Flower,
+    PotentialFlower,
+    Leaf,
+    Root,
+    StemContinued,
+    StemOffshoot
+}

@@ -1,0 +1,5 @@
+public enum PlantDetailSideSelection
+{
+    RandomSide,
+    BestForOrientation
+}

@@ -1,0 +1,5 @@
+public enum PlantGrowthMode
+{
+    Normal,
+    Oscillate
+}

@@ -1,0 +1,7 @@
+public enum PlatformType
+{
+    Mobile,
+    PC,
+    PCMac,
+    Ouya
+}

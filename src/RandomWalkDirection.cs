@@ -1,0 +1,8 @@
+public enum RandomWalkDirection
+{
+    Left,
+    Right,
+    Up,
+    Down,
+    Unknown
+}

@@ -1,0 +1,5 @@
+public enum SBEffectOrientation
+{
+    WithVelocity,
+    AlwaysUp
+}

@@ -1,0 +1,7 @@
+public enum ShuMode
+{
+    RollBounce,
+    GreenThumb,
+    Free,
+    AirShip
+}

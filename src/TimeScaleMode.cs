@@ -1,0 +1,5 @@
+public enum TimeScaleMode
+{
+    Normal,
+    Paused
+}

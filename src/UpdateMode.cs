@@ -1,0 +1,6 @@
+public enum UpdateMode
+{
+    AllCellsPerFrame,
+    OneCellPerFrame,
+    ConstantTime
+}

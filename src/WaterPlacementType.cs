@@ -1,0 +1,6 @@
+public enum WaterPlacementType
+{
+    Anywhere,
+    NotInWater,
+    OnlyInWater
+}
