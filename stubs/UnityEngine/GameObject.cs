@@ -126,6 +126,22 @@ namespace UnityEngine
             return c;
         }
 
+        // Unity 4 shortcuts (B2b): physics and audio.
+        public Rigidbody rigidbody
+        {
+            get { return GetComponent<Rigidbody>(); }
+        }
+
+        public Collider collider
+        {
+            get { return GetComponent<Collider>(); }
+        }
+
+        public AudioSource audio
+        {
+            get { return GetComponent<AudioSource>(); }
+        }
+
         public T GetComponent<T>()
         {
             return (T)(object)GetComponent(typeof(T));

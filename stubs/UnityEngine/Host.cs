@@ -60,7 +60,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            Scene.Broadcast(Scene.Life.OnApplicationQuit, null);
+            Application.EndSession();
         }
 
         // Ends the play session (OnApplicationQuit), destroys everything and restarts the clock: a fresh, empty scene.
@@ -71,12 +71,97 @@ namespace UnityEngine
             Scene.Clear();
             Time.Reset();
             Random.seed = 0;
+            ResetDevices();
             lock (logLock)
             {
                 Log.Clear();
                 Errors.Clear();
             }
         }
+
+        // Physics, audio, input and the application (B2b) ------------------------------------------------------
+
+        static void ResetDevices()
+        {
+            Physics.Reset();
+            Input.Reset();
+            Application.Reset();
+            SystemInfo.accelerometer = SystemInfo.gyroscope = false;
+        }
+
+        // Delivers a collision between two objects as the physics engine would: OnCollision<phase> (phase "Enter",
+        // "Stay" or "Exit") to the scripts of both, each told of the other. Their rigidbodies wake.
+        public static void Collide(string phase, GameObject a, GameObject b)
+        {
+            foreach (GameObject go in new[] { a, b })
+            {
+                Rigidbody rb = go.GetComponentInParent<Rigidbody>();
+                if (rb != null) rb.WakeUp();
+            }
+            Collision toA = new Collision(a, b), toB = new Collision(b, a);
+            Messages.Send(a, "OnCollision" + phase, toA);
+            Messages.Send(b, "OnCollision" + phase, toB);
+        }
+
+        // OnTrigger<phase> to the scripts of both objects, each given the other's collider.
+        public static void Trigger(string phase, GameObject a, GameObject b)
+        {
+            Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
+            Messages.Send(a, "OnTrigger" + phase, cb);
+            Messages.Send(b, "OnTrigger" + phase, ca);
+        }
+
+        // A blank clip of the given length.
+        public static AudioClip NewAudioClip(string name, float seconds, int frequency = 44100, int channels = 2)
+        {
+            return new AudioClip { name = name, sampleRate = frequency, channelCount = channels, sampleCount = Mathf.RoundToInt(seconds * frequency) };
+        }
+
+        // A key, button or mouse button pressed or released now: GetKeyDown/GetKeyUp... hold during the next frame.
+        public static void KeyDown(KeyCode key) { Input.keys.Set(key, true); }
+        public static void KeyUp(KeyCode key) { Input.keys.Set(key, false); }
+        public static void ButtonDown(string name) { Input.buttons.Set(name, true); }
+        public static void ButtonUp(string name) { Input.buttons.Set(name, false); }
+        public static void MouseButtonDown(int button) { Input.mouseButtons.Set(button, true); }
+        public static void MouseButtonUp(int button) { Input.mouseButtons.Set(button, false); }
+        public static void SetAxis(string name, float value) { Input.axes[name] = value; }
+
+        // Puts a finger on the screen, or moves it (same fingerId); ClearTouches lifts them all.
+        public static void SetTouch(int fingerId, Vector2 position, Vector2 deltaPosition, TouchPhase phase)
+        {
+            Input.touchList.RemoveAll(t => t.fingerId == fingerId);
+            Input.touchList.Add(new Touch(fingerId, position, deltaPosition, phase));
+        }
+
+        public static void ClearTouches() { Input.touchList.Clear(); }
+
+        public static void SetGyro(Quaternion attitude, Vector3 gravity, Vector3 userAcceleration)
+        {
+            Input.gyro.attitudeValue = attitude;
+            Input.gyro.gravityValue = gravity;
+            Input.gyro.userAccelerationValue = userAcceleration;
+        }
+
+        public static Vector3 Acceleration { get { return Input.accelerationValue; } set { Input.accelerationValue = value; } }
+        public static Vector3 MousePosition { get { return Input.mousePositionValue; } set { Input.mousePositionValue = value; } }
+        public static DeviceOrientation DeviceOrientation { get { return Input.orientation; } set { Input.orientation = value; } }
+        public static string[] JoystickNames { get { return Input.joystickNames; } set { Input.joystickNames = value; } }
+        public static float CompassHeading { get { return Input.compass.heading; } set { Input.compass.heading = value; } }
+        public static bool SupportsAccelerometer { get { return SystemInfo.accelerometer; } set { SystemInfo.accelerometer = value; } }
+        public static bool SupportsGyroscope { get { return SystemInfo.gyroscope; } set { SystemInfo.gyroscope = value; } }
+
+        // The player's platform and settings (a Windows player, not the editor, in English, all granted, by default);
+        // PersistentDataPath is a fresh temporary folder unless set.
+        public static RuntimePlatform Platform { get { return Application.platformValue; } set { Application.platformValue = value; } }
+        public static bool IsEditor { get { return Application.editor; } set { Application.editor = value; } }
+        public static SystemLanguage SystemLanguage { get { return Application.language; } set { Application.language = value; } }
+        public static bool UserAuthorised { get { return Application.authorised; } set { Application.authorised = value; } }
+        public static string PersistentDataPath { get { return Application.persistentDataPath; } set { Application.dataFolder = value; } }
+
+        // What the game asked of the player: the last level to load, the last URL to open, whether to quit.
+        public static string LastLevelRequested { get { return Application.lastLevel; } }
+        public static string LastUrlOpened { get { return Application.lastUrl; } }
+        public static bool QuitRequested { get { return Application.quitting; } }
 
         internal static void Write(LogType type, object message)
         {
