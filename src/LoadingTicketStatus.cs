@@ -1,5 +1,6 @@
 public enum LoadingTicketStatus
 {
     Waiting,
-    Loading
+    Loading,
+    Loaded
 }
