@@ -1,0 +1,9 @@
+// Stand-in for NGUI's UICamera (3.0-era API): the camera whose touches reach the UI. The touches themselves come from
+// the host (NGUIHost), which delivers them only to objects in a layer that an enabled UICamera listens to.
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+    // The layers whose objects receive touch events (a bit a layer; all by default).
+    public int eventReceiverMask = -1;
+}

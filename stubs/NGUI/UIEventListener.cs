@@ -1,0 +1,37 @@
+// Stand-in for NGUI's UIEventListener (3.0-era API): hands the touch messages its game object receives (OnClick,
+// OnPress, OnDrag) to delegates, so that another script can handle a widget's events.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
+
+    public VoidDelegate onClick;
+    public BoolDelegate onPress;
+    public VectorDelegate onDrag;
+
+    void OnClick()
+    {
+        if (onClick != null) onClick(gameObject);
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (onPress != null) onPress(gameObject, isPressed);
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        if (onDrag != null) onDrag(gameObject, delta);
+    }
+
+    // The object's listener, added if it has none.
+    public static UIEventListener Get(GameObject go)
+    {
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (listener == null) listener = go.AddComponent<UIEventListener>();
+        return listener;
+    }
+}
