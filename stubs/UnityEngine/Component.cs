@@ -23,6 +23,12 @@ namespace UnityEngine
             get { return gameObjectValue.transform; }
         }
 
+        // Unity 4's shortcut to the renderer on this object.
+        public Renderer renderer
+        {
+            get { return gameObjectValue.GetComponent<Renderer>(); }
+        }
+
         public override string name
         {
             get { return gameObjectValue == null ? base.name : gameObjectValue.name; }

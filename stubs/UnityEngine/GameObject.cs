@@ -38,6 +38,17 @@ namespace UnityEngine
             get { return this; }
         }
 
+        // Unity 4's shortcuts to components on this object.
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
+        public Camera camera
+        {
+            get { return GetComponent<Camera>(); }
+        }
+
         public string tag { get; set; }
 
         public int layer { get; set; }

@@ -71,11 +71,60 @@ namespace UnityEngine
             Scene.Clear();
             Time.Reset();
             Random.seed = 0;
+            Screen.Reset();
+            WebCamTexture.hostDevices = new WebCamDevice[0];
             lock (logLock)
             {
                 Log.Clear();
                 Errors.Clear();
             }
+        }
+
+        // The display: its size in pixels, dots per inch, and the way up it is held (landscape when wider).
+        public static void SetScreen(int width, int height, float dpi = 96f)
+        {
+            Screen.widthValue = width;
+            Screen.heightValue = height;
+            Screen.dpiValue = dpi;
+            Screen.orientationValue = width >= height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
+        }
+
+        public static void SetScreenOrientation(ScreenOrientation orientation)
+        {
+            Screen.orientationValue = orientation;
+        }
+
+        // The device cameras WebCamTexture finds, each with the resolution it delivers.
+        public static void AddWebCamDevice(string name, bool isFrontFacing, int width, int height)
+        {
+            WebCamDevice d = new WebCamDevice { deviceName = name, frontFacing = isFrontFacing, width = width, height = height };
+            WebCamTexture.hostDevices = new List<WebCamDevice>(WebCamTexture.hostDevices) { d }.ToArray();
+        }
+
+        // A material asset, as a scene file would hold one, to give its properties (SetColor, SetFloat...).
+        public static Material NewMaterial(string name)
+        {
+            return new Material(name);
+        }
+
+        // A clip of the given name on the animation component, as a scene file would hold it.
+        public static void AddAnimationClip(Animation animation, string name)
+        {
+            animation.AddClip(name);
+        }
+
+        // How long a particle system plays: its duration, whether it loops, the lifetime of its particles.
+        public static void SetParticleTiming(ParticleSystem system, float duration, bool loop, float startLifetime)
+        {
+            system.duration = duration;
+            system.loop = loop;
+            system.startLifetime = startLifetime;
+        }
+
+        // The terrain's surface height at world (x, z), relative to the terrain's position.
+        public static void SetTerrainHeight(Terrain terrain, Func<float, float, float> heightAt)
+        {
+            terrain.heightAt = heightAt;
         }
 
         internal static void Write(LogType type, object message)

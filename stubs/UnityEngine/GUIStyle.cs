@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.GUIStyle: how GUI text looks, kept as state.
+namespace UnityEngine
+{
+    public class GUIStyle
+    {
+        public int fontSize { get; set; }
+    }
+}
