@@ -82,6 +82,28 @@ public class EnginePhysicsTests
 
         wall.collider.enabled = false;
         Assert.False(Physics.Raycast(ahead, out hit, 100f, wallsOnly));
+
+        // A mesh collider takes the mesh its object already shows, as WorldCell's collision objects do.
+        GameObject ground = new GameObject("Ground");
+        ground.transform.position = new Vector3(0f, -2f, 0f);
+        ground.transform.localScale = new Vector3(10f, 1f, 10f);
+        Mesh quad = new Mesh();
+        quad.vertices = new[] { new Vector3(-1f, 0f, -1f), new Vector3(-1f, 0f, 1f), new Vector3(1f, 0f, 1f), new Vector3(1f, 0f, -1f) };
+        quad.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+        ground.AddComponent<MeshFilter>().sharedMesh = quad;
+        ground.AddComponent<MeshCollider>();
+        Assert.True(Physics.Raycast(new Ray(new Vector3(7f, 3f, -4f), Vector3.down), out hit));
+        Assert.Equal(5f, hit.distance, 4);
+        Assert.Equal(Vector3.up, hit.normal);
+        Assert.False(Physics.Raycast(new Ray(new Vector3(11f, 3f, 0f), Vector3.down), out hit));
+    }
+
+    static SimpleDamage Damageable(GameObject go)
+    {
+        SimpleDamage health = go.AddComponent<SimpleDamage>();
+        health.enableDebug = false;
+        go.AddComponent<DamageOnImpact>();
+        return health;
     }
 
     [Fact]
@@ -90,22 +112,22 @@ public class EnginePhysicsTests
         Host.Reset();
         GameObject ground = new GameObject("Ground");
         ground.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
-        Bumped groundSide = ground.AddComponent<Bumped>();
+        SimpleDamage groundHealth = Damageable(ground);
         GameObject ball = new GameObject("Ball");
         ball.transform.position = new Vector3(1f, 2f, 0f);
         ball.AddComponent<SphereCollider>();
-        ball.AddComponent<Rigidbody>().velocity = new Vector3(0f, -6f, 0f);
+        ball.AddComponent<Rigidbody>().velocity = new Vector3(0f, -55f, 0f);
+        SimpleDamage ballHealth = Damageable(ball);
         Bumped ballSide = ball.AddComponent<Bumped>();
+        Host.Frame();
 
         Host.Collide("Enter", ball, ground);
 
-        Assert.Same(ground, ballSide.last.gameObject);
+        // A hit at 55 (between DamageOnImpact's 10 and 100) does 0.55 damage to each side.
+        Assert.Equal(0.45f, ballHealth.HealthPercentage, 4);
+        Assert.Equal(0.45f, groundHealth.HealthPercentage, 4);
         Assert.Same(ground.collider, ballSide.last.collider);
         Assert.Equal(new Vector3(1f, 0.5f, 0f), ballSide.last.contacts[0].point);
         Assert.Equal(Vector3.up, ballSide.last.contacts[0].normal);
-        Assert.Equal(6f, ballSide.last.relativeVelocity.magnitude, 4);
-        Assert.Same(ball, groundSide.last.gameObject);
-        Assert.Same(ball.rigidbody, groundSide.last.rigidbody);
-        Assert.Equal(6f, groundSide.last.relativeVelocity.magnitude, 4);
     }
 }

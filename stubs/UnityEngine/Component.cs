@@ -23,6 +23,12 @@ namespace UnityEngine
             get { return gameObjectValue.transform; }
         }
 
+        // Unity 4's shortcut to the renderer on this object.
+        public Renderer renderer
+        {
+            get { return gameObjectValue.GetComponent<Renderer>(); }
+        }
+
         public override string name
         {
             get { return gameObjectValue == null ? base.name : gameObjectValue.name; }
@@ -40,7 +46,7 @@ namespace UnityEngine
             return gameObjectValue.tag == tag;
         }
 
-        // Unity 4 shortcuts (B2b): physics and audio.
+        // Unity 4's shortcuts to the physics and audio components on this object.
         public Rigidbody rigidbody
         {
             get { return GetComponent<Rigidbody>(); }

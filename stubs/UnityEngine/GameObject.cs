@@ -38,6 +38,17 @@ namespace UnityEngine
             get { return this; }
         }
 
+        // Unity 4's shortcuts to components on this object.
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
+        public Camera camera
+        {
+            get { return GetComponent<Camera>(); }
+        }
+
         public string tag { get; set; }
 
         public int layer { get; set; }
@@ -126,7 +137,7 @@ namespace UnityEngine
             return c;
         }
 
-        // Unity 4 shortcuts (B2b): physics and audio.
+        // Unity 4's shortcuts to the physics and audio components on this object.
         public Rigidbody rigidbody
         {
             get { return GetComponent<Rigidbody>(); }

@@ -1,37 +1,36 @@
-// Stand-in for UnityEngine.MeshCollider: a collider of triangles in the object's local space. Rays hit either side
-// of a triangle.
+// Stand-in for UnityEngine.MeshCollider: the triangles of a mesh in the object's local space, taken from the object's
+// MeshFilter when the collider is added. Rays hit either side of a triangle.
 using System;
 
 namespace UnityEngine
 {
     public class MeshCollider : Collider
     {
-        // The triangles of the collider's mesh (to be read from sharedMesh once the Mesh stand-in is in): none yet.
-        internal Vector3[] vertices;
-        internal int[] triangles;
+        [SerializeField]
+        Mesh mesh;
+
+        internal override void Attached()
+        {
+            base.Attached();
+            MeshFilter filter = GetComponent<MeshFilter>();
+            if (filter != null) mesh = filter.sharedMesh;
+        }
 
         public override Bounds bounds
         {
-            get
-            {
-                if (vertices == null || vertices.Length == 0) return base.bounds;
-                Vector3 min = vertices[0], max = vertices[0];
-                foreach (Vector3 v in vertices)
-                {
-                    min = Vector3.Min(min, v);
-                    max = Vector3.Max(max, v);
-                }
-                return WorldBounds(min, max);
-            }
+            get { return mesh == null ? base.bounds : WorldBounds(mesh.bounds.min, mesh.bounds.max); }
         }
 
         internal override bool Cast(Ray ray, out float distance, out Vector3 normal)
         {
             distance = float.PositiveInfinity;
             normal = Vector3.zero;
-            if (vertices == null || triangles == null) return false;
+            if (mesh == null) return false;
             Matrix4x4 m = transform.worldToLocalMatrix;
             Vector3 o = m.MultiplyPoint3x4(ray.origin), d = m.MultiplyVector(ray.direction);
+            if (!new Bounds(mesh.bounds.center, mesh.bounds.size + Vector3.one * 1e-3f).IntersectRay(new Ray(o, d))) return false;
+            Vector3[] vertices = mesh.vertices;
+            int[] triangles = mesh.triangles;
             for (int i = 0; i + 2 < triangles.Length; i += 3)
             {
                 Vector3 a = vertices[triangles[i]], e1 = vertices[triangles[i + 1]] - a, e2 = vertices[triangles[i + 2]] - a;

@@ -1,5 +1,11 @@
-// Stand-in for UnityEngine.ScreenOrientation: which way up the screen is drawn.
+// Stand-in for UnityEngine.ScreenOrientation: which way up the screen is held.
 namespace UnityEngine
 {
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
+    public enum ScreenOrientation
+    {
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4
+    }
 }
