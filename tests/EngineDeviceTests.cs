@@ -83,6 +83,7 @@ public class EngineDeviceTests
     public void ScreenTakerWritesAPngIntoTheDataFolder()
     {
         Host.Reset();
+        Host.SetScreen(64, 48);
         new GameObject("Camera").AddComponent<ScreenTaker>().superSize = 2;
 
         Host.KeyDown(KeyCode.F12);
@@ -91,6 +92,6 @@ public class EngineDeviceTests
         string[] shots = Directory.GetFiles(Application.persistentDataPath, "*.png");
         Assert.Single(shots);
         byte[] png = File.ReadAllBytes(shots[0]);
-        Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 32 }, png[..20]);
+        Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 128 }, png[..20]);
     }
 }

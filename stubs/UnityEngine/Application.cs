@@ -117,8 +117,8 @@ namespace UnityEngine
         // where a phone's player puts it.
         public static void CaptureScreenshot(string filename, int superSize)
         {
-            int side = 16 * Math.Max(1, superSize);
-            Png.WriteBlank(Path.Combine(persistentDataPath, filename), side, side);
+            int scale = Math.Max(1, superSize);
+            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(Screen.width * scale, Screen.height * scale).EncodeToPNG());
         }
 
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
