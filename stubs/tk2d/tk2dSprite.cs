@@ -1,6 +1,8 @@
-// Stand-in for 2D Toolkit's tk2dSprite: a sprite's tint, scale, sort order, mirroring and the sprite it shows.
+// Stand-in for 2D Toolkit's tk2dSprite: a sprite's tint, scale, sort order, mirroring and the sprite it shows,
+// drawn by its object's MeshRenderer.
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dSprite : MonoBehaviour
 {
     public Color color = Color.white;

@@ -2,6 +2,7 @@
 // object's tk2dSprite; a clip played once stops after its length. The host gives it its clips, as the editor did.
 using UnityEngine;
 
+[RequireComponent(typeof(tk2dSprite))]
 public class tk2dSpriteAnimator : MonoBehaviour
 {
     public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];
