@@ -137,6 +137,22 @@ namespace UnityEngine
             return c;
         }
 
+        // Unity 4's shortcuts to the physics and audio components on this object.
+        public Rigidbody rigidbody
+        {
+            get { return GetComponent<Rigidbody>(); }
+        }
+
+        public Collider collider
+        {
+            get { return GetComponent<Collider>(); }
+        }
+
+        public AudioSource audio
+        {
+            get { return GetComponent<AudioSource>(); }
+        }
+
         public T GetComponent<T>()
         {
             return (T)(object)GetComponent(typeof(T));
