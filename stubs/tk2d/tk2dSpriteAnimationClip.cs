@@ -10,9 +10,4 @@ public class tk2dSpriteAnimationClip
     public float fps = 30f;
     public string[] frames = new string[0];
     public WrapMode wrapMode = WrapMode.Loop;
-
-    public float Length
-    {
-        get { return frames.Length / fps; }
-    }
 }

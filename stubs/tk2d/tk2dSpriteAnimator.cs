@@ -12,11 +12,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
     float clipTime;
     bool playing;
 
-    public tk2dSpriteAnimationClip CurrentClip
-    {
-        get { return currentClip; }
-    }
-
     public bool Playing
     {
         get { return playing; }
