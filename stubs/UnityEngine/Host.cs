@@ -71,6 +71,7 @@ namespace UnityEngine
             Scene.Clear();
             Time.Reset();
             Random.seed = 0;
+            HutongGames.PlayMaker.FsmVariables.GlobalVariables = new HutongGames.PlayMaker.FsmVariables();
             lock (logLock)
             {
                 Log.Clear();
