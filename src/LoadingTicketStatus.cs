@@ -1,0 +1,6 @@
+public enum LoadingTicketStatus
+{
+    Waiting,
+    Loading,
+    Loaded
+}
