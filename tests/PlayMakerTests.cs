@@ -16,30 +16,56 @@ public class PlayMakerTests
     }
 
     [Fact]
-    public void TitleFadesInHoldsFadesOutThenFinishes()
+    public void MusicFadesDownThenTheStateFinishes()
     {
         Host.Reset();
-        GameObject title = new GameObject("Title Label");
-        UILabel label = title.AddComponent<UILabel>();
-        NGUIFadeTextInAndOut fade = new NGUIFadeTextInAndOut { fadeInTime = 1f, displayTime = 1f, fadeOutTime = 1f };
-        fade.labelObj.OwnerOption = OwnerDefaultOption.SpecifyGameObject;
-        fade.labelObj.GameObject.Value = title;
-        PlayMakerFSM fsm = new GameObject("Intro").AddComponent<PlayMakerFSM>();
-        fsm.Fsm.AddState("Show Title", fade);
-        fsm.Fsm.AddState("Title Done");
-        fsm.Fsm.AddTransition("Show Title", "FINISHED", "Title Done");
+        AudioSource music = new GameObject("Planet Music").AddComponent<AudioSource>();
+        FadeAudioVolume fade = new FadeAudioVolume { sound = music, transitionTime = 2f };
+        PlayMakerFSM fsm = new GameObject("Music FSM").AddComponent<PlayMakerFSM>();
+        fsm.Fsm.AddState("Fade Down", fade);
+        fsm.Fsm.AddState("Quiet");
+        fsm.Fsm.AddTransition("Fade Down", "FINISHED", "Quiet");
 
-        Host.RunSeconds(0.5f);
-        Assert.Equal(0.5f, label.alpha, 1);
         Host.RunSeconds(1f);
-        Assert.True(label.alpha >= 1f);
-        Assert.False(fade.Finished);
-        Assert.Equal("Show Title", fsm.ActiveStateName);
-        Host.RunSeconds(1.7f);
+        Assert.Equal(0.75f, music.volume, 2);
+        Assert.Equal("Fade Down", fsm.ActiveStateName);
+        Host.RunSeconds(1.1f);
 
         Assert.True(fade.Finished);
-        Assert.True(label.alpha <= 0f);
-        Assert.Equal("Title Done", fsm.ActiveStateName);
+        Assert.Equal(0.5f, music.volume);
+        Assert.Equal("Quiet", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void ActionTargetsItsOwnerOrTheObjectItNames()
+    {
+        Host.Reset();
+        GameObject shu = new GameObject("Shu Folk");
+        Rigidbody shuBody = shu.AddComponent<Rigidbody>();
+        shuBody.angularVelocity = new Vector3(0f, 0f, 2f);
+        GameObject relic = new GameObject("Relic");
+        Rigidbody relicBody = relic.AddComponent<Rigidbody>();
+        relicBody.angularVelocity = new Vector3(0f, 0f, -5f);
+        PlayMakerFSM fsm = shu.AddComponent<PlayMakerFSM>();
+        FsmVector3 ownSpin = new FsmVector3 { Name = "ownSpin" };
+        FsmVector3 relicSpin = new FsmVector3 { Name = "relicSpin" };
+        fsm.FsmVariables.Add(ownSpin);
+        fsm.FsmVariables.Add(relicSpin);
+        fsm.FsmVariables.Add(new FsmGameObject { Name = "relic" });
+        RBGetAngularVelocity own = new RBGetAngularVelocity();
+        own.rotationRate.Name = "ownSpin";
+        RBGetAngularVelocity named = new RBGetAngularVelocity();
+        named.myRBObject.OwnerOption = OwnerDefaultOption.SpecifyGameObject;
+        named.myRBObject.GameObject.Name = "relic";
+        named.rotationRate.Name = "relicSpin";
+        fsm.Fsm.AddState("Watch Spin", own, named);
+        fsm.FsmVariables.GetFsmGameObject("relic").Value = relic;
+
+        Host.Frames(2);
+
+        Assert.Equal(shuBody.angularVelocity, ownSpin.Value);
+        Assert.Equal(relicBody.angularVelocity, relicSpin.Value);
+        Assert.True(ownSpin.Value.z > 0f && relicSpin.Value.z < 0f);
     }
 
     [Fact]
