@@ -108,6 +108,11 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, null, null);
         }
 
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Cloner.Instantiate(original, position, rotation);
+        }
+
         // Assets (meshes, materials...) are cloned field by field; components and game objects by Cloner.
         internal virtual Object CloneAsset()
         {
