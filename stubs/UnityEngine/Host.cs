@@ -74,6 +74,7 @@ namespace UnityEngine
             Screen.Reset();
             WebCamTexture.hostDevices = new WebCamDevice[0];
             ResetDevices();
+            HutongGames.PlayMaker.FsmVariables.GlobalVariables = new HutongGames.PlayMaker.FsmVariables();
             lock (logLock)
             {
                 Log.Clear();
