@@ -11,7 +11,7 @@ public class FolkHeightOnPlanet : Condition
 
     static public FolkHeightOnPlanet Create(float inTangentOffset, string inRoleOfFolk, IntEvalType evalType, float distToCheck)
     {
-        FolkHeightOnPlanet ret = ScriptableObject.CreateInstance<FolkHeightOnPlanet>();
+        FolkHeightOnPlanet ret = new GameObject("FolkHeightOnPlanet").AddComponent<FolkHeightOnPlanet>();
         ret.offsetAlongTangent = inTangentOffset;
         ret.roleOfFolk = inRoleOfFolk;
         ret.evalType = evalType;

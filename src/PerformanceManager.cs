@@ -42,7 +42,7 @@ public class PerformanceManager
         float timeLeft = timePassed;    
         for(int i = 0; i < _currentPerformances.Count; i++) {
             timeLeft = _currentPerformances[i].LumpUpdate(timePassed);
-            if(timeLeft >= 0.0f) {
+            if(timeLeft >= 0.0f && i < _currentPerformances.Count) {
                 Lump.PerformanceLog("Performance ended: " + _currentPerformances[i]);
                 _currentPerformances[i].Completed = true;
 

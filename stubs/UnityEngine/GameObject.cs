@@ -129,12 +129,25 @@ namespace UnityEngine
 
         internal Component AddComponentInternal(Type componentType)
         {
-            Component c = (Component)Activator.CreateInstance(componentType, true);
+            Component c = (Component)NewScript(componentType);
             c.gameObject = this;
             components.Add(c);
             Scene.ComponentAttached(c);
             c.Attached();
             return c;
+        }
+
+        // The engine makes a script without a parameterless constructor as its serialiser would: none of the
+        // script's own constructors runs, its nearest base's parameterless one does.
+        static object NewScript(Type type)
+        {
+            const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            if (type.GetConstructor(all, null, Type.EmptyTypes, null) != null) return Activator.CreateInstance(type, true);
+            object script = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            Type baseType = type.BaseType;
+            while (baseType.GetConstructor(all, null, Type.EmptyTypes, null) == null) baseType = baseType.BaseType;
+            baseType.GetConstructor(all, null, Type.EmptyTypes, null).Invoke(script, null);
+            return script;
         }
 
         // Unity 4's shortcuts to the physics and audio components on this object.
