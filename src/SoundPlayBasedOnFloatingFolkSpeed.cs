@@ -70,7 +70,7 @@ public class SoundPlayBasedOnFloatingFolkSpeed : MonoBehaviour
 				percentChange = 1.0f;
 			}
 		
-			song.pitch = ((pitchAtZeroVelocity - pitchAtMaxVelocity) * percentChange) + pitchAtMaxVelocity;
+			song.pitch = pitchAtZeroVelocity - ((pitchAtZeroVelocity - pitchAtMaxVelocity) * percentChange);
 		}
 	}
 }

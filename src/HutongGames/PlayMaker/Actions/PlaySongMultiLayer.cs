@@ -53,7 +53,7 @@ namespace HutongGames.PlayMaker.Actions
 			if(doLoop && baseLayer.timeSamples < 1000)
 			{
 				secondLayer.Stop();
-				secondLayer.timeSamples = (baseLayer.timeSamples - (baseLayer.clip.samples)) - secondLayer.clip.samples;
+				secondLayer.timeSamples = baseLayer.timeSamples;
 				secondLayer.Play();
 			}
 			

@@ -90,7 +90,7 @@ namespace HutongGames.PlayMaker.Actions
 					speed = 1;
 				}
 				
-				song.pitch = ((pitchAtZeroVelocity - pitchAtMaxVelocity) * speed ) + pitchAtMaxVelocity;
+				song.pitch = pitchAtZeroVelocity - ((pitchAtZeroVelocity - pitchAtMaxVelocity) * speed );
 			}
 		}
 		
