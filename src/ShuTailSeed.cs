@@ -21,6 +21,7 @@ public class ShuTailSeed : MonoBehaviour
 
 	void Start(){
 		myTransform = transform;
+		lastTimeStamp = TimeController.GetTime ();
 	}
 
 	void Update(){

@@ -26,7 +26,7 @@ public class TimeController : MonoBehaviour
     
 	private void ConfigureLocal ( )
 	{
-		time = System.DateTime.Now;
+		if (time == DateTime.MinValue) time = System.DateTime.Now;
 
 	}
 	
