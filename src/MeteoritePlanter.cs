@@ -46,7 +46,7 @@ public class MeteoritePlanter : MonoBehaviour {
     }
 
     private void PlantOnCell(WorldCellStatus cellStatus, string plantName) {
-        PlantProperties props = PlantDatabase.PropertiesByName[plantName];
+        PlantProperties props = PlantDatabase.PlantExists(plantName) ? PlantDatabase.PropertiesByName[plantName] : null;
         if (props != null) {
 			cellStatus.TryToPlaceSeed(props.guid, false, false);
         } else {
