@@ -3,7 +3,7 @@ namespace leaves {
 		public static void MakeConnection(GraphNode outConnection, int outIndex, 
 				GraphNode inConnection, int inIndex) {
 			outConnection.MakeOutConnection(outIndex, inConnection);
-			inConnection.MakeOutConnection(inIndex, outConnection);
+			inConnection.MakeInConnection(inIndex, outConnection);
 		}
 		/// <summary>
 		/// True only when every in and out slot holds a node; a node with no slots at all counts as
