@@ -122,7 +122,7 @@ public class LoadingManager : MonoBehaviour
         if(currentTicket == null && waitingTickets.Count > 0)
         {
             PickNextTicket();
-            currentTicket.BeginLoading();
+            currentTicket.TicketBeginLoading();
 
         }
     }

@@ -271,9 +271,7 @@ public class WorldStatus
                         }
                         break;
                     case "PlantFlowerMaturity":
-                        // A suffix that fails to parse leaves flowerIndex at -1, which passes this
-                        // check.
-                        if (flowerIndex < 7)
+                        if (flowerIndex >= 0 && flowerIndex < 7)
                         {
                             try
                             {

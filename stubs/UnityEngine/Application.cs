@@ -15,6 +15,7 @@ namespace UnityEngine
         internal static string lastLevel;
         internal static string lastUrl;
         internal static bool quitting;
+        internal static bool editing;
 
         static Application()
         {
@@ -60,7 +61,7 @@ namespace UnityEngine
 
         public static bool isPlaying
         {
-            get { return true; }
+            get { return !editing; }
         }
 
         public static SystemLanguage systemLanguage

@@ -52,6 +52,24 @@ namespace UnityEngine
             return go;
         }
 
+        // Plays the editor in edit mode: Update to the [ExecuteInEditMode] scripts of the object's tree (a prefab's
+        // too), with Application.isPlaying false, as when the object is open in the editor and a field changes.
+        public static void EditorUpdate(GameObject go)
+        {
+            Application.editing = true;
+            try
+            {
+                foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>(true))
+                {
+                    if (b.GetType().IsDefined(typeof(ExecuteInEditMode), true)) Messages.Call(b, "Update", null, false);
+                }
+            }
+            finally
+            {
+                Application.editing = false;
+            }
+        }
+
         // Sends OnApplicationPause and OnApplicationQuit as the player does.
         public static void Pause(bool paused)
         {
