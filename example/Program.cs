@@ -1,65 +1,74 @@
 using System;
-using System.Collections.Generic;
-using HutongGames.PlayMaker;
+using System.IO;
 using UnityEngine;
 
 // The start program: plays the scene's part. It builds the main scene in code (the objects and field values a
 // scene file would hold), runs frames and prints what the game does.
+// Arguments: seconds to run (default 12), and a folder for the player's saves (default a fresh one), so a second
+// run with the same folder loads the garden the first one saved.
 public static class Program
 {
     const string WorldCentre = "RC_Earth 2";
 
     public static void Main(string[] args)
     {
-        int seconds = args.Length > 0 ? int.Parse(args[0]) : 10;
+        int seconds = args.Length > 0 ? int.Parse(args[0]) : 12;
         Host.Reset();
         Host.Echo = false;
         Host.SetScreen(1920, 1080);
-        if (args.Length > 1) Host.PersistentDataPath = args[1];
+        if (args.Length > 1) Host.PersistentDataPath = Directory.CreateDirectory(args[1]).FullName;
 
-        // The prefabs, as the editor left them: the world is built by its builder in edit mode.
+        // Assets: the world prefab, as its builder left it in the editor, and the pooled prefabs.
         GameObject earth2 = Earth2Prefab();
+        Say("Editor built Earth 2: " + Built(earth2.GetComponent<WorldInstance>()) + ".");
 
         // The scene.
-        ApplicationOptions options = AppSetup();
+        AppSetup();
         DateTime start = TimeController.GetTime();
         RecyclingCentres(earth2);
-        // Places other issues fill: Shu with its human input controller (FolkManager), the main camera's
-        // ShuCameraPers and ActivateCameraType, ShuEventManager, the music and the UI.
+        GameObject waterButton = DebugButtons();
+        // Places the other issues fill, which the lead joins here:
+        // - Shu with its FolkControllerHumanInput, found by FolkManager (the cells around it then animate);
+        // - the main camera's ShuCameraPers and ActivateCameraType ("Main Camera" below);
+        // - ShuEventManager; the music (MusicController); the UI under "UI Root".
 
-        // The world spawner's part: Earth 2 handed out by its centre; its loading ticket does the rest.
-        Say("Scene built: " + Scene() + ".");
-        RecycleableItem world = RecyclingCentre.CreateNew(WorldCentre, Vector3.zero, Quaternion.identity, 0);
-        WorldInstance earth = world.GetComponent<WorldInstance>();
-        Say("Earth 2 handed out by " + WorldCentre + "; registered yet: " + (Universe.FindWorldByName("Earth 2") != null) + ".");
+        // The spawner's part: Earth 2 handed out by its centre; its loading ticket does the rest.
+        RecycleableItem item = RecyclingCentre.CreateNew(WorldCentre, Vector3.zero, Quaternion.identity, 0);
+        WorldInstance earth = item.GetComponent<WorldInstance>();
+        Say("Earth 2 handed out by " + WorldCentre + ", its ticket waiting; registered: " + (Universe.FindWorldByName("Earth 2") != null) + ".");
 
         Host.Frame();
         Say("Options applied: target " + Application.targetFrameRate + " fps, sleep timeout " + Screen.sleepTimeout
-            + ", run in background " + Application.runInBackground + ", input " + ApplicationOptions.InputType + ".");
-        Host.Frame();
-        WorldInstance found = Universe.FindWorldByName("Earth 2");
-        Say("Loading ticket served: Earth 2 registered " + (found == earth) + ", " + earth.NumCells + " cells, gravity "
-            + earth.GetComponent<WorldGravitySource>().accelerationDueToGrav + ", nearest world to (0, 300, 0): "
-            + Universe.FindNearestWorldInstance(new Vector3(0f, 300f, 0f)).worldName + ", garden loaded from file: "
-            + earth.MyWorldStatus.WasLoaded + ".");
-        Say("Garden: " + Garden(earth));
+            + ", run in background " + Application.runInBackground + ", rhythm " + Universe.Rhythm + "; log: "
+            + string.Join("; ", Host.Log.FindAll(l => l.StartsWith("Input type"))) + ".");
+        Say("Loading ticket served: Earth 2 registered " + (Universe.FindWorldByName("Earth 2") == earth) + " with "
+            + earth.NumCells + " cells, gravity " + earth.GetComponent<WorldGravitySource>().accelerationDueToGrav
+            + "; nearest world to (0, 300, 0): " + Universe.FindNearestWorldInstance(new Vector3(0f, 300f, 0f)).worldName
+            + "; garden loaded from file: " + earth.MyWorldStatus.WasLoaded + ".");
+        Vector3 top = earth.SampleSurfacePointWorld(Vector3.up);
+        Say("Surface: top at height " + top.y.ToString("F2") + " in cell " + earth.IdentifyCellByPosition(top)
+            + ", water level " + earth.MyWorldStatus.WaterLevel + ".");
+        Say("Game clock " + start.ToString("HH:mm") + " -> set by the world status to " + TimeController.GetTime().ToString("yyyy-MM-dd HH:mm") + ".");
+        Say("Garden at start: " + Garden(earth));
 
+        Host.RunSeconds(seconds / 2f);
+        Say("After " + Time.time.ToString("F1") + " s (" + TimeController.GetTime().ToString("HH:mm") + "): " + Garden(earth));
         Host.JoystickNames = new[] { "Controller (Xbox 360 For Windows)" };
-        for (int s = 0; s < seconds; s++)
-        {
-            Host.RunSeconds(1f);
-        }
-        Say("After " + Time.time.ToString("F1") + " s: game time " + TimeController.GetTime().ToString("yyyy-MM-dd HH:mm")
-            + ", input " + ApplicationOptions.InputType + ". Garden: " + Garden(earth));
+        NGUIHost.Click(waterButton);
+        Say("Debug button \"Water World\" clicked: " + Garden(earth));
+        Host.RunSeconds(seconds / 2f);
+        Say("After " + Time.time.ToString("F1") + " s (" + TimeController.GetTime().ToString("HH:mm") + "), input "
+            + ApplicationOptions.InputType + ", system cursor shown " + Screen.showCursor + ": " + Garden(earth));
 
+        string statusFile = Application.persistentDataPath + "/Earth 2.worldstatus";
         Host.KeyDown(KeyCode.Escape);
         Host.Frame();
         Host.KeyUp(KeyCode.Escape);
         Host.Frame();
-        Say("Escape released: quit requested " + Host.QuitRequested + "; status saved to "
-            + Application.persistentDataPath + "/Earth 2.worldstatus: " + System.IO.File.Exists(Application.persistentDataPath + "/Earth 2.worldstatus") + ".");
+        Say("Escape released: quit " + Host.QuitRequested + "; garden saved to " + statusFile + ": " + File.Exists(statusFile)
+            + "; read back: " + Garden(new WorldStatus(earth.NumCells, "Earth 2")));
+        foreach (string e in Host.Errors) Say("Error: " + e);
         Host.Quit();
-        foreach (string e in Host.Log) Console.WriteLine("LOG " + e);
     }
 
     static void Say(string line)
@@ -67,28 +76,43 @@ public static class Program
         Console.WriteLine(line);
     }
 
-    static string Scene()
+    static string Built(WorldInstance wi)
     {
-        return string.Join(", ", Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.parent == null ? t.name : null)).Replace(", , ", ", ");
+        int rendVerts = 0;
+        foreach (WorldCell cell in wi.WorldCells) rendVerts += cell.rendererObj.GetComponent<MeshFilter>().sharedMesh.vertices.Length;
+        return wi.NumCells + " cells (" + rendVerts + " soil vertices, fill mesh of "
+            + wi.fillRendererObj.GetComponent<MeshFilter>().sharedMesh.vertices.Length + "), "
+            + wi.world2DCollisionMaker.GetComponentsInChildren<BoxCollider2D>().Length + " 2D and "
+            + wi.world3DCollisionMaker.GetComponentsInChildren<BoxCollider>().Length + " 3D colliders, sky ring of "
+            + wi.skyMaker.InstanceGameObject.GetComponent<MeshFilter>().sharedMesh.vertices.Length + " vertices, water "
+            + (wi.waterFGTop.IsInstantiated ? "built" : "missing");
     }
 
     static string Garden(WorldInstance world)
     {
-        int plants = 0, seeds = 0, wet = 0;
-        float scale = 0f, moisture = 0f;
-        foreach (WorldCellStatus cell in world.MyWorldStatus.CellStatus)
-        {
-            if (cell.PlantType != Guid.Empty) { plants++; scale += cell.PlantScale; }
-            if (cell.SeedType != Guid.Empty) seeds++;
-            if (cell.IsUnderWater) wet++;
-            moisture += cell.Moisture;
-        }
-        return plants + " plants (mean scale " + (plants > 0 ? scale / plants : 0f).ToString("F3") + "), " + seeds
-            + " seeds waiting, " + wet + " cells under water, mean moisture " + (moisture / world.NumCells).ToString("F3") + ".";
+        int shown = 0;
+        foreach (WorldCell cell in world.WorldCells) if (cell.MyPlant != null) shown++;
+        return Garden(world.MyWorldStatus) + " Plants standing in the cells: " + shown + ".";
     }
 
-    // ApplicationOptions and the objects beside it in the scene.
-    static ApplicationOptions AppSetup()
+    static string Garden(WorldStatus status)
+    {
+        int plants = 0, seeds = 0, stasis = 0;
+        float scale = 0f, health = 0f, moisture = 0f;
+        foreach (WorldCellStatus cell in status.CellStatus)
+        {
+            if (cell.PlantType != Guid.Empty) { plants++; scale += cell.PlantScale; health += cell.PlantHealth; }
+            if (cell.SeedType != Guid.Empty) seeds++;
+            if (cell.SeedType != Guid.Empty && cell.SeedIsInStasis) stasis++;
+            moisture += cell.Moisture;
+        }
+        return plants + " plants (mean scale " + (scale / Math.Max(1, plants)).ToString("F3") + ", health "
+            + (health / Math.Max(1, plants)).ToString("F3") + "), " + seeds + " seeds (" + stasis + " in stasis), mean moisture "
+            + (moisture / status.NumCells).ToString("F3") + ".";
+    }
+
+    // ApplicationOptions and the objects beside it.
+    static void AppSetup()
     {
         GameObject app = new GameObject("Application Options");
         app.SetActive(false);
@@ -97,8 +121,7 @@ public static class Program
         options.platform = PlatformType.PCMac;
         options.gameMode = GameMode.Normal;
         options.plantGrowthMode = PlantGrowthMode.Normal;
-        PerformanceOptions performance = app.AddComponent<PerformanceOptions>();
-        performance.targetFPS = 60;
+        app.AddComponent<PerformanceOptions>().targetFPS = 60;
         app.AddComponent<QuitOnKey>().key = KeyCode.Escape;
         app.AddComponent<ImmersiveModeInitializer>();
         app.SetActive(true);
@@ -108,18 +131,33 @@ public static class Program
         mainCamera.AddComponent<Camera>();
         GameObject introCamera = new GameObject("Intro Camera");
         introCamera.AddComponent<Camera>();
-        GameObject loader = new GameObject("The Great Loader");
-        loader.AddComponent<TheGreatLoader>().introCameraRef = introCamera.camera;
+        new GameObject("The Great Loader").AddComponent<TheGreatLoader>().introCameraRef = introCamera.camera;
 
         GameObject tutorials = new GameObject("Tutorials");
         tutorials.SetActive(false);
-        PlayMakerFSM mobile = tutorials.AddComponent<PlayMakerFSM>();
-        PlayMakerFSM pc = tutorials.AddComponent<PlayMakerFSM>();
         ActivateFSMBasedOnPlatform byPlatform = tutorials.AddComponent<ActivateFSMBasedOnPlatform>();
-        byPlatform.fsmMobile = mobile;
-        byPlatform.fsmPC = pc;
+        byPlatform.fsmMobile = tutorials.AddComponent<PlayMakerFSM>();
+        byPlatform.fsmPC = tutorials.AddComponent<PlayMakerFSM>();
         tutorials.SetActive(true);
-        return options;
+    }
+
+    // The UI root that the UI issue fills: its camera, the PC cursor and the debug menu's garden buttons.
+    static GameObject DebugButtons()
+    {
+        GameObject root = new GameObject("UI Root");
+        root.AddComponent<UIRoot>();
+        GameObject uiCamera = Child(root, "UI Camera");
+        uiCamera.AddComponent<Camera>();
+        uiCamera.AddComponent<UICamera>();
+        GameObject cursor = Child(root, "Cursor");
+        ManageCursor manageCursor = cursor.AddComponent<ManageCursor>();
+        manageCursor.cursorSprite = cursor.AddComponent<UISprite>();
+        manageCursor.root = root.GetComponent<UIRoot>();
+        Child(root, "Make Garden Huge").AddComponent<DebugMakeGardenHuge>();
+        Child(root, "Reset Garden").AddComponent<NGUIButtonResetGarden>();
+        GameObject water = Child(root, "Water World");
+        water.AddComponent<DebugWaterWorld>();
+        return water;
     }
 
     static void RecyclingCentres(GameObject earth2)
@@ -132,17 +170,44 @@ public static class Program
             Centre("RC_SoilSound" + i, Host.NewPrefab("Soil Sound " + i));
             Centre("RC_SoilSoundNormal" + i, Host.NewPrefab("Soil Sound Normal " + i));
         }
+
+        // The plant prefabs the species name: a meshed root with its branch instantiator, a maple leaf, a simple flower.
+        GameObject root = Host.NewPrefab("Plant Root Meshed");
+        PlantRootMeshed meshed = root.AddComponent<PlantRootMeshed>();
+        meshed.plantBranchInstantiator = Child(root, "Branches").AddComponent<PlantBranchInstantiator>();
+        meshed.plantBranchInstantiator.materials = new[] { Host.NewMaterial("Plant Trunk") };
+        Centre("RC_PlantBudRootsMeshed", root);
+        GameObject leaf = Host.NewPrefab("Plant Leaf Maple");
+        PlantBudLeaf budLeaf = leaf.AddComponent<PlantBudLeaf>();
+        budLeaf.leafSprites = new[] { Child(leaf, "Leaf").AddComponent<SpriteRelativeScaler>() };
+        Centre("RC_PlantLeaf_01_Maple", leaf);
+        GameObject flower = Host.NewPrefab("Plant Flower Simple");
+        PlantBudFlower budFlower = flower.AddComponent<PlantBudFlower>();
+        budFlower.bloomObj = Child(flower, "Bloom");
+        budFlower.budObj = Child(flower, "Bud");
+        budFlower.flowerColourASprites = new[] { budFlower.bloomObj.AddComponent<SpriteRelativeScaler>() };
+        budFlower.flowerColourBSprites = new[] { budFlower.budObj.AddComponent<SpriteRelativeScaler>() };
+        budFlower.stemColourSprites = new SpriteRelativeScaler[0];
+        budFlower.flowerGlowSprite = new[] { Child(budFlower.bloomObj, "Glow").AddComponent<SpriteRelativeScaler>() };
+        budFlower.mySphereCollider = flower.AddComponent<SphereCollider>();
+        Centre("RC_PlantBudFlower_01_Simple", flower);
     }
 
-    static RecyclingCentre Centre(string rcName, GameObject prefab)
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    static void Centre(string rcName, GameObject prefab)
     {
         RecyclingCentre centre = new GameObject(rcName).AddComponent<RecyclingCentre>();
         centre.prefab = prefab.GetComponent<RecycleableItem>() ?? prefab.AddComponent<RecycleableItem>();
-        return centre;
     }
 
-    // The world prefab: terrain description and noise, defaults, sky and water, built in the editor by the
-    // builder's check boxes.
+    // The world prefab: terrain description and noise, the default garden, sky and water, built in the editor by
+    // the builder's check boxes.
     static GameObject Earth2Prefab()
     {
         GameObject world = Host.NewPrefab("Earth 2");
@@ -161,11 +226,11 @@ public static class Program
         terrain.terrainMaterial.SetColor("_BaseTerrainColour", new Color(0.45f, 0.3f, 0.2f));
         terrain.terrainFillMaterial = Host.NewMaterial("Terrain Fill");
 
+        // The lists as the component's Reset fills them: Land Plant 01 to 90.
         WorldDefaults defaults = world.AddComponent<WorldDefaults>();
-        List<string> names = new List<string>();
-        for (int i = 1; i <= 30; i++) names.Add("Land Plant " + i.ToString("00"));
-        defaults.preplantedPlantNames = names.ToArray();
-        defaults.stasisSeedPlantNames = names.ToArray();
+        defaults.preplantedPlantNames = new string[90];
+        for (int i = 0; i < 90; i++) defaults.preplantedPlantNames[i] = "Land Plant " + (i + 1).ToString("00");
+        defaults.stasisSeedPlantNames = defaults.preplantedPlantNames;
 
         WorldInstance wi = world.AddComponent<WorldInstance>();
         wi.worldName = "Earth 2";
@@ -173,9 +238,7 @@ public static class Program
         wi.myDefaults = defaults;
         wi.defaultGardenIfNotLoaded = true;
 
-        GameObject sky = new GameObject("Sky");
-        sky.transform.parent = world.transform;
-        wi.skyMaker = sky.AddComponent<WorldSkyInstantiator>();
+        wi.skyMaker = Child(world, "Sky").AddComponent<WorldSkyInstantiator>();
         wi.skyMaker.material = Host.NewMaterial("Sky");
         wi.waterFGFill = Water(world, "Water FG Fill", terrain.waterLevel - 20f, 20f, -1f);
         wi.waterFGTop = Water(world, "Water FG Top", terrain.waterLevel - 1f, 1f, -1.1f);
@@ -191,8 +254,7 @@ public static class Program
 
     static MeshInstantiator Water(GameObject world, string name, float radius, float thickness, float z)
     {
-        GameObject water = new GameObject(name);
-        water.transform.parent = world.transform;
+        GameObject water = Child(world, name);
         water.transform.localPosition = new Vector3(0f, 0f, z);
         RingsMB rings = water.AddComponent<RingsMB>();
         rings.segments = rings.includedSegments = 240;

@@ -16,7 +16,6 @@ public class StartTests
         options.targetFPS = 30;
         options.platform = PlatformType.PCMac;
         options.startingUniverseRhythm = 0.5f;
-        options.worldAlwaysHealthy = true;
         app.AddComponent<PerformanceOptions>().targetFPS = 30;
         app.AddComponent<QuitOnKey>();
         app.AddComponent<ImmersiveModeInitializer>();
@@ -56,7 +55,6 @@ public class StartTests
         Assert.True(Screen.lockCursor);
         Assert.Equal(new Vector3(1024f, 512f, 0f), cursor.transform.localPosition);
         Assert.Same(earth, Universe.FindWorldByName("Earth 2"));
-        Assert.All(earth.MyWorldStatus.CellStatus, c => Assert.Equal(1f, c.Moisture));
 
         Host.JoystickNames = new[] { "Generic USB Joystick", "Controller (Xbox 360 For Windows)" };
         loader.SendMessage("MakeCameraBlind", true);

@@ -8,11 +8,14 @@ using Xunit;
 public class WorldTests
 {
     // A fresh scene with no world registered: the universe keeps its worlds in statics, and the game's own
-    // DeregisterWorldInstance takes them out.
+    // DeregisterWorldInstance takes them out; the folk lists and the options the game keeps in statics are cleared.
     internal static void ResetScene()
     {
         foreach (WorldInstance wi in Universe.AllWorldInstances.ToArray()) Universe.DeregisterWorldInstance(wi);
         Host.Reset();
+        Folk.MasterDriver.Clear();
+        Folk.MasterFolkList.Clear();
+        ApplicationOptions.WorldAlwaysHealthy = false;
         TimeController.SetTimeRate(288f);
     }
 
@@ -56,15 +59,16 @@ public class WorldTests
         return wi;
     }
 
-    // Species saved at run time by the game's own PlantProperties into the player's folder, then the database
-    // loaded afresh (it loads once a session and has no way to forget: its flag is cleared by reflection).
+    // Species without leaves or flowers, whose roots come from "RC_Roots", saved at run time by the game's own
+    // PlantProperties into the player's folder; the database then loads afresh (it loads once a session and has no
+    // way to forget: its flag is cleared by reflection).
     internal static PlantProperties[] Species(int count)
     {
         PlantProperties[] species = new PlantProperties[count];
         for (int i = 0; i < count; i++)
         {
             species[i] = PlantProperties.NewPlant();
-            species[i].plantName = "Land Plant " + (i + 1).ToString("00");
+            species[i].plantName = "Test Plant " + i;
             species[i].recyclingCentreRoots = "RC_Roots";
             species[i].leafiness = 0;
             species[i].maxFlowers = 0;
@@ -98,6 +102,12 @@ public class WorldTests
         earth.MyWorldStatus.CellStatus[3].ForcePlant(species[0].guid, 0.5f);
         earth.MyWorldStatus.CellStatus[7].TryToPlaceSeed(species[0].guid, true, true);
         earth.ReceiveLifeRadiation(5, earth.WorldCells[5].RootPosition, 1f, 7f);
+        GameObject driver = new GameObject("Driver");
+        driver.SetActive(false);
+        driver.AddComponent<Rigidbody>();
+        driver.AddComponent<FloatingFolk>().IsDriver = true;
+        driver.transform.position = earth.WorldCells[5].RootPosition * 1.2f;
+        driver.SetActive(true);
         Host.Frames(earth.NumCells);
 
         PlantRoot plant = earth.WorldCells[3].MyPlant;
@@ -108,6 +118,7 @@ public class WorldTests
         Assert.InRange(earth.WorldCells[5].MyCellStatus.Moisture, 0.99f, 1f);
         Assert.InRange(earth.WorldCells[6].MyCellStatus.Moisture, 0.01f, 0.99f);
         Assert.Equal(0f, earth.WorldCells[0].MyCellStatus.Moisture);
+        Assert.InRange(earth.WorldCells[5].AnimatedNutrition, 0.1f, 0.3f);
         Assert.Empty(Host.Errors);
     }
 
@@ -152,6 +163,38 @@ public class WorldTests
         RaycastHit hit;
         Assert.True(Physics.Raycast(new Ray(new Vector3(0f, 30f, 0f), Vector3.down), out hit, 40f, 1 << LayerMask.NameToLayer("Terrain")));
         Assert.InRange((hit.point - live.SampleSurfacePointWorld(Vector3.up)).magnitude, 0f, 0.1f);
+        Assert.Empty(Host.Errors);
+    }
+
+    // The older cell geometry (nothing in the game adds it any more): its coroutines trace the cell and build a fan
+    // mesh and a collision strip; moisture then reaches the fan's second UVs.
+    [Fact]
+    public void CellGeometryCoroutinesBuildAFanAndACollisionStrip()
+    {
+        ResetScene();
+        WorldInstance earth = StartWorld(WorldPrefab("Earth 2", 10f, 9.9f));
+        WorldCell cell = earth.WorldCells[2];
+        GameObject rendObj = new GameObject("Rend"), colObj = new GameObject("Col");
+        WorldCellGeom geom = cell.gameObject.AddComponent<WorldCellGeom>();
+        geom.MyWorldCell = cell;
+        geom.StartAngle = cell.GetStartAngle();
+        geom.EndAngle = cell.GetEndAngle();
+        geom.StartCoroutine(geom.PrepGeomData());
+        Host.Frames(2);
+        geom.StartCoroutine(geom.MakeMeshes(rendObj, colObj));
+
+        float arc = 10f * 2 * Mathf.PI * (Mathf.DeltaAngle(geom.StartAngle, geom.EndAngle) / 360f);
+        int rendSteps = (int)(arc / 0.25f), colSteps = (int)(arc / 0.75f);
+        Mesh fan = rendObj.GetComponent<MeshFilter>().sharedMesh, strip = colObj.GetComponent<MeshFilter>().sharedMesh;
+        Assert.Equal(2 * rendSteps + 1, fan.vertices.Length);
+        Assert.Equal(9 * (rendSteps - 1), fan.triangles.Length);
+        Assert.Equal(2 * colSteps, strip.vertices.Length);
+        Assert.Equal(6 * (colSteps - 1), strip.triangles.Length);
+        earth.MyWorldStatus.CellStatus[2].Moisture = 1f;
+        cell.RefreshCellInstance_Occasional_Unanimated();
+        geom.UpdateMoisture(earth.MyWorldStatus, 2);
+        Assert.Equal(0.5f, fan.uv2[1].y, 4);
+        Assert.InRange(fan.uv2[rendSteps].y, 0.95f, 1f);
         Assert.Empty(Host.Errors);
     }
 
@@ -239,7 +282,7 @@ public class WorldTests
         Assert.True(cells[6].SeedIsInStasis);
         Assert.InRange(cells[9].Moisture, 1f - 3.1f * 3600 * 0.00000096450617f, 1f - 3f * 3600 * 0.00000096450617f);
 
-        Host.Quit();
+        Host.Pause(true);
         Assert.True(File.Exists(Application.persistentDataPath + "/Earth 2.worldstatus"));
         WorldStatus back = new WorldStatus(earth.NumCells, "Earth 2");
         Assert.True(back.WasLoaded);
@@ -258,10 +301,9 @@ public class WorldTests
     }
 
     [Fact]
-    public void GardenButtonsWaterSeedAndResetTheCells()
+    public void GardenButtonsWaterSeedResetAndReplantTheCells()
     {
         ResetScene();
-        Species(30);
         GameObject prefab = WorldPrefab("Earth 2", 40f, 39.5f);
         WorldDefaults defaults = prefab.AddComponent<WorldDefaults>();
         defaults.preplantedPlantNames = new[] { "Land Plant 01", "Land Plant 02" };
@@ -286,10 +328,15 @@ public class WorldTests
         NGUIHost.Click(reset);
         int planted = Array.FindAll(cells, c => c.PlantType != Guid.Empty).Length;
         Assert.InRange(planted, 1, 5);
-        Assert.All(Array.FindAll(cells, c => c.PlantType != Guid.Empty), c => Assert.Equal(PlantDatabase.PropertiesByName["Land Plant 01"].guid == c.PlantType || PlantDatabase.PropertiesByName["Land Plant 02"].guid == c.PlantType, true));
+        Guid[] named = { PlantDatabase.PropertiesByName["Land Plant 01"].guid, PlantDatabase.PropertiesByName["Land Plant 02"].guid };
+        Assert.All(Array.FindAll(cells, c => c.PlantType != Guid.Empty), c => Assert.Contains(c.PlantType, named));
         Assert.InRange(Array.FindAll(cells, c => c.SeedIsInStasis).Length, 1, 4);
         Assert.All(cells, c => Assert.Equal(0f, c.Moisture));
         Assert.True(new WorldStatus(earth.NumCells, "Earth 2").WasLoaded);
+        GameObject replant = new GameObject("Reset Plants Button");
+        replant.AddComponent<DebugResetPlants>();
+        NGUIHost.Click(replant);
+        Assert.All(Array.FindAll(cells, c => c.PlantType != Guid.Empty), c => Assert.Equal(0.5f, c.PlantScale));
         Assert.Empty(Host.Errors);
     }
 
