@@ -9,9 +9,8 @@ public class World2DCollisionMaker : MonoBehaviour
         float mergeThresh = 0.9999f;
         int subdivisionsCircle = 1000;
         Vector3 prev = wi.SampleSurfacePointLocal(Vector3.up);
-        // 1000 samples around the circle at 0.36° apart. The one-degree/1000 here is a much
-        // smaller step than the others.
-        Vector3 curr = wi.SampleSurfacePointLocal(Quaternion.Euler(0, 0, 1f / subdivisionsCircle) * Vector3.up);
+        // 1000 samples around the circle at 0.36° apart.
+        Vector3 curr = wi.SampleSurfacePointLocal(Quaternion.Euler(0, 0, 360f / subdivisionsCircle) * Vector3.up);
         Vector3 end = prev;
         for (int s = 2; s <= subdivisionsCircle; s++)
         {

@@ -12,7 +12,7 @@ public class World3DCollisionMaker : MonoBehaviour
         float mergeThresh = 0.987f; // LOWER THIS if we get too many colliders
         int subdivisionsCircle = 1000;
         Vector3 start = wi.SampleSurfacePointLocal(Vector3.up);
-        Vector3 curr = wi.SampleSurfacePointLocal(Quaternion.Euler(0, 0, 1f / subdivisionsCircle) * Vector3.up);
+        Vector3 curr = wi.SampleSurfacePointLocal(Quaternion.Euler(0, 0, 360f / subdivisionsCircle) * Vector3.up);
         Vector3 end = start;
         Vector3 prevDir = (curr - start).normalized;
         for (int s = 2; s <= subdivisionsCircle; s++)

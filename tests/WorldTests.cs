@@ -154,6 +154,8 @@ public class WorldTests
         BoxCollider2D[] slabs = wi.world2DCollisionMaker.GetComponentsInChildren<BoxCollider2D>();
         float ring = 0f;
         foreach (BoxCollider2D slab in slabs) ring += slab.size.x;
+        Assert.All(slabs, slab => Assert.True(slab.size.x > 0.03f));
+        Assert.All(wi.world3DCollisionMaker.GetComponentsInChildren<BoxCollider>(), box => Assert.True(box.size.x > 0.03f));
         Assert.InRange(ring, 2 * Mathf.PI * 9f, 2 * Mathf.PI * 11f);
         int boxes = wi.world3DCollisionMaker.GetComponentsInChildren<BoxCollider>().Length;
         Assert.Contains("Created " + boxes + " colliders.", Host.Log);
