@@ -1,8 +1,8 @@
 // Stand-in for NGUI's Localization (3.0-era API): the current language's table of "key = value" lines, read from
-// that language's file, Assets/Resources/Languages/<language>.txt (named as Application.systemLanguage names it).
+// that language's file (a TextAsset named as Application.systemLanguage names the language; by default the files of
+// Assets/Resources/Languages).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 public class Localization : MonoBehaviour
@@ -12,8 +12,23 @@ public class Localization : MonoBehaviour
     // The language used until one is chosen.
     public string startingLanguage = "English";
 
+    [SerializeField]
+    TextAsset[] languageFiles;
+
     string language;
     Dictionary<string, string> table = new Dictionary<string, string>();
+
+    // The language files the scene lists; if it lists none, those loaded from Resources "Languages".
+    public TextAsset[] languages
+    {
+        get
+        {
+            if (languageFiles == null || languageFiles.Length == 0)
+                languageFiles = Array.ConvertAll(Resources.LoadAll("Languages", typeof(TextAsset)), o => (TextAsset)o);
+            return languageFiles;
+        }
+        set { languageFiles = value; }
+    }
 
     // The scene's Localization, made on a game object of its own if the scene has none.
     public static Localization instance
@@ -62,15 +77,15 @@ public class Localization : MonoBehaviour
     // Lines "key = value" (a literal \n in a value is a line break); blank lines and lines starting // are skipped.
     void Load(string name)
     {
-        string path = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Languages", name + ".txt");
-        if (!File.Exists(path))
+        TextAsset file = Array.Find(languages, a => a != null && a.name == name);
+        if (file == null)
         {
             Debug.LogWarning("Localization: no language file for " + name);
             if (language == null) language = "";
             return;
         }
         Dictionary<string, string> lines = new Dictionary<string, string>();
-        foreach (string line in File.ReadAllLines(path))
+        foreach (string line in file.text.Split('\n'))
         {
             int eq = line.IndexOf('=');
             if (eq <= 0 || line.TrimStart().StartsWith("//")) continue;

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UILabel (3.0-era API): a widget drawing a text in a bitmap font.
+// Stand-in for NGUI's UILabel (3.0-era API): a widget drawing a text in a bitmap font or a dynamic (TrueType) font.
 using UnityEngine;
 
 public class UILabel : UIWidget
@@ -7,6 +7,10 @@ public class UILabel : UIWidget
     string textValue = "";
     [SerializeField]
     UIFont fontValue;
+    [SerializeField]
+    Font trueTypeFontValue;
+    [SerializeField]
+    int fontSizeValue = 16;
 
     public string text
     {
@@ -18,5 +22,25 @@ public class UILabel : UIWidget
     {
         get { return fontValue; }
         set { fontValue = value; changed = true; }
+    }
+
+    public Font trueTypeFont
+    {
+        get { return trueTypeFontValue; }
+        set { trueTypeFontValue = value; changed = true; }
+    }
+
+    // The dynamic font's size in pixels.
+    public int fontSize
+    {
+        get { return fontSizeValue; }
+        set { fontSizeValue = value; changed = true; }
+    }
+
+    // Fits the object's box collider, if it has one, to the label's size, so touches find it where it is drawn.
+    public void ResizeCollider()
+    {
+        BoxCollider box = GetComponent<BoxCollider>();
+        if (box != null) box.size = new Vector3(width, height, box.size.z);
     }
 }
