@@ -255,8 +255,7 @@ static class EventTestScene
     public static void Clear()
     {
         const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-        typeof(Universe).GetField("allWorldInstances", flags).SetValue(null, new List<WorldInstance>());
-        typeof(Universe).GetField("worldInstancesByName", flags).SetValue(null, new Dictionary<string, WorldInstance>());
+        TestScene.ClearUniverse();
         typeof(PlantDatabase).GetField("isLoaded", flags).SetValue(null, false);
         Universe.MyEventSaveData = null;
         ShuStateSaveData.MyShuStateSaveData = null;

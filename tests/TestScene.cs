@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 // Builds the pieces a scene file would hold, for the tests.
@@ -10,5 +12,14 @@ public static class TestScene
         RecyclingCentre centre = new GameObject(rcName).AddComponent<RecyclingCentre>();
         centre.prefab = prefab.GetComponent<RecycleableItem>() ?? prefab.AddComponent<RecycleableItem>();
         return centre;
+    }
+
+    // The universe keeps its worlds in statics, and a world destroyed without deregistering keeps its name there
+    // (FindNearestWorldInstance prunes only the list): both are emptied here by reflection.
+    public static void ClearUniverse()
+    {
+        const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+        typeof(Universe).GetField("allWorldInstances", flags).SetValue(null, new List<WorldInstance>());
+        typeof(Universe).GetField("worldInstancesByName", flags).SetValue(null, new Dictionary<string, WorldInstance>());
     }
 }

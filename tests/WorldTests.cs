@@ -7,11 +7,10 @@ using Xunit;
 // The world: its runtime (J02), geometry build (J03), surface sampling (J04), garden and save (J05).
 public class WorldTests
 {
-    // A fresh scene with no world registered: the universe keeps its worlds in statics, and the game's own
-    // DeregisterWorldInstance takes them out; the folk lists and the options the game keeps in statics are cleared.
+    // A fresh scene with no world registered; the folk lists and the options the game keeps in statics are cleared.
     internal static void ResetScene()
     {
-        foreach (WorldInstance wi in Universe.AllWorldInstances.ToArray()) Universe.DeregisterWorldInstance(wi);
+        TestScene.ClearUniverse();
         Host.Reset();
         Folk.MasterDriver.Clear();
         Folk.MasterFolkList.Clear();
