@@ -25,4 +25,10 @@ public class UIRoot : MonoBehaviour
         if (height > maximumHeight) return (float)maximumHeight / height;
         return 1f;
     }
+
+    // The same, for the screen as it is now.
+    public float pixelSizeAdjustment
+    {
+        get { return GetPixelSizeAdjustment(Screen.height); }
+    }
 }
