@@ -32,7 +32,7 @@ public class TiltTests
 
     // A tilted device, read by the scene's Accelerometer2DGravity, and the things it moves (the scene keeps them
     // inactive until set, as a loaded scene would hand them their fields).
-    static GameObject TiltScene(out AccelGrav2DOffsetter offsetter, out PlanerBlackHole hole, out AccelGrav2DRotater rotater)
+    static SimpleMover TiltScene(out AccelGrav2DOffsetter offsetter, out PlanerBlackHole hole, out AccelGrav2DRotater rotater)
     {
         new GameObject("Tilt").AddComponent<Accelerometer2DGravity>();
         offsetter = new GameObject("Background").AddComponent<AccelGrav2DOffsetter>();
@@ -42,7 +42,9 @@ public class TiltTests
         hole = holeObject.AddComponent<PlanerBlackHole>();
         holeObject.AddComponent<AccelGrav2DOffsetterBlackHole>();
         rotater = new GameObject("Leaf").AddComponent<AccelGrav2DRotater>();
-        return holeObject;
+        GameObject mover = new GameObject("Mover");
+        mover.AddComponent<AccelGrav2DOffsetterSM>();
+        return mover.AddComponent<SimpleMover>();
     }
 
     [Fact]
@@ -53,7 +55,7 @@ public class TiltTests
         AccelGrav2DOffsetter offsetter;
         PlanerBlackHole hole;
         AccelGrav2DRotater rotater;
-        TiltScene(out offsetter, out hole, out rotater);
+        SimpleMover mover = TiltScene(out offsetter, out hole, out rotater);
 
         Host.RunSeconds(8f);
 
@@ -61,6 +63,8 @@ public class TiltTests
         Near(new Vector3(96f, -192f, 0f), offsetter.transform.position, 0.5f);
         Near(new Vector3(96f, -192f, 0f), hole.targetPosition);
         Near(new Vector3(96f, -192f, 0f), hole.transform.position, 0.5f);
+        Near(new Vector3(96f, -192f, 0f), mover.TargetMovePoint);
+        Near(new Vector3(96f, -192f, 0f), mover.transform.position, 0.5f);
         // Turned to the tilt's angle from straight down: 36.87 degrees.
         Assert.InRange(rotater.transform.eulerAngles.z, 36.6f, 36.87f);
     }
