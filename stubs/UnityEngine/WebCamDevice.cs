@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WebCamDevice: a camera device as the host sets them (Host.SetWebCamDevices).
+// Stand-in for UnityEngine.WebCamDevice: a camera device as the host sets them (Host.AddWebCamDevice).
 namespace UnityEngine
 {
     public struct WebCamDevice
