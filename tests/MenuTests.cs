@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
@@ -125,11 +124,11 @@ public class MenuTests
         Assert.Equal(0, Universe.MyEventSaveData.TiltTutDisplayCount);
         Host.RunSeconds(6f);
         Assert.Equal("OnShowTutorialRight", rolling.ActiveStateName);
-        Tilt(1f);
-        Tilt(-1f);
-        Tilt(1f);
-        Tilt(-1f);
-        Assert.Equal(1, Universe.MyEventSaveData.TiltTutDisplayCount);
+
+        // A hint given up on after its kill time is hidden but not counted.
+        Host.RunSeconds(20f);
+        Assert.Equal("Hidden", rolling.ActiveStateName);
+        Assert.Equal(0, Universe.MyEventSaveData.TiltTutDisplayCount);
     }
 
     // Na's dialogue menu: the label the lines show on (clicked to advance), Na's portrait, and the menu's FSM, which
