@@ -177,7 +177,7 @@ public class TwinklyStarsRandPlacement : MonoBehaviour
         {
             posX = Random.Range(c.bounds.min.x, c.bounds.max.x);
             posY = Random.Range(c.bounds.min.y, c.bounds.max.y);
-            GameObject obj = Instantiate(starPrefab, this.transform.position + new Vector3(posX, posY, 0), Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(starPrefab, new Vector3(posX, posY, this.transform.position.z), Quaternion.identity) as GameObject;
             // The stars are parented so they move and get destroyed with this object.
             obj.transform.parent = this.transform;
         }
