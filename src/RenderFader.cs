@@ -82,7 +82,7 @@ public class RenderFader : StartUpShutDownBehaviour
     public void BeginNewTransition(float time, Color newTargetColour)
     {
         // We want to fade from this colour (current).
-        colourAtTransitionStart = renderer.material.color;
+        colourAtTransitionStart = objectToFade.renderer.material.GetColor(colourPropertyName);
         targetColour = newTargetColour;
         transitionTime = time;
         transitionTimer = time;

@@ -217,9 +217,11 @@ namespace UnityEngine
             animation.AddClip(name);
         }
 
-        // How long a particle system plays: its duration, whether it loops, the lifetime of its particles.
-        public static void SetParticleTiming(ParticleSystem system, float duration, bool loop, float startLifetime)
+        // How long a particle system plays: its duration, whether it loops, the lifetime of its particles; and whether
+        // it starts as its object becomes active.
+        public static void SetParticleTiming(ParticleSystem system, float duration, bool loop, float startLifetime, bool playOnAwake = true)
         {
+            system.playOnAwake = playOnAwake;
             system.duration = duration;
             system.loop = loop;
             system.startLifetime = startLifetime;

@@ -152,6 +152,7 @@ namespace UnityEngine
             {
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b != null && !b.destroyed) Wake(b);
+                else if (c is ParticleSystem) ((ParticleSystem)c).Awaken();
             }
             foreach (Transform child in go.transform.ChildrenSnapshot()) WakeTree(child.gameObject);
         }
