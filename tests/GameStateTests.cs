@@ -89,6 +89,7 @@ public class GameStateTests
         Press(KeyCode.Escape);
         NGUIHost.Click(quitApp.yesButton.gameObject);
         Assert.True(Host.QuitRequested);
+        GameState.inputMode = GameState.InputMode.ShuControl;
     }
 
     [Fact]
@@ -131,6 +132,7 @@ public class GameStateTests
         Assert.Equal(GameState.ShuCurrentPower.None, GameState.shuCurrentPower);
         Assert.True(shuCam.camera.enabled);
         TimeController.SetTimeRate(288);
+        GameState.uiTouchMode = GameState.UITouchMode.TouchCharge;
     }
 
     [Fact]
@@ -182,5 +184,6 @@ public class GameStateTests
         Host.Acceleration = new Vector3(-s, -c, 0f);
         Host.Frames(2);
         Assert.Equal(1, Universe.MyEventSaveData.TiltTutDisplayCount);
+        ApplicationOptions.InputType = InputType.Keyboard;
     }
 }

@@ -308,6 +308,7 @@ public class MenuTests
         Assert.True(open.leftSide.activeSelf && open.rightSide.activeSelf);
         Assert.True(NGUIHost.Click(open.closeButton.gameObject));
         Assert.False(open.leftSide.activeSelf || open.rightSide.activeSelf);
+        ApplicationOptions.GameMode = GameMode.Normal;
     }
 
     static void Press(KeyCode key)
