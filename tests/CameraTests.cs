@@ -22,12 +22,6 @@ public class CameraTests
         return shu;
     }
 
-    // The universe keeps its worlds in statics; its own DeregisterWorldInstance takes them out.
-    static void ClearWorlds()
-    {
-        foreach (WorldInstance wi in Universe.AllWorldInstances.ToArray()) Universe.DeregisterWorldInstance(wi);
-    }
-
     // A world whose cells the editor has built, as the scene holds it; it loads itself on its first frame.
     static WorldInstance World(string name, Vector3 centre, float radius)
     {
@@ -61,7 +55,7 @@ public class CameraTests
     [Fact]
     public void CameraRigFollowsAndZoomsOnShuAndMovesToThePlanetItFliesTo()
     {
-        ClearWorlds();
+        TestScene.ClearUniverse();
         Host.Reset();
         World("Earth 2", Vector3.zero, 60f);
         World("Moon", new Vector3(300f, 0f, 0f), 30f);
@@ -96,7 +90,7 @@ public class CameraTests
         Assert.InRange(onScreen.x, 0f, 1f);
         Assert.InRange(onScreen.y, 0f, 1f);
         Assert.True(camera.transform.localPosition.z < -80f);
-        ClearWorlds();
+        TestScene.ClearUniverse();
     }
 
     [Fact]
