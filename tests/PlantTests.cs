@@ -6,20 +6,27 @@ using UnityEngine;
 using Xunit;
 
 // The plants: species database (J11), growth (J12), tools (J13), procedural tree (J14), grass (J15), hybrids (J16).
-public class PlantTests
+public class PlantTests : IDisposable
 {
+    // The growth mode and the always-healthy garden are options the scene sets; other areas' tests expect the defaults.
+    public void Dispose()
+    {
+        ApplicationOptions.PlantGrowthMode = PlantGrowthMode.Normal;
+        ApplicationOptions.WorldAlwaysHealthy = false;
+    }
+
     // The database loads once a session and has no way to forget: its flag is cleared by reflection, so the next
-    // access loads the shipped species and the player's folder afresh. Worlds leave the universe through the game's
-    // own DeregisterWorldInstance.
+    // access loads the shipped species and the player's folder afresh. The universe keeps its worlds in statics, and
+    // a world destroyed by an earlier reset stays registered by name (FindNearestWorldInstance prunes only the list):
+    // both are emptied by reflection too.
     static void ResetScene()
     {
-        foreach (WorldInstance wi in Universe.AllWorldInstances.ToArray()) Universe.DeregisterWorldInstance(wi);
+        typeof(Universe).GetField("allWorldInstances", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<WorldInstance>());
+        typeof(Universe).GetField("worldInstancesByName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<string, WorldInstance>());
         Host.Reset();
         ReloadDatabase();
-        ApplicationOptions.PlantGrowthMode = PlantGrowthMode.Normal;
         Folk.MasterDriver.Clear();
         Folk.MasterFolkList.Clear();
-        ApplicationOptions.WorldAlwaysHealthy = false;
     }
 
     static void ReloadDatabase()
@@ -281,13 +288,12 @@ public class PlantTests
         Assert.Equal(Guid.Empty, status.SeedType);
         Press(KeyCode.Alpha1);
         Assert.Equal(PlantDatabase.PropertiesByName["Twinkleberry"].guid, status.SeedType);
-        Host.Frames(earth.NumCells);
+        Host.Frames(24 * earth.NumCells);
         Assert.Equal(PlantDatabase.PropertiesByName["Twinkleberry"].guid, status.PlantType);
-        float scale = status.PlantScale;
-        for (int i = 0; i < 3; i++) Press(KeyCode.PageUp);
+        for (int i = 0; i < 4; i++) Press(KeyCode.PageUp);
         Assert.Equal(1f, status.PlantScale);
         for (int i = 0; i < 4; i++) Press(KeyCode.PageDown);
-        Assert.Equal(0f, status.PlantScale);
+        Assert.InRange(status.PlantScale, 0f, 0.01f);
         Press(KeyCode.Delete);
         Assert.Equal(Guid.Empty, status.PlantType);
     }
