@@ -273,7 +273,7 @@ public class PlantTests : IDisposable
         TestScene.Centre("RC_Sprout", Host.NewPrefab("Sprout"));
         WorldInstance earth = World("Earth 2", 10f, 5f);
         GameObject shu = new GameObject("Shu");
-        shu.AddComponent<Rigidbody>();
+        shu.AddComponent<Rigidbody>().isKinematic = true;
         FloatingFolk folk = shu.AddComponent<FloatingFolk>();
         folk.CheaperHeightCheck = true;
         shu.transform.position = earth.WorldCells[4].transform.position * 1.2f;
