@@ -9,6 +9,14 @@ public class FrameAnimationHandler : CharacterAnimationHandler
     public AnimationHandler animationHandler;
     public string clipName;
 
+    /// <summary>
+    /// A frame stays hidden until its facing direction shows it.
+    /// </summary>
+    void Start()
+    {
+        FinaliseShowHide();
+    }
+
     public override void FinaliseShowHide()
     {
         foreach (Renderer r in GetComponentsInChildren<Renderer>())

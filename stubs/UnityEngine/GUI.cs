@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.GUI (immediate-mode GUI): nothing is drawn; buttons are never clicked, sliders keep
-// their value, a window's contents are laid out (its function called) where it stands.
+// Stand-in for UnityEngine.GUI (immediate-mode GUI): nothing is drawn; a button is clicked only when the host clicks
+// it (Host.ClickGUIButton), sliders keep their value, a window's contents are laid out (its function called) where it stands.
 namespace UnityEngine
 {
     public class GUI
@@ -16,9 +16,14 @@ namespace UnityEngine
         {
         }
 
+        // The text of the button the host clicks during this frame.
+        internal static string clicked;
+
         public static bool Button(Rect position, string text)
         {
-            return false;
+            if (clicked == null || clicked != text) return false;
+            clicked = null;
+            return true;
         }
 
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)

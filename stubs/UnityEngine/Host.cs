@@ -114,6 +114,13 @@ namespace UnityEngine
             Messages.Send(b, "OnTrigger" + phase, ca);
         }
 
+        // Runs one frame in which the immediate-mode GUI button showing text is clicked, if an OnGUI draws it then.
+        public static void ClickGUIButton(string text)
+        {
+            GUI.clicked = text;
+            try { Frame(); } finally { GUI.clicked = null; }
+        }
+
         // A blank clip of the given length.
         public static AudioClip NewAudioClip(string name, float seconds, int frequency = 44100, int channels = 2)
         {
