@@ -181,6 +181,7 @@ public class ShuLongTail : Folk
 		else if (Control_Charge_Just_Released)
 		{
 			Unfreeze();
+			MyJumpState = JumpState.LookingToJump;
 			QueueEvent("OnChargeRelease");
 			// Releasing arms the jump window. The charge is kept in jumpNormalisedCharge because
 			// _chargeTime is cleared.

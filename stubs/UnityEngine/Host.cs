@@ -200,6 +200,13 @@ namespace UnityEngine
             return new Material(name);
         }
 
+        // The float a material hands its shader under the name (0 when never set), as the renderer reads it.
+        public static float MaterialFloat(Material material, string propertyName)
+        {
+            float value;
+            return material.floats.TryGetValue(propertyName, out value) ? value : 0f;
+        }
+
         // A clip of the given name on the animation component, as a scene file would hold it.
         public static void AddAnimationClip(Animation animation, string name)
         {

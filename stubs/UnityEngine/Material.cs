@@ -7,7 +7,7 @@ namespace UnityEngine
     public class Material : Object
     {
         Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
+        internal Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
