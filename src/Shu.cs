@@ -129,6 +129,7 @@ public class Shu : Folk
 	{
 		// A blossom yields a twelfth of its nitro value. For example, blossomNitro 0.6 adds 0.05.
 		NitroStored = Mathf.Clamp(NitroStored + bloss.ThePlantProperties.blossomNitro / BLOSSOMS_MAX, 0, NITRO_MAX_STORED);
+		blossoms[--blossomsNextFree].FreeSeed();
 		
 		bloss.MyRecycleableItem.ShutDownRecycleable();
 	}

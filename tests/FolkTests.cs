@@ -53,6 +53,23 @@ public class FolkTests
         return go.AddComponent<T>();
     }
 
+    // The human input controller as the main scene holds it ("Controller - Ball Human Input", with its Entity, whose
+    // label a scene file holds as an empty string). It is made before the folk it steers, so it reads the input
+    // first in each frame; Steer then gives it its folk.
+    internal static FolkControllerHumanInput HumanInput()
+    {
+        GameObject go = new GameObject("Controller - Ball Human Input");
+        go.SetActive(false);
+        go.AddComponent<Entity>().uniqueLabel = "";
+        return go.AddComponent<FolkControllerHumanInput>();
+    }
+
+    internal static void Steer(FolkControllerHumanInput input, Folk folk)
+    {
+        input.manualFolkAssignment = folk;
+        input.gameObject.SetActive(true);
+    }
+
     // A point resting on a cell's collision box, by the given height.
     internal static Vector3 Above(WorldCell cell, float height)
     {
@@ -94,12 +111,18 @@ public class FolkTests
         turtle.transform.rotation = Quaternion.Euler(0f, 0f, -60f);
         turtle.gameObject.AddComponent<KeepRelicUpright>().rotationSpeed = 90f;
         turtle.gameObject.SetActive(true);
+        GameObject story = new GameObject("Turtle Story Actor");
+        story.SetActive(false);
+        story.AddComponent<Entity>().uniqueLabel = "";
+        story.AddComponent<FolkControllerEntity>().manualFolkAssignment = turtle;
+        story.SetActive(true);
 
         Host.RunSeconds(1f);
 
         GiraffeFolk giraffe = (GiraffeFolk)Folk.MasterFolkList.Find(f => f is GiraffeFolk);
         FolkControllerPlayMaker controller = Object.FindObjectOfType<FolkControllerPlayMaker>();
         Assert.Contains(turtle, Folk.MasterFolkList);
+        Assert.Same(turtle.gameObject, story.GetComponent<Entity>().controlRoot);
         Assert.Same(giraffe, controller.MyFolk);
         Assert.Same(earth, giraffe.LastNearestWorld);
         Assert.True(giraffe.InAtmosphere);
@@ -114,6 +137,51 @@ public class FolkTests
         Assert.Equal("Met Someone", controller.GetComponent<PlayMakerFSM>().ActiveStateName);
         Assert.Same(turtle.gameObject, controller.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmGameObject("lastFolkCollidedWith").Value);
         Assert.Equal("Bumped", giraffe.GetComponent<PlayMakerFSM>().ActiveStateName);
+    }
+
+    [Fact]
+    public void HumanInputBecomesControlsOnlyWhileShuHasControl()
+    {
+        ResetScene();
+        FolkControllerHumanInput input = HumanInput();
+        GiraffeFolk folk = NewFolk<GiraffeFolk>("Giraffe", Vector3.zero);
+        folk.gameObject.SetActive(true);
+        Steer(input, folk);
+        Host.Frame();
+        Assert.Equal("Player", folk.tag);
+        Assert.Same(folk.gameObject, input.GetComponent<Entity>().controlRoot);
+
+        Host.Acceleration = new Vector3(3f, -1f, 0f);
+        Host.Frame();
+        Assert.False(folk.Control_Shake);
+        Host.Acceleration = new Vector3(-3f, -1f, 0f);
+        Host.Frame();
+        Assert.True(folk.Control_Shake);
+        float tilt = 20f * Mathf.Deg2Rad;
+        Host.Acceleration = new Vector3(Mathf.Sin(tilt), -Mathf.Cos(tilt), 0f);
+        Host.Frame();
+        Assert.False(folk.Control_Shake);
+        Assert.Equal(1f, folk.Control_HorizontalAxis, 3);
+        Host.SetAxis("Horizontal", -0.5f);
+        Host.Frame();
+        Assert.Equal(0.5f, folk.Control_HorizontalAxis, 3);
+        Host.SetAxis("Horizontal", 1f);
+        Host.Frame();
+        Assert.Equal(1f, folk.Control_HorizontalAxis);
+
+        Host.SetTouch(0, new Vector2(100f, 100f), Vector2.zero, TouchPhase.Began);
+        Host.Frame();
+        Assert.True(folk.Control_Charge);
+        Host.ButtonDown("Eat");
+        Host.Frame();
+        Assert.True(folk.Control_Eat);
+        Assert.False(folk.Control_Charge);
+
+        GameState.inputMode = GameState.InputMode.MenuControl;
+        Host.ButtonDown("Shake");
+        Host.Frame();
+        Assert.Equal(0f, folk.Control_HorizontalAxis);
+        Assert.False(folk.Control_Charge || folk.Control_Eat || folk.Control_Shake);
     }
 
     [Fact]

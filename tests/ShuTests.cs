@@ -52,12 +52,184 @@ public class ShuTests
         return instance;
     }
 
+    // A species whose plant, eaten, gives three blossoms worth a tenth of the nitro store each, saved at run time by
+    // the game's own PlantProperties into the player's folder; its roots and flowers from their recycling centres.
+    // The database loads once a session and has no way to forget: its flag is cleared by reflection.
+    static PlantProperties Species()
+    {
+        PlantProperties species = PlantProperties.NewPlant();
+        species.plantName = "Shu Test Bloom";
+        species.recyclingCentreRoots = "RC_Test Roots";
+        species.recyclingCentreFlowers = "RC_Test Blossom";
+        species.leafiness = 0;
+        species.maxFlowers = 0;
+        species.blossomsPerFlower = 3;
+        species.plantNitro = 0.2f;
+        species.blossomNitro = 1.2f;
+        species.minutesToFullSize = 200f;
+        species.SaveAsCustomPlant();
+        typeof(PlantDatabase).GetField("isLoaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        TestScene.Centre("RC_Test Roots", Host.NewPrefab("Roots")).prefab.gameObject.AddComponent<PlantRoot>();
+        GameObject blossom = Host.NewPrefab("Blossom");
+        PlantBudFlower flower = blossom.AddComponent<PlantBudFlower>();
+        flower.bloomObj = Child("Bloom", blossom.transform);
+        flower.budObj = Child("Bud", blossom.transform);
+        flower.mySphereCollider = blossom.AddComponent<SphereCollider>();
+        flower.flowerColourASprites = flower.flowerColourBSprites = flower.stemColourSprites = flower.flowerGlowSprite = new SpriteRelativeScaler[0];
+        TestScene.Centre("RC_Test Blossom", blossom);
+        return species;
+    }
+
+    static UIButton Button(string name)
+    {
+        return new GameObject(name).AddComponent<UIButton>();
+    }
+
+    static UILabel Label(string name, Transform parent)
+    {
+        return Child(name, parent).AddComponent<UILabel>();
+    }
+
     [Fact]
-    public void BodyTakesShusColoursBuildsItsQuillsAndDrawsTheTail()
+    public void ShuEatsAPlantShakesItsSeedIntoTheCellUnderItAndFeedsItWithNitro()
     {
         FolkTests.ResetScene();
-        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-        Shu shu = NewShu(new Vector3(0f, 10f, 0f));
+        PlantProperties species = Species();
+        WorldInstance earth = FolkTests.World(20f);
+        WorldCellStatus under = earth.MyWorldStatus.CellStatus[0];
+        under.ForcePlant(species.guid, 1f);
+        Host.Frames(earth.NumCells);
+        Assert.NotNull(earth.WorldCells[0].MyPlant);
+
+        FolkControllerHumanInput input = FolkTests.HumanInput();
+        new GameObject("UI Camera").AddComponent<UICamera>();
+        PlayMakerFSM ui = new GameObject("Green Thumb UI").AddComponent<PlayMakerFSM>();
+        ui.Fsm.AddState("Hidden");
+        ui.Fsm.AddState("Shown");
+        ui.Fsm.AddTransition("Hidden", "Green Thumb Mode Show", "Shown");
+        ui.Fsm.AddTransition("Shown", "Green Thumb Mode Hide", "Hidden");
+        GameObject eat = Button("Eat Button").gameObject;
+        eat.AddComponent<UIButtonEatPlants>();
+        GameObject shake = Button("Shake Button").gameObject;
+        shake.AddComponent<UIButtonShakeSeeds>();
+        GameObject panel = new GameObject("Green Thumb Panel");
+        panel.SetActive(false);
+        ConfigureGreenThumbMode greenThumb = panel.AddComponent<ConfigureGreenThumbMode>();
+        greenThumb.nitroButton = Button("Nitro");
+        greenThumb.infoButton = Button("Info");
+        greenThumb.blossomsEatButton = Button("Eat Blossoms");
+        greenThumb.blossomsGetButton = Button("Get Blossoms");
+        greenThumb.plantsEatButton = Button("Eat Plant");
+        greenThumb.plantsSeedButton = Button("Seed");
+        greenThumb.xButton = Button("X");
+        greenThumb.NitroAnchor = new GameObject("Nitro Anchor");
+        greenThumb.ShuActionsAnchor = new GameObject("Shu Actions Anchor");
+        ConfigureInfoDisplay info = Child("Info", panel.transform).AddComponent<ConfigureInfoDisplay>();
+        ConfigurePlantInfoDisplay plantInfo = Child("Plant Info", info.transform).AddComponent<ConfigurePlantInfoDisplay>();
+        plantInfo.plantName = Label("Name", plantInfo.transform);
+        plantInfo.growth = Label("Growth", plantInfo.transform);
+        plantInfo.gas = Label("Gas", plantInfo.transform);
+        plantInfo.soil = Label("Soil", plantInfo.transform);
+        ConfigureDefaultInfoDisplay soilInfo = Child("Soil Info", info.transform).AddComponent<ConfigureDefaultInfoDisplay>();
+        soilInfo.soil = Label("Soil", soilInfo.transform);
+        info.plantDisplay = plantInfo.gameObject;
+        info.defaultDisplay = soilInfo.gameObject;
+        greenThumb.infoDisplay = info;
+        ManageNitroMeter meter = Child("Nitro Meter", panel.transform).AddComponent<ManageNitroMeter>();
+        meter.fillSprite = Child("Fill", meter.transform).AddComponent<UISprite>();
+        meter.fillSprite.transform.localScale = new Vector3(20f, 100f, 1f);
+        meter.full = Label("Full", meter.transform);
+        meter.empty = Label("Empty", meter.transform);
+        panel.SetActive(true);
+        Shu shu = NewShu(FolkTests.Above(earth.WorldCells[0], 1.5f));
+        PlayMakerFSM moods = Moods(shu, "OnOpenMouth", "OnPlantEaten", "OnCloseMouth", "OnShake");
+        shu.gameObject.SetActive(true);
+        FolkTests.Steer(input, shu);
+        Host.Frame();
+
+        NGUIHost.Press(greenThumb.infoButton.gameObject, true);
+        Assert.True(plantInfo.gameObject.activeSelf);
+        Assert.Equal("Shu Test Bloom", plantInfo.plantName.text);
+        Assert.StartsWith("Growth: 100.0", plantInfo.growth.text);
+        NGUIHost.Press(greenThumb.infoButton.gameObject, false);
+        Assert.False(plantInfo.gameObject.activeSelf);
+
+        NGUIHost.Press(eat, true);
+        Host.Frame();
+        Assert.Equal("Shown", ui.ActiveStateName);
+        Host.RunSeconds(1f);
+        Assert.Equal(3, shu.NumBlossoms);
+        Assert.Equal(3, shu.GetComponentsInChildren<PlantBudFlower>().Length);
+        Assert.Equal(0.2f, shu.NitroStored, 4);
+        Assert.Equal(Guid.Empty, under.PlantType);
+        Assert.Equal("OnPlantEaten", moods.ActiveStateName);
+        Assert.InRange(meter.fillSprite.transform.localScale.y, 0.5f, 20f);
+        NGUIHost.Press(eat, false);
+        Host.Frame();
+        Assert.Equal("Hidden", ui.ActiveStateName);
+
+        NGUIHost.Press(greenThumb.infoButton.gameObject, true);
+        Assert.True(soilInfo.gameObject.activeSelf);
+        Assert.StartsWith("Soil: ", soilInfo.soil.text);
+        NGUIHost.Press(greenThumb.infoButton.gameObject, false);
+
+        panel.SendMessage("Configure");
+        Host.Frame();
+        Assert.Equal(ShuMode.GreenThumb, shu.CurrentMode);
+        Assert.False(greenThumb.nitroButton.isEnabled);
+        Assert.True(greenThumb.plantsSeedButton.isEnabled && greenThumb.blossomsEatButton.isEnabled);
+        NGUIHost.Tap(greenThumb.plantsSeedButton.gameObject);
+        Host.Frame();
+        Assert.Equal(2, shu.NumBlossoms);
+        Assert.Equal(species.guid, under.PlantType);
+        Assert.Equal("OnShake", moods.ActiveStateName);
+        Host.Frame();
+        Assert.NotNull(earth.WorldCells[0].MyPlant);
+        Assert.True(greenThumb.nitroButton.isEnabled);
+
+        // The cell is up to date, as the world's status manager leaves it once it has caught up.
+        under.LastTimeStamp = TimeController.GetTime();
+        float scale = under.PlantScale;
+        NGUIHost.Press(greenThumb.nitroButton.gameObject, true);
+        Host.RunSeconds(0.5f);
+        NGUIHost.Press(greenThumb.nitroButton.gameObject, false);
+        Assert.False(shu.NitroActive);
+        Assert.Equal(0.2f - 0.5f * Shu.NITRO_BURN_RATE, shu.NitroStored, 2);
+        Assert.True(under.PlantScale > scale);
+
+        float nitro = shu.NitroStored;
+        NGUIHost.Click(greenThumb.blossomsEatButton.gameObject);
+        Host.RunSeconds(1f);
+        Assert.False(shu.HasMoreBlossoms);
+        Assert.Equal(nitro + 2 * 1.2f / 12, shu.NitroStored, 4);
+        Assert.Empty(shu.GetComponentsInChildren<PlantBudFlower>());
+
+        NGUIHost.Tap(shake);
+        Host.Frame();
+        Assert.Equal("OnShake", moods.ActiveStateName);
+        NGUIHost.Click(greenThumb.xButton.gameObject);
+        Assert.Equal(ShuMode.RollBounce, shu.CurrentMode);
+
+        PlantRoot dead = earth.WorldCells[0].MyPlant;
+        under.PlantScale = 1f;
+        under.PlantDead = true;
+        Host.Frame();
+        Assert.True(dead.IsDying);
+        Host.RunSeconds(3.5f);
+        Assert.NotSame(dead, earth.WorldCells[0].MyPlant);
+        int seeded = 0;
+        for (int i = -2; i < 2; i++)
+        {
+            if (earth.MyWorldStatus.CellStatus[earth.WrapCellIndex(i)].PlantType == species.guid) seeded++;
+        }
+        Assert.InRange(seeded, 1, 2);
+        Assert.Empty(Host.Errors);
+    }
+
+    // Shu's body as its prefab holds it: coloured renderer and sprites, eyes, a fly spike, quills on the ball and
+    // on the tail (a body beside the ball, pushed off and waggled), the tail line, all hung on the given Shu.
+    static ShuBody Body(Shu shu)
+    {
         Transform t = shu.transform;
         ShuBody body = Child("Body", t).AddComponent<ShuBody>();
         body.mainBodyColourRenderer = new Renderer[] { Child("Ball", t).AddComponent<MeshRenderer>() };
@@ -71,11 +243,10 @@ public class ShuTests
         body.flySpikes[0].gameObject.SetActive(false);
         body.quillInstance = Quills(t, out body.quillDispersal);
         GameObject tail = new GameObject("Tail");
-        tail.transform.position = new Vector3(-3f, 10f, 0f);
+        tail.transform.position = shu.transform.position + new Vector3(-3f, 0f, 0f);
         body.tailRB = tail.AddComponent<Rigidbody>();
         body.tailRB.useGravity = false;
-        WaggleTail waggle = tail.AddComponent<WaggleTail>();
-        waggle.tailEnd = tail.AddComponent<CustoGravObject>();
+        tail.AddComponent<WaggleTail>().tailEnd = tail.AddComponent<CustoGravObject>();
         TailPushFromBody push = tail.AddComponent<TailPushFromBody>();
         push.shuBody = shu;
         push.tailRB = body.tailRB;
@@ -85,10 +256,178 @@ public class ShuTests
         body.tailRenderer = Child("Tail Line", t).AddComponent<ShuTailRenderer>();
         body.tailRenderer.tailAnchor = body.tailRenderer.gameObject;
         body.tailRenderer.tail1 = Child("Tail Mid", t);
-        body.tailRenderer.tail1.transform.position = new Vector3(-1.5f, 10.5f, 0f);
+        body.tailRenderer.tail1.transform.position = shu.transform.position + new Vector3(-1.5f, 0.5f, 0f);
         body.tailRenderer.tail2 = tail;
         body.tailRenderer.tailMaterial = Host.NewMaterial("Tail");
         shu.myBody = body;
+        return body;
+    }
+
+    // The physics engine's part while Shu lies on the world: the collider of the cell under it touches it.
+    static void OnGround(Shu shu, WorldInstance world, float seconds)
+    {
+        for (int i = 0; i < Mathf.CeilToInt(seconds / Host.FrameTime - 1e-4f); i++)
+        {
+            Host.Collide("Stay", shu.gameObject, world.WorldCells[shu.LastCellIndexOnWorld].collisionObj);
+            Host.Frame();
+        }
+    }
+
+    static PlayMakerFSM Moods(Folk folk, params string[] chain)
+    {
+        PlayMakerFSM fsm = folk.gameObject.AddComponent<PlayMakerFSM>();
+        fsm.Fsm.AddState("Start");
+        string from = "Start";
+        foreach (string e in chain)
+        {
+            fsm.Fsm.AddState(e);
+            fsm.Fsm.AddTransition(from, e, e);
+            from = e;
+        }
+        folk.stateMachines.Add(fsm);
+        return fsm;
+    }
+
+    [Fact]
+    public void ShuOnAWorldRollsChargesAndJumpsUnderHumanInput()
+    {
+        FolkTests.ResetScene();
+        WorldInstance earth = FolkTests.World(20f);
+        FolkControllerHumanInput input = FolkTests.HumanInput();
+        Shu shu = NewShu(FolkTests.Above(earth.WorldCells[0], 1.5f));
+        shu.touchGroundEffect = Child("Dust", shu.transform).AddComponent<ParticleSystem>();
+        Host.SetParticleTiming(shu.touchGroundEffect, 0.2f, false, 0.2f);
+        PlayMakerFSM moods = Moods(shu, "OnCollision", "OnCharge", "OnChargeRelease", "OnJump");
+        shu.gameObject.AddComponent<ShuChangeForms>();
+        shu.gameObject.AddComponent<BoxCollider>();
+        shu.gameObject.SetActive(true);
+        FolkTests.Steer(input, shu);
+        Host.Frame();
+
+        Host.Collide("Enter", shu.gameObject, earth.WorldCells[0].collisionObj);
+        Assert.Equal(CollisionType.Terrain, shu.LastCollisionType);
+        Assert.True(shu.touchGroundEffect.isPlaying);
+        OnGround(shu, earth, 0.1f);
+        Assert.True(shu.IsFrozen);
+        Assert.Equal(shu.Properties.BouncinessWhenLarge, shu.collider.material.bounciness);
+
+        Host.SetAxis("Horizontal", 1f);
+        OnGround(shu, earth, 0.5f);
+        Assert.False(shu.IsFrozen);
+        Assert.True(Vector3.Dot(shu.rigidbody.velocity, shu.LastPlanetTangent) > 1f);
+        Assert.True(shu.rigidbody.angularVelocity.z < 0f);
+
+        Host.SetAxis("Horizontal", 0f);
+        Host.ButtonDown("Fire1");
+        OnGround(shu, earth, 0.75f);
+        Assert.InRange(shu.LastSize, 2.2f, 2.3f);
+        Assert.Equal("OnCharge", moods.ActiveStateName);
+        WorldCell far = Array.Find(earth.WorldCells, c => (c.RootPosition - shu.transform.position).magnitude > 12f && (c.RootPosition - shu.transform.position).magnitude < 20f);
+        float dry = far.MyCellStatus.Moisture;
+        Host.ButtonUp("Fire1");
+        OnGround(shu, earth, 0.05f);
+
+        Assert.Equal("OnJump", moods.ActiveStateName);
+        Assert.Equal(16f + 0.5f * 22f, Vector3.Dot(shu.rigidbody.velocity, shu.LastCollisionNormal), 0);
+        Host.Frames(10);
+        Assert.True(far.MyCellStatus.Moisture > dry);
+        Assert.Equal(3f, shu.LastSize);
+        Assert.Equal(JumpState.NotJumping, shu.MyJumpState);
+
+        Host.SetTouch(0, Vector2.zero, Vector2.zero, TouchPhase.Began);
+        Host.SetTouch(1, new Vector2(50f, 0f), Vector2.zero, TouchPhase.Began);
+        Host.Frame();
+        Assert.True(shu.GetComponent<BoxCollider>().enabled);
+        Assert.False(shu.GetComponent<SphereCollider>().enabled);
+    }
+
+    [Fact]
+    public void ShuJumpsOnlyFromTheGroundOrOnTouchingItJustAfterTheRelease()
+    {
+        FolkTests.ResetScene();
+        WorldInstance earth = FolkTests.World(20f);
+        FolkControllerHumanInput input = FolkTests.HumanInput();
+        Shu shu = NewShu(FolkTests.Above(earth.WorldCells[0], 4f));
+        shu.gameObject.SetActive(true);
+        FolkTests.Steer(input, shu);
+        Host.Frame();
+
+        Host.ButtonDown("Fire1");
+        Host.RunSeconds(0.3f);
+        Host.ButtonUp("Fire1");
+        Host.RunSeconds(0.3f);
+        Assert.True(Vector3.Dot(shu.rigidbody.velocity, shu.LastUpVector) <= 0f);
+        Assert.Equal(JumpState.NotJumping, shu.MyJumpState);
+        Host.Collide("Enter", shu.gameObject, earth.WorldCells[0].collisionObj);
+        Host.RunSeconds(0.3f);
+        Assert.True(Vector3.Dot(shu.rigidbody.velocity, shu.LastUpVector) <= 0f);
+
+        shu.showJumpDebug = true;
+        Host.ButtonDown("Fire1");
+        Host.RunSeconds(0.3f);
+        Host.ButtonUp("Fire1");
+        Host.Frames(3);
+        Assert.Equal(JumpState.LookingToJump, shu.MyJumpState);
+        Host.Collide("Enter", shu.gameObject, earth.WorldCells[0].collisionObj);
+        Host.Frames(3);
+
+        Assert.True(Vector3.Dot(shu.rigidbody.velocity, shu.LastUpVector) > 16f);
+        Assert.Contains(Host.Log, l => l.StartsWith("Jump (") && l.Contains(", early)"));
+        Assert.Equal(0f, Time.timeScale);
+        JumpDebugger debugger = UnityEngine.Object.FindObjectOfType<JumpDebugger>();
+        Assert.NotNull(debugger);
+        Host.KeyDown(KeyCode.R);
+        Host.Frame();
+        Host.KeyUp(KeyCode.R);
+        Host.Frame();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(debugger == null);
+    }
+
+    [Fact]
+    public void PropertiesComeFromTheirXmlFileOrDefaultsWhenItIsMissingAndFlightSwapsThem()
+    {
+        FolkTests.ResetScene();
+        Assert.Equal(9f, ShuProperties.Load("Shu AirShip").MaxUpDownPush);
+        Assert.Equal(0f, ShuProperties.Load("Shu").MaxUpDownPush);
+        ShuProperties missing = ShuProperties.Load("No Such Shu");
+        Assert.Contains("Warning: The asset Shu Properties/'No Such Shu' was not found or could not be loaded.", Host.Log);
+        Assert.Equal(ShuProperties.Default().MaxJumpVelocity, missing.MaxJumpVelocity);
+
+        WorldInstance earth = FolkTests.World(20f);
+        Shu shu = NewShu(FolkTests.Above(earth.WorldCells[0], 4f));
+        ShuBody body = Body(shu);
+        shu.gameObject.SetActive(true);
+        Host.Frame();
+        shu.Control_PewPew = true;
+        Host.Frame();
+        shu.Control_PewPew = false;
+        shu.Control_VerticalAxis = 1f;
+        Host.RunSeconds(0.5f);
+
+        Assert.Equal(ShuMode.AirShip, shu.CurrentMode);
+        Assert.Equal(9f, shu.Properties.MaxUpDownPush);
+        Assert.True(body.flySpikes[0].gameObject.activeSelf);
+        Assert.InRange(Vector3.Dot(shu.rigidbody.velocity, shu.LastUpVector), 3f, 4.5f);
+
+        shu.ChangeProperties("Shu AirShip");
+        shu.Control_PewPew = true;
+        Host.Frame();
+        Assert.Equal(ShuMode.RollBounce, shu.CurrentMode);
+        Assert.Equal("Shu AirShip", shu.propertyFile);
+        Assert.Equal(9f, shu.Properties.MaxUpDownPush);
+        Assert.False(body.flySpikes[0].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BodyTakesShusColoursBuildsItsQuillsAndDrawsTheTail()
+    {
+        FolkTests.ResetScene();
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        Shu shu = NewShu(new Vector3(0f, 10f, 0f));
+        ShuBody body = Body(shu);
+        WaggleTail waggle = body.tailRB.GetComponent<WaggleTail>();
+        GameObject tail = body.tailRB.gameObject;
         shu.gameObject.SetActive(true);
         shu.rigidbody.angularVelocity = new Vector3(0f, 0f, 3f);
 

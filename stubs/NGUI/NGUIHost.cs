@@ -15,6 +15,12 @@ public static class NGUIHost
         return true;
     }
 
+    // A tap on the object that the UICamera delivers in its Update during the next frame, where a real touch arrives.
+    public static void Tap(GameObject go)
+    {
+        UICamera.taps.Add(go);
+    }
+
     // A touch going down on the object (true) or lifting from it (false).
     public static bool Press(GameObject go, bool pressed)
     {
