@@ -3,7 +3,8 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
-// The folk: core and controllers (J17), looks (J23), flying steering (J24); the collision kinds.
+// The folk: core and controllers (J17) with the human input rules and the collision kinds, looks (J23), flying
+// steering (J24).
 public class FolkTests
 {
     // A fresh scene: no world in the universe (the game's own DeregisterWorldInstance), no folk in the folk lists

@@ -296,13 +296,19 @@ public class ShuTests
         FolkControllerHumanInput input = FolkTests.HumanInput();
         Shu shu = NewShu(FolkTests.Above(earth.WorldCells[0], 1.5f));
         shu.touchGroundEffect = Child("Dust", shu.transform).AddComponent<ParticleSystem>();
-        Host.SetParticleTiming(shu.touchGroundEffect, 0.2f, false, 0.2f);
+        Host.SetParticleTiming(shu.touchGroundEffect, 0.2f, false, 0.2f, false);
         PlayMakerFSM moods = Moods(shu, "OnCollision", "OnCharge", "OnChargeRelease", "OnJump");
+        PlayMakerFSM weight = shu.gameObject.AddComponent<PlayMakerFSM>();
+        weight.Fsm.AddState("Floaty");
+        weight.Fsm.AddState("Heavy", new HutongGames.PlayMaker.Actions.ChangeGravMultiplier { newMultiplier = new FsmFloat { Value = 2f } });
+        weight.Fsm.AddTransition("Floaty", "OnJump", "Heavy");
+        shu.stateMachines.Add(weight);
         shu.gameObject.AddComponent<ShuChangeForms>();
         shu.gameObject.AddComponent<BoxCollider>();
         shu.gameObject.SetActive(true);
         FolkTests.Steer(input, shu);
         Host.Frame();
+        Assert.False(shu.touchGroundEffect.isPlaying);
 
         Host.Collide("Enter", shu.gameObject, earth.WorldCells[0].collisionObj);
         Assert.Equal(CollisionType.Terrain, shu.LastCollisionType);
@@ -329,8 +335,11 @@ public class ShuTests
 
         Assert.Equal("OnJump", moods.ActiveStateName);
         Assert.Equal(16f + 0.5f * 22f, Vector3.Dot(shu.rigidbody.velocity, shu.LastCollisionNormal), 0);
+        float rising = Vector3.Dot(shu.rigidbody.velocity, shu.LastUpVector);
         Host.Frames(10);
         Assert.True(far.MyCellStatus.Moisture > dry);
+        Assert.Equal(2f * shu.Properties.GravMultLarge, shu.GetComponent<CustoGravObject>().gravMultiplier);
+        Assert.True(Vector3.Dot(shu.rigidbody.velocity, shu.LastUpVector) < rising - 3f);
         Assert.Equal(3f, shu.LastSize);
         Assert.Equal(JumpState.NotJumping, shu.MyJumpState);
 
