@@ -132,6 +132,13 @@ namespace UnityEngine
             Messages.Send(b, "OnTrigger" + phase, ca);
         }
 
+        // Runs one frame in which the immediate-mode GUI button showing text is clicked, if an OnGUI draws it then.
+        public static void ClickGUIButton(string text)
+        {
+            GUI.clicked = text;
+            try { Frame(); } finally { GUI.clicked = null; }
+        }
+
         // A blank clip of the given length.
         public static AudioClip NewAudioClip(string name, float seconds, int frequency = 44100, int channels = 2)
         {
@@ -209,6 +216,13 @@ namespace UnityEngine
         public static Material NewMaterial(string name)
         {
             return new Material(name);
+        }
+
+        // The float a material hands its shader under the name (0 when never set), as the renderer reads it.
+        public static float MaterialFloat(Material material, string propertyName)
+        {
+            float value;
+            return material.floats.TryGetValue(propertyName, out value) ? value : 0f;
         }
 
         // A clip of the given name on the animation component, as a scene file would hold it.
