@@ -313,16 +313,4 @@ static class EventTestScene
         go.SetActive(true);
         return shu;
     }
-
-    // An FSM action that calls a method of the FSM's object, as the scene's FSMs call the game's scripts.
-    public class CallMethod : FsmStateAction
-    {
-        public string method;
-
-        public override void OnEnter()
-        {
-            Owner.SendMessage(method);
-            Finish();
-        }
-    }
 }

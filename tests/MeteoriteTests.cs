@@ -129,10 +129,10 @@ public class MeteoriteTests
         go.AddComponent<MeteoriteScreenFlashPowerDown>().screenFillObj = screenFill;
         PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
         fsm.Fsm.AddState("Idle");
-        fsm.Fsm.AddState("Power Up Flash", new EventTestScene.CallMethod { method = "SetTheSkyAblaze" });
-        fsm.Fsm.AddState("Powered", new EventTestScene.CallMethod { method = "GrantPowers" });
-        fsm.Fsm.AddState("Power Down Flash", new EventTestScene.CallMethod { method = "RemovePowerScreenEffect" });
-        fsm.Fsm.AddState("Power Down", new EventTestScene.CallMethod { method = "ResetProperties" });
+        fsm.Fsm.AddState("Power Up Flash", new SendMessage { methodName = "SetTheSkyAblaze" });
+        fsm.Fsm.AddState("Powered", new SendMessage { methodName = "GrantPowers" });
+        fsm.Fsm.AddState("Power Down Flash", new SendMessage { methodName = "RemovePowerScreenEffect" });
+        fsm.Fsm.AddState("Power Down", new SendMessage { methodName = "ResetProperties" });
         fsm.Fsm.AddTransition("Idle", "ShuGrantPower", "Power Up Flash");
         fsm.Fsm.AddTransition("Power Up Flash", "MeteoriteOKToGrantPower", "Powered");
         fsm.Fsm.AddTransition("Powered", "ShuPowerDown", "Power Down Flash");

@@ -7,19 +7,6 @@ using Xunit;
 // Music, sound effects and the sound-pond games, run through their scripts and FSMs.
 public class SoundTests
 {
-    // The scenes' FSMs reach the game's scripts by message (MusicController.TransitionMusic, StartGame, LightUp): this
-    // plays that part of the FSM for the tests.
-    class SendMessageToOwner : FsmStateAction
-    {
-        public string method;
-
-        public override void OnEnter()
-        {
-            Owner.SendMessage(method);
-            Finish();
-        }
-    }
-
     static AudioSource Source(GameObject go, string clip, float seconds)
     {
         AudioSource source = go.AddComponent<AudioSource>();
@@ -73,7 +60,7 @@ public class SoundTests
         jam.aura.aura = aura.AddComponent<tk2dSprite>();
         PlayMakerFSM fsm = pond.AddComponent<PlayMakerFSM>();
         fsm.Fsm.AddState("Idle");
-        fsm.Fsm.AddState("Jam", new SendMessageToOwner { method = "StartGame" });
+        fsm.Fsm.AddState("Jam", new SendMessage { methodName = "StartGame" });
         fsm.Fsm.AddTransition("Idle", "Start Sound Pond", "Jam");
         pond.SetActive(true);
         return jam;
@@ -95,7 +82,7 @@ public class SoundTests
         PlayMakerFSM fsm = music.AddComponent<PlayMakerFSM>();
         fsm.Fsm.AddState("Silence");
         fsm.Fsm.AddState("Fade Out", new StopSong { song = day, fadeTime = 1f }, new StopSong { song = night, fadeTime = 1f });
-        fsm.Fsm.AddState("Choose", new SendMessageToOwner { method = "TransitionMusic" });
+        fsm.Fsm.AddState("Choose", new SendMessage { methodName = "TransitionMusic" });
         fsm.Fsm.AddState("Planet", new PlaySong { songIntro = intro, song = day });
         fsm.Fsm.AddState("Night", new PlaySong { song = night });
         foreach (string state in new[] { "Silence", "Planet", "Night" }) fsm.Fsm.AddTransition(state, "Transition Music", "Fade Out");
@@ -169,7 +156,7 @@ public class SoundTests
         lights.AddComponent<SoundPondNotesLightUpScreen>();
         PlayMakerFSM noteFsm = lights.AddComponent<PlayMakerFSM>();
         noteFsm.Fsm.AddState("Dark");
-        noteFsm.Fsm.AddState("Lit", new SendMessageToOwner { method = "LightUp" });
+        noteFsm.Fsm.AddState("Lit", new SendMessage { methodName = "LightUp" });
         noteFsm.Fsm.AddTransition("Dark", "Sound Pond Note 1 PC", "Lit");
         noteFsm.Fsm.AddTransition("Lit", "FINISHED", "Dark");
         new GameObject("UI Camera").AddComponent<UICamera>();
