@@ -44,5 +44,37 @@ namespace UnityEngine
             normal = NormalToWorld(face);
             return true;
         }
+
+        // Toward p from the nearest point outside; from inside, out of the nearest face.
+        internal override bool Touch(Vector3 p, out Vector3 point, out Vector3 normal)
+        {
+            Vector3 local = transform.worldToLocalMatrix.MultiplyPoint3x4(p) - center;
+            float[] q = { local.x, local.y, local.z }, n = new float[3];
+            bool inside = true;
+            int nearest = 0;
+            float gap = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                float half = Math.Abs(size[i]) * 0.5f;
+                if (Math.Abs(q[i]) > half)
+                {
+                    q[i] = Math.Sign(q[i]) * half;
+                    inside = false;
+                }
+                else if (half - Math.Abs(q[i]) < gap)
+                {
+                    gap = half - Math.Abs(q[i]);
+                    nearest = i;
+                }
+            }
+            if (inside)
+            {
+                n[nearest] = q[nearest] < 0f ? -1f : 1f;
+                q[nearest] = n[nearest] * Math.Abs(size[nearest]) * 0.5f;
+            }
+            point = transform.TransformPoint(new Vector3(q[0], q[1], q[2]) + center);
+            normal = inside ? NormalToWorld(new Vector3(n[0], n[1], n[2])) : (p - point).normalized;
+            return true;
+        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Collider: the base of the shapes that Physics.Raycast tests. No collision detection.
+// Stand-in for UnityEngine.Collider: the base of the shapes that Physics.Raycast tests (and the contact step, when
+// the host turns it on).
 namespace UnityEngine
 {
     public class Collider : Component
@@ -31,6 +32,14 @@ namespace UnityEngine
         {
             distance = 0f;
             normal = Vector3.zero;
+            return false;
+        }
+
+        // The point of the shape nearest p (world space) and the normal out of the shape there; false for shapes that
+        // the contact step does not test.
+        internal virtual bool Touch(Vector3 p, out Vector3 point, out Vector3 normal)
+        {
+            point = normal = Vector3.zero;
             return false;
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Collision: what one object is told about another it touches, as the host delivers it
-// (Host.Collide): the other's collider, body and object, the relative velocity and one contact point.
+// (Host.Collide) or the contact step finds it: the other's collider, body and object, the relative velocity and one
+// contact point.
 namespace UnityEngine
 {
     public class Collision
@@ -18,6 +19,13 @@ namespace UnityEngine
             Vector3 normal = centre - point;
             if (normal == Vector3.zero) normal = centre - other.transform.position;
             contacts = new[] { new ContactPoint(point, normal.normalized) };
+        }
+
+        // From the contact step: the two colliders, and the contact it found (none given: as above).
+        internal Collision(Collider self, Collider other, ContactPoint[] found) : this(self.gameObject, other.gameObject)
+        {
+            collider = other;
+            if (found != null) contacts = found;
         }
 
         public GameObject gameObject { get; private set; }

@@ -114,15 +114,12 @@ namespace UnityEngine
         // "Stay" or "Exit") to the scripts of both, each told of the other. Their rigidbodies wake.
         public static void Collide(string phase, GameObject a, GameObject b)
         {
-            foreach (GameObject go in new[] { a, b })
-            {
-                Rigidbody rb = go.GetComponentInParent<Rigidbody>();
-                if (rb != null) rb.WakeUp();
-            }
-            Collision toA = new Collision(a, b), toB = new Collision(b, a);
-            Messages.Send(a, "OnCollision" + phase, toA);
-            Messages.Send(b, "OnCollision" + phase, toB);
+            Physics.Collide(phase, a, b, new Collision(a, b), new Collision(b, a));
         }
+
+        // Whether the physics step keeps rigidbodies' spheres out of the static boxes and meshes and delivers those
+        // collisions itself (off after Reset: the host then delivers them all).
+        public static bool DetectContacts { get { return Physics.contacts; } set { Physics.contacts = value; } }
 
         // OnTrigger<phase> to the scripts of both objects, each given the other's collider.
         public static void Trigger(string phase, GameObject a, GameObject b)
