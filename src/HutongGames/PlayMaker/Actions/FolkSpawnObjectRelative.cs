@@ -44,7 +44,7 @@ namespace HutongGames.PlayMaker.Actions
 			tmpPosition = Quaternion.AngleAxis(angleAroundThePlanet.Value, Vector3.forward) * tmpPosition;
 
 			// get angle around planet
-			float angleAroundPlanet = Vector3.Angle(Vector3.up, tmpPosition);
+			float angleAroundPlanet = Vector3.Angle(Vector3.up, tmpPosition) * -Mathf.Sign(tmpPosition.x);
 
             // sample planet
             tmpPosition = currentPI.SampleSurfacePointLocal(tmpPosition);
@@ -52,9 +52,7 @@ namespace HutongGames.PlayMaker.Actions
             // then add a bit of height
             tmpPosition += tmpPosition.normalized * displacementAbovePlanet.Value;
 			
-			// Position is in planet-local space but is passed as a world position; this matches
-			// only when the planet sits at the origin.
-			GameObject newCoin = Object.Instantiate(prefabToSpawn.Value, tmpPosition, Quaternion.Euler(0f, 0f, angleAroundPlanet)) as GameObject;
+			GameObject newCoin = Object.Instantiate(prefabToSpawn.Value, currentPI.MyTransform.position + tmpPosition, Quaternion.Euler(0f, 0f, angleAroundPlanet)) as GameObject;
 			instance.Value = newCoin;		
 			
 			Finish();
