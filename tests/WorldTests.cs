@@ -397,4 +397,24 @@ public class WorldTests
         Assert.Same(earth.WorldCells[0], earth.WorldCells[10].NextCell);
         Assert.Same(earth.WorldCells[10], earth.WorldCells[0].PrevCell);
     }
+
+    [Fact]
+    public void GardenUpdatesTheStalestCellFirst()
+    {
+        ResetScene();
+        WorldStatus status = new WorldStatus(3, "Queue Test");
+        DateTime now = TimeController.GetTime();
+        status.CellStatus[0].LastTimeStamp = now.AddHours(-3);
+        status.CellStatus[1].LastTimeStamp = now.AddHours(-1);
+        status.CellStatus[2].LastTimeStamp = now.AddHours(-2);
+
+        // The first pass takes the cells in order, each at most an hour forward: 0 to -2 h, 1 to now, 2 to -1 h.
+        for (int i = 0; i < 3; i++) status.UpdateStatus();
+        status.UpdateStatus();
+        Assert.Equal(now.AddHours(-1), status.CellStatus[0].LastTimeStamp);
+        // Cells 0 and 2 are now equally stale: 2 went back into the queue first.
+        status.UpdateStatus();
+        Assert.Equal(now, status.CellStatus[2].LastTimeStamp);
+        Assert.Equal(now.AddHours(-1), status.CellStatus[0].LastTimeStamp);
+    }
 }
