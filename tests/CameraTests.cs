@@ -22,29 +22,6 @@ public class CameraTests
         return shu;
     }
 
-    // A world whose cells the editor has built, as the scene holds it; it loads itself on its first frame.
-    static WorldInstance World(string name, Vector3 centre, float radius)
-    {
-        GameObject world = new GameObject(name);
-        world.SetActive(false);
-        world.transform.position = centre;
-        NoiseModuleComponent noise = world.AddComponent<NoiseModuleComponent>();
-        noise.frequency = 0.2;
-        WorldBaseTerrainDescription terrain = world.AddComponent<WorldBaseTerrainDescription>();
-        terrain.noiseModuleComponent = noise;
-        terrain.baseRadius = radius;
-        terrain.noiseScale = 2f;
-        terrain.waterLevel = radius - 5f;
-        terrain.terrainMaterial = Host.NewMaterial("Terrain");
-        terrain.terrainFillMaterial = Host.NewMaterial("Terrain Fill");
-        WorldInstance wi = world.AddComponent<WorldInstance>();
-        wi.worldName = name;
-        wi.terrainDescription = terrain;
-        wi.BuildCellStuff();
-        world.SetActive(true);
-        return wi;
-    }
-
     static T Child<T>(string name, Transform parent) where T : Component
     {
         GameObject go = new GameObject(name);
@@ -57,8 +34,8 @@ public class CameraTests
     {
         TestScene.ClearUniverse();
         Host.Reset();
-        World("Earth 2", Vector3.zero, 60f);
-        World("Moon", new Vector3(300f, 0f, 0f), 30f);
+        TestScene.World("Earth 2", Vector3.zero, 60f, 55f, 2f);
+        TestScene.World("Moon", new Vector3(300f, 0f, 0f), 30f, 25f, 2f);
         Shu shu = Player(new Vector3(0f, 64f, 0f));
         // The pivot sits at the planet's centre, turns toward Shu, reaches up to the ground under it, frames it; the
         // camera backs off along z.

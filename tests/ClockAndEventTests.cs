@@ -282,20 +282,7 @@ static class EventTestScene
     // "Earth 2": a small world whose cells were built in the editor; it loads through its loading ticket.
     public static WorldInstance World()
     {
-        GameObject go = new GameObject("Earth 2");
-        go.SetActive(false);
-        WorldBaseTerrainDescription terrain = go.AddComponent<WorldBaseTerrainDescription>();
-        terrain.noiseModuleComponent = go.AddComponent<NoiseModuleComponent>();
-        terrain.baseRadius = 20f;
-        terrain.waterLevel = 5f;
-        terrain.terrainMaterial = Host.NewMaterial("Terrain");
-        terrain.terrainFillMaterial = Host.NewMaterial("Terrain Fill");
-        WorldInstance world = go.AddComponent<WorldInstance>();
-        world.terrainDescription = terrain;
-        world.worldName = "Earth 2";
-        world.BuildCellStuff();
-        go.SetActive(true);
-        return world;
+        return TestScene.World("Earth 2", Vector3.zero, 20f, 5f);
     }
 
     // Shu, the player's driver, held still above the world.

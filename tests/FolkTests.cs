@@ -7,11 +7,11 @@ using Xunit;
 // steering (J24).
 public class FolkTests
 {
-    // A fresh scene: no world in the universe (the game's own DeregisterWorldInstance), no folk in the folk lists
-    // (the game keeps them in statics and hands them out as public lists), input given to Shu.
+    // A fresh scene: no world in the universe, no folk in the folk lists (the game keeps them in statics and hands
+    // them out as public lists), input given to Shu.
     internal static void ResetScene()
     {
-        foreach (WorldInstance wi in Universe.AllWorldInstances.ToArray()) Universe.DeregisterWorldInstance(wi);
+        TestScene.ClearUniverse();
         Host.Reset();
         Folk.MasterFolkList.Clear();
         Folk.MasterDriver.Clear();

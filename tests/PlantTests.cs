@@ -34,27 +34,9 @@ public class PlantTests : IDisposable
         typeof(PlantDatabase).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     }
 
-    // A world as the scene holds it: terrain description and noise, cells built in the editor (BuildCellStuff),
-    // loaded through its own ticket once it starts.
     static WorldInstance World(string name, float radius, float waterLevel, GrassRoots grass = null)
     {
-        GameObject world = new GameObject(name);
-        world.SetActive(false);
-        NoiseModuleComponent noise = world.AddComponent<NoiseModuleComponent>();
-        noise.frequency = 0.2;
-        WorldBaseTerrainDescription terrain = world.AddComponent<WorldBaseTerrainDescription>();
-        terrain.noiseModuleComponent = noise;
-        terrain.baseRadius = radius;
-        terrain.waterLevel = waterLevel;
-        terrain.terrainMaterial = Host.NewMaterial("Terrain");
-        terrain.terrainFillMaterial = Host.NewMaterial("Terrain Fill");
-        WorldInstance wi = world.AddComponent<WorldInstance>();
-        wi.worldName = name;
-        wi.terrainDescription = terrain;
-        wi.grassRootsPrefab = grass;
-        wi.BuildCellStuff();
-        if (grass != null) wi.BuildDetails();
-        world.SetActive(true);
+        WorldInstance wi = TestScene.World(name, Vector3.zero, radius, waterLevel, 1f, grass);
         Host.Frames(3);
         return wi;
     }

@@ -22,4 +22,30 @@ public static class TestScene
         typeof(Universe).GetField("allWorldInstances", flags).SetValue(null, new List<WorldInstance>());
         typeof(Universe).GetField("worldInstancesByName", flags).SetValue(null, new Dictionary<string, WorldInstance>());
     }
+
+    // A world as the scene holds it: terrain description and noise, cells built in the editor (BuildCellStuff);
+    // it loads through its own ticket once it starts.
+    public static WorldInstance World(string name, Vector3 centre, float radius, float waterLevel, float noiseScale = 1f, GrassRoots grass = null)
+    {
+        GameObject world = new GameObject(name);
+        world.SetActive(false);
+        world.transform.position = centre;
+        NoiseModuleComponent noise = world.AddComponent<NoiseModuleComponent>();
+        noise.frequency = 0.2;
+        WorldBaseTerrainDescription terrain = world.AddComponent<WorldBaseTerrainDescription>();
+        terrain.noiseModuleComponent = noise;
+        terrain.baseRadius = radius;
+        terrain.noiseScale = noiseScale;
+        terrain.waterLevel = waterLevel;
+        terrain.terrainMaterial = Host.NewMaterial("Terrain");
+        terrain.terrainFillMaterial = Host.NewMaterial("Terrain Fill");
+        WorldInstance wi = world.AddComponent<WorldInstance>();
+        wi.worldName = name;
+        wi.terrainDescription = terrain;
+        wi.grassRootsPrefab = grass;
+        wi.BuildCellStuff();
+        if (grass != null) wi.BuildDetails();
+        world.SetActive(true);
+        return wi;
+    }
 }
