@@ -1,3 +1,4 @@
+using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
@@ -106,8 +107,8 @@ public class GameStateTests
         powers.GetComponent<MeteoritePowersForShu>().testPower = 1;
         PlayMakerFSM fsm = powers.AddComponent<PlayMakerFSM>();
         fsm.Fsm.AddState("Idle");
-        fsm.Fsm.AddState("Powered", new MenuTests.Send { method = "GrantPowers" });
-        fsm.Fsm.AddState("Power Down", new MenuTests.Send { method = "ResetProperties" });
+        fsm.Fsm.AddState("Powered", new SendMessage { methodName = "GrantPowers" });
+        fsm.Fsm.AddState("Power Down", new SendMessage { methodName = "ResetProperties" });
         fsm.Fsm.AddTransition("Idle", "ShuGrantPower", "Powered");
         fsm.Fsm.AddTransition("Powered", "ShuPowerDown", "Power Down");
         fsm.Fsm.AddTransition("Power Down", "FINISHED", "Idle");

@@ -1,4 +1,5 @@
 using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
@@ -6,19 +7,6 @@ using Xunit;
 // the host, clicks as UICamera's messages, the scene's FSMs laid out in code.
 public class MenuTests
 {
-    // An FSM action that sends a message with an argument to the FSM's object, as the scene's FSMs called the scripts.
-    public class Send : FsmStateAction
-    {
-        public string method;
-        public object value;
-
-        public override void OnEnter()
-        {
-            Owner.SendMessage(method, value);
-            Finish();
-        }
-    }
-
     static GameObject Inactive(string name)
     {
         GameObject go = new GameObject(name);
@@ -149,7 +137,7 @@ public class MenuTests
         dialogue.naExpression.defaultImageName = "NaDefault";
         PlayMakerFSM fsm = menu.AddComponent<PlayMakerFSM>();
         fsm.Fsm.AddState("Closed");
-        fsm.Fsm.AddState("Opening", new Send { method = "DetermineDialogue", value = true });
+        fsm.Fsm.AddState("Opening", new SendMessage { methodName = "DetermineDialogue", parameter = true });
         fsm.Fsm.AddState("Talking");
         fsm.Fsm.AddTransition("Closed", "Dialogue Menu Show", "Opening");
         fsm.Fsm.AddTransition("Opening", "Dialogue Ready", "Talking");

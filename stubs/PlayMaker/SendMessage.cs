@@ -1,5 +1,6 @@
 // Stand-in for PlayMaker's standard "Send Message" action: calls a method by name on the scripts of its target, the
-// FSM's own object unless one is specified, as the scenes' FSMs reach the game's scripts; then finishes.
+// FSM's own object unless one is specified, with the parameter set if any, as the scenes' FSMs reach the game's
+// scripts; then finishes.
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
@@ -9,12 +10,13 @@ namespace HutongGames.PlayMaker.Actions
     {
         public FsmOwnerDefault gameObject;
         public string methodName;
+        public object parameter;
         public SendMessageOptions options;
 
         public override void OnEnter()
         {
             GameObject target = Fsm.GetOwnerDefaultTarget(gameObject);
-            if (target != null) target.SendMessage(methodName, options);
+            if (target != null) target.SendMessage(methodName, parameter, options);
             Finish();
         }
     }
