@@ -6,28 +6,13 @@ using Xunit;
 // scripts that follow them.
 public class GameStateTests
 {
-    static GameObject Inactive(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static void Press(KeyCode key)
-    {
-        Host.KeyDown(key);
-        Host.Frame();
-        Host.KeyUp(key);
-        Host.Frame();
-    }
-
     [Fact]
     public void StartButtonGivesShuControlAndTheQuitMenuTakesItAndGivesItBack()
     {
         Host.Reset();
         EventTestScene.Clear();
         new GameObject("UI Camera").AddComponent<UICamera>();
-        GameObject flow = Inactive("Game Flow");
+        GameObject flow = TestScene.Inactive("Game Flow");
         PlayMakerFSM fsm = flow.AddComponent<PlayMakerFSM>();
         fsm.Fsm.AddState("Intro", new HutongGames.PlayMaker.Actions.ShuChangeGameState { newInputMode = GameState.InputMode.NoControl });
         fsm.Fsm.AddState("In Game", new HutongGames.PlayMaker.Actions.ShuChangeGameState { newInputMode = GameState.InputMode.ShuControl });
@@ -38,12 +23,12 @@ public class GameStateTests
         GameObject eat = new GameObject("Eat Button", typeof(UIButton));
         eat.AddComponent<DisableNGUIEventsBasedOnGameState>();
         Shu shu = EventTestScene.Shu(new Vector3(0f, 40f, 0f));
-        GameObject input = Inactive("Human Input");
+        GameObject input = TestScene.Inactive("Human Input");
         input.AddComponent<Entity>().uniqueLabel = "";
         input.AddComponent<FolkControllerHumanInput>().manualFolkAssignment = shu;
         input.SetActive(true);
 
-        GameObject quit = Inactive("Quit Menu");
+        GameObject quit = TestScene.Inactive("Quit Menu");
         quit.AddComponent<UIPanel>();
         EscapeToQuitApp quitApp = quit.AddComponent<EscapeToQuitApp>();
         quitApp.menuComponents = new GameObject("Quit Components");
@@ -68,26 +53,26 @@ public class GameStateTests
         Assert.Equal(1f, shu.Control_HorizontalAxis);
 
         // Escape opens the quit menu, pauses and takes the controls; Escape again gives them back.
-        Press(KeyCode.Escape);
+        TestScene.Press(KeyCode.Escape);
         Assert.True(quit.GetComponent<UIPanel>().enabled);
         Assert.True(quitApp.menuComponents.activeSelf);
         Assert.True(quitApp.sound.isPlaying);
         Assert.Equal(GameState.InputMode.MenuControl, GameState.inputMode);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0f, shu.Control_HorizontalAxis);
-        Press(KeyCode.Escape);
+        TestScene.Press(KeyCode.Escape);
         Assert.False(quitApp.menuComponents.activeSelf);
         Assert.Equal(GameState.InputMode.ShuControl, GameState.inputMode);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1f, shu.Control_HorizontalAxis);
 
         // "No" closes it too; "Yes" quits.
-        Press(KeyCode.Escape);
+        TestScene.Press(KeyCode.Escape);
         Assert.True(NGUIHost.Click(quitApp.noButton.gameObject));
         Assert.False(quitApp.menuComponents.activeSelf);
         Assert.Equal(GameState.InputMode.ShuControl, GameState.inputMode);
         Assert.False(Host.QuitRequested);
-        Press(KeyCode.Escape);
+        TestScene.Press(KeyCode.Escape);
         NGUIHost.Click(quitApp.yesButton.gameObject);
         Assert.True(Host.QuitRequested);
         GameState.inputMode = GameState.InputMode.ShuControl;
@@ -102,7 +87,7 @@ public class GameStateTests
         // Nothing in the game's code selects this touch mode (see the report); the test starts in it.
         GameState.uiTouchMode = GameState.UITouchMode.CameraTouchControls;
         Shu shu = EventTestScene.Shu(new Vector3(0f, 40f, 0f));
-        GameObject powers = Inactive("Meteorite Powers");
+        GameObject powers = TestScene.Inactive("Meteorite Powers");
         powers.AddComponent<MeteoritePowersForShu>().myShu = shu;
         powers.GetComponent<MeteoritePowersForShu>().testPower = 1;
         PlayMakerFSM fsm = powers.AddComponent<PlayMakerFSM>();
@@ -113,11 +98,11 @@ public class GameStateTests
         fsm.Fsm.AddTransition("Powered", "ShuPowerDown", "Power Down");
         fsm.Fsm.AddTransition("Power Down", "FINISHED", "Idle");
         powers.SetActive(true);
-        GameObject meteorite = Inactive("Powered Meteorite");
+        GameObject meteorite = TestScene.Inactive("Powered Meteorite");
         meteorite.AddComponent<BoxCollider>().isTrigger = true;
         meteorite.AddComponent<MeteoriteGrantPowers>();
         meteorite.SetActive(true);
-        GameObject shuCam = Inactive("Shu Cam");
+        GameObject shuCam = TestScene.Inactive("Shu Cam");
         shuCam.AddComponent<CameraShowHideShuCam>().cameraRef = shuCam.AddComponent<Camera>();
         shuCam.SetActive(true);
         TimeController.SetTimeRate(1);
@@ -143,23 +128,23 @@ public class GameStateTests
         EventTestScene.Clear();
         EventTestScene.World();
         Shu shu = EventTestScene.Shu(new Vector3(0f, 30f, 0f));
-        GameObject input = Inactive("Human Input");
+        GameObject input = TestScene.Inactive("Human Input");
         input.AddComponent<Entity>().uniqueLabel = "";
         input.AddComponent<FolkControllerHumanInput>().manualFolkAssignment = shu;
         input.SetActive(true);
         GameState.inputMode = GameState.InputMode.ShuControl;
-        GameObject app = Inactive("Application Options");
+        GameObject app = TestScene.Inactive("Application Options");
         app.AddComponent<ApplicationOptions>().platform = PlatformType.Mobile;
         app.SetActive(true);
 
-        GameObject tilt = Inactive("Tilt Hint");
+        GameObject tilt = TestScene.Inactive("Tilt Hint");
         PlayMakerFSM hint = tilt.AddComponent<PlayMakerFSM>();
         hint.Fsm.AddState("Hidden");
         hint.Fsm.AddState("Right");
         hint.Fsm.AddTransition("Hidden", "OnShowGestureRight", "Right");
         hint.Fsm.AddTransition("Right", "OnHideGesture", "Hidden");
         tilt.SetActive(true);
-        GameObject gestures = Inactive("Gesture Tutorials");
+        GameObject gestures = TestScene.Inactive("Gesture Tutorials");
         GestureTutorials tutorials = gestures.AddComponent<GestureTutorials>();
         tutorials.tiltToRollObj = tilt;
         tutorials.shakeToPlantObj = new GameObject("Shake Hint", typeof(PlayMakerFSM));

@@ -4,17 +4,10 @@ using Xunit;
 // The language chosen from the device's language or the language menu, and the labels' fonts following it.
 public class LanguageTests
 {
-    static GameObject Inactive(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
     // A label localised by its key, whose bitmap font and scale follow the language when it starts.
     static LanguageFontSelector Label(string key, UIFont euro, UIFont japanese)
     {
-        GameObject go = Inactive(key);
+        GameObject go = TestScene.Inactive(key);
         go.transform.localScale = new Vector3(40f, 40f, 1f);
         go.AddComponent<UILabel>();
         go.AddComponent<UILocalize>().key = key;
@@ -33,11 +26,11 @@ public class LanguageTests
         UIFont euro = new GameObject("Euro Font").AddComponent<UIFont>(), japanese = new GameObject("Japanese Font").AddComponent<UIFont>();
         Font euroTT = new Font(), japaneseTT = new Font();
 
-        GameObject ui = Inactive("UI");
+        GameObject ui = TestScene.Inactive("UI");
         ui.AddComponent<LocalisationSelectLanguage>();
         UILabel up = Label("ParentsLockCodeUP", euro, japanese).GetComponent<UILabel>();
         up.transform.parent = ui.transform;
-        GameObject button = Inactive("Play Label");
+        GameObject button = TestScene.Inactive("Play Label");
         button.transform.parent = ui.transform;
         UILabel play = button.AddComponent<UILabel>();
         play.fontSize = 30;
@@ -47,7 +40,7 @@ public class LanguageTests
         LanguageDynamicFontSelector dynamic = button.AddComponent<LanguageDynamicFontSelector>();
         dynamic.euroFont = euroTT;
         dynamic.japaneseFont = japaneseTT;
-        GameObject menu = Inactive("Language Menu");
+        GameObject menu = TestScene.Inactive("Language Menu");
         menu.transform.parent = ui.transform;
         UIPopupList popup = menu.AddComponent<UIPopupList>();
         menu.AddComponent<LanguageSelection>();

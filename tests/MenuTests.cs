@@ -7,17 +7,10 @@ using Xunit;
 // the host, clicks as UICamera's messages, the scene's FSMs laid out in code.
 public class MenuTests
 {
-    static GameObject Inactive(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
     // A hint's FSM as the scene holds it: hidden until a show event, hidden again by the hide event.
     static PlayMakerFSM Hint(string name, string hide, params string[] shows)
     {
-        GameObject go = Inactive(name);
+        GameObject go = TestScene.Inactive(name);
         PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
         fsm.Fsm.AddState("Hidden");
         foreach (string show in shows)
@@ -36,7 +29,7 @@ public class MenuTests
         EventTestScene.Clear();
         EventTestScene.World();
         Shu shu = EventTestScene.Shu(new Vector3(0f, 30f, 0f));
-        GameObject input = Inactive("Human Input");
+        GameObject input = TestScene.Inactive("Human Input");
         input.AddComponent<Entity>().uniqueLabel = "";
         input.AddComponent<FolkControllerHumanInput>().manualFolkAssignment = shu;
         input.SetActive(true);
@@ -48,7 +41,7 @@ public class MenuTests
     {
         rolling = Hint("Roll Hint", "OnHideTutorial", "OnShowTutorialRight", "OnShowTutorialLeft");
         jumping = Hint("Jump Hint", "OnHideTutorial", "OnShowTutorial");
-        GameObject go = Inactive("PC Tutorials");
+        GameObject go = TestScene.Inactive("PC Tutorials");
         PCTutorials tutorials = go.AddComponent<PCTutorials>();
         tutorials.rollingObj = rolling.gameObject;
         tutorials.jumpingObj = jumping.gameObject;
@@ -123,7 +116,7 @@ public class MenuTests
     // picks the dialogue when the menu shows.
     static PlayMakerFSM DialogueMenu(out UILabel line, out UISprite face)
     {
-        GameObject menu = Inactive("UIMenuMeteor");
+        GameObject menu = TestScene.Inactive("UIMenuMeteor");
         line = menu.AddComponent<UILabel>();
         DialogueHandler dialogue = menu.AddComponent<DialogueHandler>();
         dialogue.loc = menu.AddComponent<UILocalize>();
@@ -178,7 +171,7 @@ public class MenuTests
     // The parental lock in front of the Guardian Grove, and the FSM told of its result.
     static GuardianGroveLock Lock(out PlayMakerFSM grove)
     {
-        GameObject gate = Inactive("Guardian Grove Gate");
+        GameObject gate = TestScene.Inactive("Guardian Grove Gate");
         grove = gate.AddComponent<PlayMakerFSM>();
         grove.Fsm.AddState("Locked");
         grove.Fsm.AddState("Open");
@@ -186,7 +179,7 @@ public class MenuTests
         grove.Fsm.AddTransition("Locked", "Parents Lock Open", "Open");
         grove.Fsm.AddTransition("Locked", "Parents Lock Wrong", "Refused");
         gate.SetActive(true);
-        GameObject go = Inactive("Parents Lock");
+        GameObject go = TestScene.Inactive("Parents Lock");
         GuardianGroveLock parentsLock = go.AddComponent<GuardianGroveLock>();
         parentsLock.lockText = go.AddComponent<UILabel>();
         parentsLock.FSMSuccessEvent = "Parents Lock Open";
@@ -251,7 +244,7 @@ public class MenuTests
 
     static void Options(GameMode mode)
     {
-        GameObject app = Inactive("Application Options " + mode);
+        GameObject app = TestScene.Inactive("Application Options " + mode);
         app.AddComponent<ApplicationOptions>().gameMode = mode;
         app.SetActive(true);
         Host.Frame();
@@ -270,7 +263,7 @@ public class MenuTests
         Host.Reset();
         Host.SetScreen(1920, 1080);
         new GameObject("UI Camera").AddComponent<UICamera>();
-        GameObject debug = Inactive("Debug");
+        GameObject debug = TestScene.Inactive("Debug");
         DebugOpen open = debug.AddComponent<DebugOpen>();
         open.leftSide = new GameObject("Debug Left");
         open.rightSide = new GameObject("Debug Right");
@@ -280,14 +273,14 @@ public class MenuTests
         Vector2 topLeft = new Vector2(50f, 1050f), topRight = new Vector2(1870f, 1050f);
 
         Options(GameMode.Normal);
-        Press(KeyCode.D);
+        TestScene.Press(KeyCode.D);
         Corners(topLeft, topRight);
         Assert.False(open.leftSide.activeSelf || open.rightSide.activeSelf);
 
         Options(GameMode.InternalDebug);
-        Press(KeyCode.D);
+        TestScene.Press(KeyCode.D);
         Assert.True(open.leftSide.activeSelf && open.rightSide.activeSelf);
-        Press(KeyCode.D);
+        TestScene.Press(KeyCode.D);
         Assert.False(open.leftSide.activeSelf);
         Corners(topLeft);
         Corners(topLeft, topRight, new Vector2(50f, 30f));
@@ -297,13 +290,5 @@ public class MenuTests
         Assert.True(NGUIHost.Click(open.closeButton.gameObject));
         Assert.False(open.leftSide.activeSelf || open.rightSide.activeSelf);
         ApplicationOptions.GameMode = GameMode.Normal;
-    }
-
-    static void Press(KeyCode key)
-    {
-        Host.KeyDown(key);
-        Host.Frame();
-        Host.KeyUp(key);
-        Host.Frame();
     }
 }

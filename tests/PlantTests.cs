@@ -266,26 +266,18 @@ public class PlantTests : IDisposable
         Host.Frames(2);
         WorldCellStatus status = earth.MyWorldStatus.CellStatus[folk.LastCellIndexOnWorld];
 
-        Press(KeyCode.Alpha2);
+        TestScene.Press(KeyCode.Alpha2);
         Assert.Equal(Guid.Empty, status.SeedType);
-        Press(KeyCode.Alpha1);
+        TestScene.Press(KeyCode.Alpha1);
         Assert.Equal(PlantDatabase.PropertiesByName["Twinkleberry"].guid, status.SeedType);
         Host.Frames(24 * earth.NumCells);
         Assert.Equal(PlantDatabase.PropertiesByName["Twinkleberry"].guid, status.PlantType);
-        for (int i = 0; i < 4; i++) Press(KeyCode.PageUp);
+        for (int i = 0; i < 4; i++) TestScene.Press(KeyCode.PageUp);
         Assert.Equal(1f, status.PlantScale);
-        for (int i = 0; i < 4; i++) Press(KeyCode.PageDown);
+        for (int i = 0; i < 4; i++) TestScene.Press(KeyCode.PageDown);
         Assert.InRange(status.PlantScale, 0f, 0.01f);
-        Press(KeyCode.Delete);
+        TestScene.Press(KeyCode.Delete);
         Assert.Equal(Guid.Empty, status.PlantType);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Host.KeyDown(key);
-        Host.Frame();
-        Host.KeyUp(key);
-        Host.Frame();
     }
 
     static GameObject TreePartPrefab<T>(string name, string branchRC) where T : TreePart

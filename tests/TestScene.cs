@@ -48,4 +48,22 @@ public static class TestScene
         world.SetActive(true);
         return wi;
     }
+
+    // A new game object left inactive, so its components' Awake and OnEnable see the values set before it is
+    // switched on, as with a loaded scene.
+    public static GameObject Inactive(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    // A key pressed for a frame and released the next.
+    public static void Press(KeyCode key)
+    {
+        Host.KeyDown(key);
+        Host.Frame();
+        Host.KeyUp(key);
+        Host.Frame();
+    }
 }
