@@ -7,14 +7,10 @@ using Xunit;
 // steering (J24).
 public class FolkTests
 {
-    // A fresh scene: no world in the universe, no folk in the folk lists (the game keeps them in statics and hands
-    // them out as public lists), input given to Shu.
+    // A fresh scene (WorldTests.ResetScene), input given to Shu.
     internal static void ResetScene()
     {
-        TestScene.ClearUniverse();
-        Host.Reset();
-        Folk.MasterFolkList.Clear();
-        Folk.MasterDriver.Clear();
+        WorldTests.ResetScene();
         GameState.inputMode = GameState.InputMode.ShuControl;
     }
 

@@ -125,14 +125,7 @@ public class GameStateTests
     public void MobilePlatformGetsTheGestureTutorialsWhichTeachTilting()
     {
         Host.Reset();
-        EventTestScene.Clear();
-        EventTestScene.World();
-        Shu shu = EventTestScene.Shu(new Vector3(0f, 30f, 0f));
-        GameObject input = TestScene.Inactive("Human Input");
-        input.AddComponent<Entity>().uniqueLabel = "";
-        input.AddComponent<FolkControllerHumanInput>().manualFolkAssignment = shu;
-        input.SetActive(true);
-        GameState.inputMode = GameState.InputMode.ShuControl;
+        Shu shu = MenuTests.ShuOnEarth();
         GameObject app = TestScene.Inactive("Application Options");
         app.AddComponent<ApplicationOptions>().platform = PlatformType.Mobile;
         app.SetActive(true);

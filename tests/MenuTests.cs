@@ -24,7 +24,7 @@ public class MenuTests
     }
 
     // Earth 2 with Shu on it, steered by the player's input.
-    static Shu ShuOnEarth()
+    internal static Shu ShuOnEarth()
     {
         EventTestScene.Clear();
         EventTestScene.World();
