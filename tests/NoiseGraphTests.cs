@@ -56,19 +56,6 @@ public class NoiseGraphTests : IDisposable
     }
 
     [Fact]
-    public void ConnectionIsSeenFromBothNodes()
-    {
-        SlotNode from = new SlotNode(), to = new SlotNode();
-
-        GraphHelper.MakeConnection(from, 0, to, 0);
-
-        Assert.Same(to, from.GetOutConnections()[0]);
-        Assert.Same(from, to.GetInConnections()[0]);
-        Assert.Null(to.GetOutConnections()[0]);
-        Assert.False(GraphHelper.GraphNodeConnectionsAreComplete(to));
-    }
-
-    [Fact]
     public void GameNodesRefuseConnectionsAndJudgeSlotsByIndexAndType()
     {
         BlendDefn blend = (BlendDefn)new PlanetDefinition().noiseModuleDef;

@@ -43,6 +43,7 @@ public class SkyTests
         atmosphere.skyColours = new List<Color> { Color.black, Color.blue, Color.green, Color.white, Color.black };
         atmosphere.horizonColours = new List<Color> { Color.black, Color.red, Color.white, Color.green, Color.black };
         sky.SetActive(true);
+        JustRotate spinner = new GameObject("Turning Sky").AddComponent<JustRotate>();
 
         Host.Frame();
         Vector3 clouds = AtmopshereSetup.Offset1Pos;
@@ -52,6 +53,8 @@ public class SkyTests
         AssertClose(Color.Lerp(Color.red, Color.white, 0.5f), material.GetColor("_HorizonColour"));
         AssertClose(new Vector4(3f, 4f, -10f, 0f), material.GetColor("_ViewOffset"));
         AssertClose(clouds + new Vector3(0f, 0.5f, 0f), AtmopshereSetup.Offset1Pos);
+        // 30 degrees a second about z for 31 frames.
+        Assert.Equal(15.5f, spinner.transform.localEulerAngles.z, 1);
 
         TimeController.SetCurrentTime(new DateTime(2014, 5, 1, 21, 0, 0));
         Host.Frames(30);
