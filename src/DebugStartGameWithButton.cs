@@ -11,5 +11,8 @@ public class DebugStartGameWithButton : MonoBehaviour
 	}
 
 	void Update(){
+		if(Input.GetButtonDown(buttonName)){
+			PlayMakerFSM.BroadcastEvent("Show In Game UI");
+		}
 	}
 }

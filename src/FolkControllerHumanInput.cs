@@ -96,8 +96,6 @@ public class FolkControllerHumanInput : FolkController
 			MyFolk.Control_Eat = false;
 			MyFolk.Control_Shake = false;
 		}
-		// PewPew is cleared at the end of every call, so any value set above is overwritten.
-		MyFolk.Control_PewPew = false;
 	}
 	
 	protected override void InnerAssignFolk (Folk newFolk)

@@ -43,6 +43,7 @@ public class RenderFader : StartUpShutDownBehaviour
         { 
             SetColour(initialColour);
         }
+        colourAtTransitionStart = objectToFade.renderer.material.GetColor(colourPropertyName);
 	}
 	
 	void Update()

@@ -108,7 +108,7 @@ public class ShuLongTail : Folk
             
 			rigidbody.AddTorque(normoff * damping);
 		}
-		else if (!Control_Charge)
+		else if (!Control_Charge && MyJumpState == JumpState.NotJumping)
 		{
 			// Freezes only when it is nearly still and has recently touched terrain or a soft
 			// body. Otherwise spin is damped.
@@ -201,17 +201,13 @@ public class ShuLongTail : Folk
 
 	void HandleChargeRelease(float timePassed)
 	{
-		if (_chargeReleaseTime < Properties.TotalChargeReleaseTime)
+		_chargeReleaseTime += timePassed;
+		if (_chargeReleaseTime > Properties.TotalChargeReleaseTime)
 		{
-			_chargeReleaseTime += timePassed;
-			if (_chargeReleaseTime > Properties.TotalChargeReleaseTime)
-			{
-				// The timer is reset here, when the state returns to Normal, so the next release
-				// starts from zero.
-				_chargeReleaseTime = 0f;
-				MyChargeState = ChargeState.Normal;
-			}
-			
+			// The timer is reset here, when the state returns to Normal, so the next release
+			// starts from zero.
+			_chargeReleaseTime = 0f;
+			MyChargeState = ChargeState.Normal;
 		}
 	}
 
@@ -304,6 +300,7 @@ public class ShuLongTail : Folk
 			// reset jump timers
 			timeSinceJumpRequested = Properties.TimeBeforeCollisionWeCanPrepJump + 1;
 			jumpNormalisedCharge = 0f;
+			MyJumpState = JumpState.NotJumping;
 
 		}
 

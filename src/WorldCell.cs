@@ -214,6 +214,13 @@ public class WorldCell : MonoBehaviour
 
         if (MyWorldInstance.terrainMaterialsAreGlobal)
             Universe.TerrainMaterials.Add(renderMaterial);
+
+        if (ApplicationOptions.ShowCellDebug)
+        {
+            WorldCellDebugGUI debugGUI = gameObject.AddComponent<WorldCellDebugGUI>();
+            debugGUI.CellIndex = cellIndex;
+            debugGUI.MyWorldInstance = worldInstance;
+        }
     }
 
     public float GetStartAngle()

@@ -152,21 +152,31 @@ public class EffectsAndDamageTests
         Assert.True(Vector4.Dot(off, off) < 0.0004f, expected + " expected, " + actual + " seen");
     }
 
+    // A scene-placed fader from red to blue after the given delay.
+    static RenderFader Fader(string name, float delay)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.AddComponent<MeshRenderer>().sharedMaterial = Host.NewMaterial(name);
+        RenderFader fader = go.AddComponent<RenderFader>();
+        fader.initialDelay = delay;
+        fader.initialColour = Color.red;
+        fader.targetColour = Color.blue;
+        go.SetActive(true);
+        return fader;
+    }
+
     [Fact]
     public void RenderFaderFadesTheTintAfterItsDelayAndOnFromThereWhenAskedAgain()
     {
         Host.Reset();
-        GameObject halo = new GameObject("Halo");
-        halo.SetActive(false);
-        halo.AddComponent<MeshRenderer>().sharedMaterial = Host.NewMaterial("Halo");
-        RenderFader fader = halo.AddComponent<RenderFader>();
-        fader.initialDelay = 0.5f;
-        fader.initialColour = Color.red;
-        fader.targetColour = Color.blue;
-        halo.SetActive(true);
+        RenderFader fader = Fader("Halo", 0.5f);
+        GameObject halo = fader.gameObject;
+        GameObject glow = Fader("Glow", 0f).gameObject;
 
         Host.RunSeconds(0.5f);
         AssertColour(Color.red, halo.renderer.material.GetColor("_TintColor"));
+        AssertColour(new Color(0.5f, 0f, 0.5f), glow.renderer.material.GetColor("_TintColor"));
         Host.RunSeconds(0.5f);
         AssertColour(new Color(0.5f, 0f, 0.5f), halo.renderer.material.GetColor("_TintColor"));
         Host.RunSeconds(0.6f);

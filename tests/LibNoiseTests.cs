@@ -20,9 +20,8 @@ public class LibNoiseTests
         try
         {
             Directory.SetCurrentDirectory(folder);
-            Directory.CreateDirectory("Planets/test");
-            definition.Save("test");
-            PlanetDefinition loaded = PlanetDefinition.Load("test");
+            definition.Save("New Planet");
+            PlanetDefinition loaded = PlanetDefinition.Load("New Planet");
             Assert.Equal(values, Sample(loaded));
 
             ((PerlinDefn)((BlendDefn)loaded.noiseModuleDef).LeftHandModule).seed = 5;

@@ -290,5 +290,16 @@ public class MenuTests
         Assert.True(NGUIHost.Click(open.closeButton.gameObject));
         Assert.False(open.leftSide.activeSelf || open.rightSide.activeSelf);
         ApplicationOptions.GameMode = GameMode.Normal;
+
+        // The debug start: its button (Fire1) starts the game as the start button does.
+        PlayMakerFSM flow = debug.AddComponent<PlayMakerFSM>();
+        flow.Fsm.AddState("Intro");
+        flow.Fsm.AddState("In Game");
+        flow.Fsm.AddTransition("Intro", "Show In Game UI", "In Game");
+        debug.AddComponent<DebugStartGameWithButton>();
+        Host.Frame();
+        Host.ButtonDown("Fire1");
+        Host.Frame();
+        Assert.Equal("In Game", flow.ActiveStateName);
     }
 }

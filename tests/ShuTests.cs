@@ -404,14 +404,18 @@ public class ShuTests
         Assert.Equal(ShuProperties.Default().MaxJumpVelocity, missing.MaxJumpVelocity);
 
         WorldInstance earth = FolkTests.World(20f);
+        FolkControllerHumanInput input = FolkTests.HumanInput();
         Shu shu = NewShu(FolkTests.Above(earth.WorldCells[0], 4f));
         ShuBody body = Body(shu);
         shu.gameObject.SetActive(true);
+        FolkTests.Steer(input, shu);
         Host.Frame();
-        shu.Control_PewPew = true;
+        Host.ButtonDown("PewPew");
         Host.Frame();
-        shu.Control_PewPew = false;
-        shu.Control_VerticalAxis = 1f;
+        Host.ButtonUp("PewPew");
+        // The device held at 45 degrees reads as level, so the Vertical key alone steers.
+        Host.Acceleration = new Vector3(0f, -0.7071f, -0.7071f);
+        Host.SetAxis("Vertical", 1f);
         Host.RunSeconds(0.5f);
 
         Assert.Equal(ShuMode.AirShip, shu.CurrentMode);
@@ -420,7 +424,7 @@ public class ShuTests
         Assert.InRange(Vector3.Dot(shu.rigidbody.velocity, shu.LastUpVector), 3f, 4.5f);
 
         shu.ChangeProperties("Shu AirShip");
-        shu.Control_PewPew = true;
+        Host.ButtonDown("PewPew");
         Host.Frame();
         Assert.Equal(ShuMode.RollBounce, shu.CurrentMode);
         Assert.Equal("Shu AirShip", shu.propertyFile);
@@ -552,25 +556,35 @@ public class ShuTests
         Assert.Contains(Host.Log, l => l.StartsWith("Jump: norm (0.0, 1.0, 0.0), charge 0.5"));
     }
 
+    // The long-tail Shu as its scene holds it, left inactive: the main camera in a rig, the long tail with its fill
+    // and the short one, found by name; its animation prefab; its properties from "Shu Properties/Shu".
+    static ShuLongTail LongTailShu(Vector3 position, Vector3 cameraPosition, out Camera camera)
+    {
+        Host.SetScreen(800, 600);
+        camera = Child("Main Camera", new GameObject("Camera Rig").transform).AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        camera.transform.position = cameraPosition;
+        Child("Fill Controller", new GameObject("Tail Long").transform);
+        new GameObject("Tail Short");
+        ShuLongTail shu = FolkTests.NewFolk<ShuLongTail>("Shu Folk", position);
+        shu.tag = "Player";
+        shu.propertyFile = "Shu";
+        shu.animationPrefab = Host.NewPrefab("Shu Animation").AddComponent<Animation>();
+        return shu;
+    }
+
     [Fact]
     public void LongTailShuDragsItsTailToTheMouseAndLeapsAlongItOnRelease()
     {
         FolkTests.ResetScene();
-        Host.SetScreen(800, 600);
         new GameObject("Planet").AddComponent<PlanetInstance>();
-        GameObject rig = new GameObject("Camera Rig");
-        Camera camera = Child("Main Camera", rig.transform).AddComponent<Camera>();
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0f, 5f, -20f);
-        GameObject tailLong = new GameObject("Tail Long");
-        Child("Fill Controller", tailLong.transform);
-        GameObject tailShort = new GameObject("Tail Short");
+        Camera camera;
+        ShuLongTail shu = LongTailShu(new Vector3(0f, 5f, 0f), new Vector3(0f, 5f, -20f), out camera);
+        GameObject rig = camera.transform.parent.gameObject;
+        GameObject tailLong = GameObject.Find("Tail Long");
+        GameObject tailShort = GameObject.Find("Tail Short");
         GameObject ground = new GameObject("Ground");
         ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 1f);
-        ShuLongTail shu = FolkTests.NewFolk<ShuLongTail>("Shu Folk", new Vector3(0f, 5f, 0f));
-        shu.tag = "Player";
-        shu.propertyFile = "Shu";
-        shu.animationPrefab = Host.NewPrefab("Shu Animation").AddComponent<Animation>();
         PlayMakerFSM looks = shu.gameObject.AddComponent<PlayMakerFSM>();
         looks.FsmVariables.Add(new FsmGameObject { Name = "Animator" });
         looks.Fsm.AddState("Idle");
@@ -625,5 +639,30 @@ public class ShuTests
         Assert.False(tailShort.GetComponent<Collider>().enabled);
         Host.RunSeconds(1.1f);
         Assert.Equal(2f, snap.GetComponent<SpringJoint>().spring);
+    }
+
+    [Fact]
+    public void LongTailShuOnAWorldLeapsAtEachReleaseWithNoDirectionHeld()
+    {
+        FolkTests.ResetScene();
+        Host.DetectContacts = true;
+        WorldInstance earth = FolkTests.World(20f);
+        Camera camera;
+        ShuLongTail shu = LongTailShu(FolkTests.Above(earth.WorldCells[0], 1f), new Vector3(0f, 25f, -30f), out camera);
+        shu.gameObject.SetActive(true);
+
+        for (int leap = 0; leap < 2; leap++)
+        {
+            Host.RunSeconds(4f);
+            Assert.True(shu.IsFrozen, "rest " + leap + ": " + shu.rigidbody.velocity);
+            // The tail dragged below Shu for half a charge, then let go on the ground.
+            Host.MousePosition = camera.WorldToScreenPoint(shu.transform.position - 3f * shu.LastUpVector);
+            shu.Control_Charge = true;
+            Host.RunSeconds(0.75f);
+            shu.Control_Charge = false;
+            Host.Frames(2);
+            Assert.True(Vector3.Dot(shu.rigidbody.velocity, shu.LastUpVector) > 15f, "leap " + leap + ": " + shu.rigidbody.velocity);
+        }
+        Assert.Equal(JumpState.NotJumping, shu.MyJumpState);
     }
 }

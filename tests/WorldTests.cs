@@ -14,7 +14,7 @@ public class WorldTests
         Host.Reset();
         Folk.MasterDriver.Clear();
         Folk.MasterFolkList.Clear();
-        ApplicationOptions.WorldAlwaysHealthy = false;
+        ApplicationOptions.WorldAlwaysHealthy = ApplicationOptions.ShowCellDebug = false;
         TimeController.SetTimeRate(288f);
     }
 
@@ -84,6 +84,8 @@ public class WorldTests
         PlantProperties[] species = Species(1);
         TestScene.Centre("RC_Roots", Host.NewPrefab("Roots")).prefab.gameObject.AddComponent<PlantRoot>();
         TestScene.Centre("RC_StasisSeeds", Host.NewPrefab("Stasis Seed"));
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        ApplicationOptions.ShowCellDebug = true;
         WorldInstance earth = StartWorld(WorldPrefab("Earth 2", 10f, 9.9f));
 
         Assert.Same(earth, Universe.FindWorldByName("Earth 2"));
@@ -96,6 +98,8 @@ public class WorldTests
             Assert.Same(earth.MyWorldStatus.CellStatus[cell.CellIndex], cell.MyCellStatus);
             Assert.Equal(cell.IsWatery, cell.MyCellStatus.IsUnderWater);
             Assert.Equal(cell.CellHeight - 9.9f, cell.MyCellStatus.FromWaterLevel, 4);
+            Assert.Equal(cell.CellIndex, cell.GetComponent<WorldCellDebugGUI>().CellIndex);
+            Assert.Same(earth, cell.GetComponent<WorldCellDebugGUI>().MyWorldInstance);
         }
 
         earth.MyWorldStatus.CellStatus[3].ForcePlant(species[0].guid, 0.5f);

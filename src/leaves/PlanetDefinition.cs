@@ -38,6 +38,7 @@ namespace leaves
             // Files go to the relative path Planets//<name>//planetDef.def. Load must build the
             // same path.
             string path = PLANET_LOCATION + "//" + planetName;
+            System.IO.Directory.CreateDirectory(path);
             Utility.SerialiseHelp.SerialiseObject(this, path + "//planetDef.def");
         }
 
