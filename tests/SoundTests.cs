@@ -192,6 +192,41 @@ public class SoundTests
         Assert.Equal(GameState.UITouchMode.TouchCharge, GameState.uiTouchMode);
     }
 
+    // A pond light over a looping source at volume 0.8 playing a tone of the given loudness.
+    static SoundPondGrowingLight Light(string name, float loudness)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        AudioSource source = Source(go, name, 2f);
+        source.loop = true;
+        source.volume = 0.8f;
+        float[] tone = new float[source.clip.samples * source.clip.channels];
+        for (int i = 0; i < tone.Length; i++) tone[i] = loudness * Mathf.Sin(i * 0.05f);
+        source.clip.SetData(tone, 0);
+        SoundPondGrowingLight light = go.AddComponent<SoundPondGrowingLight>();
+        light.sprite = new GameObject(name + " Glow").AddComponent<tk2dSprite>();
+        light.scale = 20f;
+        go.SetActive(true);
+        source.Play();
+        return light;
+    }
+
+    [Fact]
+    public void PondLightGrowsWithTheLoudnessOfItsSource()
+    {
+        Host.Reset();
+        SoundPondGrowingLight loud = Light("Loud", 0.5f), soft = Light("Soft", 0.25f), silent = Light("Silent", 0f);
+
+        Host.RunSeconds(3f);
+
+        // The mean of |0.5 sin| (about 0.32), at the output's volume and again at the light's, times its scale 20.
+        float size = loud.sprite.transform.localScale.x;
+        Assert.InRange(size, 3.5f, 4.5f);
+        Assert.Equal(size / 2f, soft.sprite.transform.localScale.x, 1);
+        Assert.True(silent.sprite.transform.localScale.x < 0.01f);
+        Assert.Equal(0.7f, loud.sprite.color.a, 3);
+    }
+
     [Fact]
     public void FadesRiseOrFallToTheirTargetThenFinish()
     {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.AudioSource: play state and play position run on the audio clock (AudioSettings.dspTime)
-// at the source's pitch; a clip that does not loop stops at its end. No sound is made.
-using System;
+// at the source's pitch; a clip that does not loop stops at its end. No sound is made; the output data are the clip's
+// samples at the play position.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -120,10 +120,18 @@ namespace UnityEngine
             startTime = 0f;
         }
 
-        // What the source outputs: silence.
+        // What the source outputs: the playing clip's samples of the channel from its play position, at its volume;
+        // silence when it is stopped or its clip holds no data.
         public void GetOutputData(float[] samples, int channel)
         {
-            Array.Clear(samples, 0, samples.Length);
+            bool on = isPlaying && clip != null;
+            int at = timeSamples;
+            for (int i = 0; i < samples.Length; i++)
+            {
+                int frame = at + i;
+                if (on && loop && clip.samples > 0) frame %= clip.samples;
+                samples[i] = on && frame < clip.samples ? clip.Sample(frame, channel) * volumeValue : 0f;
+            }
         }
     }
 }
