@@ -303,6 +303,11 @@ public class ShuLongTail : Folk
 			MyJumpState = JumpState.NotJumping;
 
 		}
+		else if (MyJumpState == JumpState.LookingToJump && timeSinceJumpRequested >= Properties.TimeBeforeCollisionWeCanPrepJump)
+		{
+			// The jump window lapsed with no contact to leap from.
+			MyJumpState = JumpState.NotJumping;
+		}
 
 		timeSinceCollisionDetection += timePassed;
 		timeSinceJumpRequested += timePassed;

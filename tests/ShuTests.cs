@@ -665,4 +665,27 @@ public class ShuTests
         }
         Assert.Equal(JumpState.NotJumping, shu.MyJumpState);
     }
+
+    [Fact]
+    public void LongTailShuFreezesAtRestAgainAfterAChargeReleasedInTheAir()
+    {
+        FolkTests.ResetScene();
+        Host.DetectContacts = true;
+        WorldInstance earth = FolkTests.World(20f);
+        Camera camera;
+        ShuLongTail shu = LongTailShu(FolkTests.Above(earth.WorldCells[0], 1f), new Vector3(0f, 25f, -30f), out camera);
+        shu.gameObject.SetActive(true);
+        Host.RunSeconds(4f);
+        Assert.True(shu.IsFrozen);
+
+        // Charged, lifted high and let go there: the jump window lapses before Shu lands.
+        Host.MousePosition = camera.WorldToScreenPoint(shu.transform.position - 3f * shu.LastUpVector);
+        shu.Control_Charge = true;
+        Host.RunSeconds(0.25f);
+        shu.transform.position += 30f * shu.LastUpVector;
+        Host.RunSeconds(0.5f);
+        shu.Control_Charge = false;
+        Host.RunSeconds(8f);
+        Assert.True(shu.IsFrozen, shu.MyJumpState + " " + shu.rigidbody.velocity);
+    }
 }
