@@ -641,15 +641,22 @@ public class ShuTests
         Assert.Equal(2f, snap.GetComponent<SpringJoint>().spring);
     }
 
-    [Fact]
-    public void LongTailShuOnAWorldLeapsAtEachReleaseWithNoDirectionHeld()
+    // The long-tail Shu above a world of radius 20, with contacts detected.
+    static ShuLongTail LongTailShuOnAWorld(out Camera camera)
     {
         FolkTests.ResetScene();
         Host.DetectContacts = true;
         WorldInstance earth = FolkTests.World(20f);
-        Camera camera;
         ShuLongTail shu = LongTailShu(FolkTests.Above(earth.WorldCells[0], 1f), new Vector3(0f, 25f, -30f), out camera);
         shu.gameObject.SetActive(true);
+        return shu;
+    }
+
+    [Fact]
+    public void LongTailShuOnAWorldLeapsAtEachReleaseWithNoDirectionHeld()
+    {
+        Camera camera;
+        ShuLongTail shu = LongTailShuOnAWorld(out camera);
 
         for (int leap = 0; leap < 2; leap++)
         {
@@ -669,12 +676,8 @@ public class ShuTests
     [Fact]
     public void LongTailShuFreezesAtRestAgainAfterAChargeReleasedInTheAir()
     {
-        FolkTests.ResetScene();
-        Host.DetectContacts = true;
-        WorldInstance earth = FolkTests.World(20f);
         Camera camera;
-        ShuLongTail shu = LongTailShu(FolkTests.Above(earth.WorldCells[0], 1f), new Vector3(0f, 25f, -30f), out camera);
-        shu.gameObject.SetActive(true);
+        ShuLongTail shu = LongTailShuOnAWorld(out camera);
         Host.RunSeconds(4f);
         Assert.True(shu.IsFrozen);
 
