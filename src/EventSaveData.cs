@@ -106,7 +106,7 @@ public class EventSaveData
 
         try
         {
-            FileStream file = File.Open(filename, FileMode.Open, FileAccess.Read);
+            using FileStream file = File.Open(filename, FileMode.Open, FileAccess.Read);
             StreamReader reader = new StreamReader(file);
 
             // Fields absent from the XML keep their constructor defaults.

@@ -39,8 +39,9 @@ public class MeteoriteStreak : MonoBehaviour {
                     // past the right edge.
                     startPoint = cameraRef.ViewportToWorldPoint(new Vector3(-startingViewportPoint.x+1, startingViewportPoint.y, zDepth));
                 } else if (startingViewportPoint.x > 1f) {
-                    // For an x above 1 the mirror gives -x-1; an x of 1.2 becomes -2.2.
-                    startPoint = cameraRef.ViewportToWorldPoint(new Vector3(-startingViewportPoint.x-1, startingViewportPoint.y, zDepth));
+                    // For an x above 1, for example 1.2, the mirrored start becomes -0.2, just
+                    // past the left edge.
+                    startPoint = cameraRef.ViewportToWorldPoint(new Vector3(-startingViewportPoint.x+1, startingViewportPoint.y, zDepth));
                 } else {
                     // For an x inside 0 to 1, the start is mirrored around the centre, so 0.3
                     // becomes 0.7.

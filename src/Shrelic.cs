@@ -4,8 +4,8 @@ using System.Collections.Generic;
 public class Shrelic : MonoBehaviour
 {
     /// <summary>
-    /// Registry of every started shrelic, used for the nearest-shrelic lookups. Entries are never
-    /// removed.
+    /// Registry of every started shrelic, used for the nearest-shrelic lookups. Entries are removed
+    /// when their shrelic is destroyed.
     /// </summary>
     public static List<Shrelic> AllShrelics = new List<Shrelic>();
 
@@ -31,6 +31,11 @@ public class Shrelic : MonoBehaviour
         {
             AllShrelics.Add(this);
         }
+    }
+
+    void OnDestroy()
+    {
+        AllShrelics.Remove(this);
     }
 
     /// <summary>

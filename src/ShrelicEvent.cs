@@ -43,6 +43,7 @@ public class ShrelicEvent : ShuEvent
         {
             if (Universe.MyEventSaveData.IsShrelicSeeded[shrelicIndex])
             {
+                shrelicScript.IsShrelicActive = true;
                 return true;
             }
             else

@@ -99,7 +99,7 @@ public class ShuStateSaveData {
 		XmlSerializer serializer = new XmlSerializer(typeof(ShuStateSaveData));
 		try
 		{
-		    FileStream fileStream = File.Open(filename, FileMode.Open, FileAccess.Read);
+		    using FileStream fileStream = File.Open(filename, FileMode.Open, FileAccess.Read);
 		    StreamReader reader = new StreamReader(fileStream);
 	        
 		    ShuStateSaveData savedData = (ShuStateSaveData)serializer.Deserialize(reader);

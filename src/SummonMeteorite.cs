@@ -44,9 +44,8 @@ public class SummonMeteorite : MonoBehaviour
 		// Check the target cells are valid
 		for (int index = 0; index < targetCells.Length; index++)
 		{
-			// A cell equal to NumCells passes this check; only negatives and values above NumCells
-			// are replaced.
-			if ( targetCells[index] < 0 || targetCells[index] > wi.NumCells )
+			// Negatives and values from NumCells up are replaced.
+			if ( targetCells[index] < 0 || targetCells[index] >= wi.NumCells )
 			{
 				Debug.LogWarning("Meteorite cannot be summoned to a cell outside this world! Setting to valid cell");
 				targetCells[index] = 61;
@@ -64,9 +63,9 @@ public class SummonMeteorite : MonoBehaviour
 		// Get plants
 		for (int index = 0; index < plants.Length; index++)
 		{
-			// Reseeding from the same tick count inside a fast loop can repeat the seed, so all
-			// three plants may come out the same.
-			Random.seed = (int)System.DateTime.Now.Ticks;
+			// Each pass adds its index to the tick count, so the seed differs from pass to pass
+			// even when the clock has not moved.
+			Random.seed = (int)System.DateTime.Now.Ticks + index + 1;
 			// The roll runs from 1 to the weight total inclusive, because the int upper bound is
 			// exclusive. With weights 1,1,1,1 it gives 1 to 4, one value per plant.
 			int tempR = Random.Range(1, plant1Weight + plant2Weight + plant3Weight + plant4Weight + 1);

@@ -157,6 +157,55 @@ public class ClockAndEventTests
     }
 
     [Fact]
+    public void ShrelicSeededInAnEarlierGameIsActiveAgainAfterLoading()
+    {
+        Host.Reset();
+        EventTestScene.Clear();
+        EventTestScene.World();
+        Host.Frames(2);
+        Universe.MyEventSaveData.IsShrelicSeeded[2] = true;
+        Universe.MyEventSaveData.Save();
+        Universe.MyEventSaveData = null;
+        Shrelic shrelic = new GameObject("Shrelic").AddComponent<Shrelic>();
+        GameObject events = new GameObject("Events");
+        events.SetActive(false);
+        ShrelicEvent ev = events.AddComponent<ShrelicEvent>();
+        ev.shrelicObject = shrelic.gameObject;
+        ev.shrelicIndex = 2;
+        ev.cell = 10;
+        events.AddComponent<ShuEventManager>().Events = new ShuEvent[] { ev };
+        events.SetActive(true);
+
+        Host.Frame();
+        Assert.True(shrelic.IsShrelicActive);
+    }
+
+    static Shrelic ActiveShrelic(Vector3 position)
+    {
+        GameObject go = new GameObject("Shrelic");
+        go.transform.position = position;
+        Shrelic shrelic = go.AddComponent<Shrelic>();
+        shrelic.IsShrelicActive = true;
+        return shrelic;
+    }
+
+    [Fact]
+    public void ShrelicsOfAnUnloadedSceneNoLongerTakePartInTheAtmosphere()
+    {
+        Host.Reset();
+        ActiveShrelic(Vector3.zero);
+        ActiveShrelic(new Vector3(0f, 100f, 0f));
+        Host.Frame();
+        Assert.Equal(10f, Shrelic.ShrelicAtmosphereExchangeService(10f, Vector3.zero));
+
+        Host.Reset();
+        ActiveShrelic(new Vector3(0f, 50f, 0f));
+        ActiveShrelic(new Vector3(0f, 60f, 0f));
+        Host.Frame();
+        Assert.Equal(0f, Shrelic.ShrelicAtmosphereExchangeService(0f, Vector3.zero));
+    }
+
+    [Fact]
     public void TimedEventWaitsForItsHoursThenHandsOnToTheNext()
     {
         Host.Reset();

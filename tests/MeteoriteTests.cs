@@ -101,6 +101,25 @@ public class MeteoriteTests
     }
 
     [Fact]
+    public void StreakStartingPastTheRightEdgeStartsJustPastOneEdgeEitherWay()
+    {
+        Host.Reset();
+        Camera camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        MeteoriteStreak streak = new GameObject("Streak").AddComponent<MeteoriteStreak>();
+        streak.meteoriteObj = new GameObject("Streak Rock");
+        streak.startingViewportPoint = new Vector2(1.2f, 0.8f);
+        streak.targetViewportPoint = new Vector2(0.5f, 0.5f);
+        Host.Frame();
+
+        for (int i = 0; i < 4; i++)
+        {
+            streak.SendMessage("SendMeteoriteAcrossSky");
+            float x = camera.WorldToViewportPoint(streak.meteoriteObj.transform.position).x;
+            Assert.True(Mathf.Abs(x - 1.2f) < 0.01f || Mathf.Abs(x + 0.2f) < 0.01f, "starts at viewport x " + x);
+        }
+    }
+
+    [Fact]
     public void UnknownPlantIsNotSownButTheLandingCellsAreStillWatered()
     {
         Host.Reset();

@@ -276,6 +276,21 @@ public class SoundTests
     }
 
     [Fact]
+    public void AdvancedLoopWithNoEndSamplePlaysTheClipThroughThenTurnsBack()
+    {
+        Host.Reset();
+        GameObject looped = new GameObject("Looped");
+        AudioSource song = Source(looped, "song", 2f);
+        Run(new PlaySongAdvancedLoop { go = looped, doLoop = true });
+
+        Host.RunSeconds(1f);
+        Assert.InRange(song.time, 0.9f, 1.1f);
+        Host.RunSeconds(1.5f);
+        Assert.InRange(song.time, 0.4f, 0.6f);
+        Assert.True(song.isPlaying);
+    }
+
+    [Fact]
     public void SecondLayerRestartsWithTheBaseLayer()
     {
         Host.Reset();

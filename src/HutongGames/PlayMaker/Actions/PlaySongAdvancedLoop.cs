@@ -54,9 +54,8 @@ namespace HutongGames.PlayMaker.Actions
 				return;
 			}
 			
-			// With the default -1 end sample, the test holds at once and playback keeps restarting
-			// at the start sample.
-			if(go.audio.timeSamples >= loopEndSample - safetySamples)
+			// The default -1 end sample stands for the clip's end.
+			if(go.audio.timeSamples >= (loopEndSample < 0 ? go.audio.clip.samples : loopEndSample) - safetySamples)
 			{
 				Debug.Log("Sample just before loop: " + go.audio.timeSamples);
 				go.audio.Stop();

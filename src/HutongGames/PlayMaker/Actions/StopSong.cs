@@ -21,6 +21,7 @@ namespace HutongGames.PlayMaker.Actions
 			if(song == null)
 			{
 				Debug.Log("You need to assign an Audio Source for the main song");
+				Finish();
 				return;
 			}
 		}
