@@ -147,9 +147,9 @@ public class CameraSceneExplorer : MonoBehaviour
 
     void FindMainCamera()
     {
-        // If no object is tagged MainCamera, reading .camera on the null result throws before the
-        // null check.
-        mainCamera = GameObject.FindGameObjectWithTag("MainCamera").camera;
+        // If no object is tagged MainCamera yet, mainCamera stays null and Update tries again.
+        GameObject mainCameraObj = GameObject.FindGameObjectWithTag("MainCamera");
+        mainCamera = (mainCameraObj != null) ? mainCameraObj.camera : null;
 
         if (mainCamera != null)
         {

@@ -88,9 +88,8 @@ public class CameraZoomOnPlayer : MonoBehaviour
             distanceToGround = heightToStopZoom;
         }
 
-        // The smoothing starts from world z but is written back to local z, which assumes the
-        // parent's z axis lines up with the world's.
-        currentZoom = cameraBackAndForth.position.z;
+        // The smoothing starts from local z, the z it is written back to.
+        currentZoom = cameraBackAndForth.localPosition.z;
 
         // Setting Desired Zoom is Based on Slow/Fast
 

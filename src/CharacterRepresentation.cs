@@ -99,6 +99,7 @@ public class CharacterRepresentation : MonoBehaviour
 		}
 		
 		_currentAction = initialAction;
+		_currentActionName = initialAction.name;
 		_currentAction.Show();
 		
 		// Finalised only after every flag is set, so no action is shown and hidden in between.

@@ -24,7 +24,7 @@ public class FolkChangeSpriteColourOnHit : MonoBehaviour
 	{
 		// Recolours only on hits faster than 18 units/s against a rigidbody. The index cycles
 		// through colours and wraps to the start.
-		if (c.relativeVelocity.magnitude > 18f && c.gameObject != null && c.gameObject.rigidbody != null) {
+		if (colours.Length > 0 && c.relativeVelocity.magnitude > 18f && c.gameObject != null && c.gameObject.rigidbody != null) {
 			lastInd = (lastInd + 1) % colours.Length;
 			ChangeColour (lastInd);
 		}

@@ -34,6 +34,7 @@ public class FolkChangeWorldColour : MonoBehaviour
 		ht.Add ("to", 1f);
 		ht.Add ("time", 1f);
 		ht.Add ("onupdate", "AdjustColour");
+		iTween.Stop (gameObject);
 		iTween.ValueTo (gameObject, ht);
 
 		worldChangeSE.Play ();

@@ -92,6 +92,7 @@ public class FolkControllerHumanInput : FolkController
 			}
 		} else {
 			MyFolk.Control_HorizontalAxis = 0;
+			MyFolk.Control_VerticalAxis = 0;
 			MyFolk.Control_Charge = false;
 			MyFolk.Control_Eat = false;
 			MyFolk.Control_Shake = false;

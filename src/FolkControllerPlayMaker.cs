@@ -19,8 +19,9 @@ public class FolkControllerPlayMaker : FolkController
 		FsmGameObject fsmVar = myFSM.FsmVariables.GetFsmGameObject ("myFolk");
 		if (fsmVar == null) {
 			Debug.LogError ("State machine must have a myFolk variable.");
+		} else {
+			fsmVar.Value = newFolk.gameObject;
 		}
-		fsmVar.Value = newFolk.gameObject;
 		newFolk.MyController = this;
 	}
 

@@ -410,7 +410,7 @@ public class Shu : Folk
 			for(int i = 0; i < plantsGettingTheEatOn.Count; i--,i++)
 			{
 
-				plantsGettingTheEatOn[i].IsBeingUpchucked = false;
+				plantsGettingTheEatOn[i].IsBeingUpchucked = true;
 				plantsGettingTheEatOn[i].IsBeingEaten = false;
 				plantsGettingUpchucked.Add( plantsGettingTheEatOn[i] );
 				plantsGettingTheEatOn.RemoveAt(i);

@@ -53,7 +53,7 @@ public class ShuPropertyEditor : MonoBehaviour {
 		GUILayout.Label("Up/down push accel: " + string.Format("{0:0}", myShu.Properties.MaxUpDownPush));
 		myShu.Properties.MaxUpDownPush = GUILayout.HorizontalSlider(myShu.Properties.MaxUpDownPush, 0, 80);
 		GUILayout.Label("Up/down speed limit: " + string.Format("{0:0}", myShu.Properties.SpeedLimitY));
-		myShu.Properties.SpeedLimitY = GUILayout.HorizontalSlider(myShu.Properties.SpeedLimitY, 0, 50);
+		myShu.Properties.SpeedLimitY = GUILayout.HorizontalSlider(myShu.Properties.SpeedLimitY, 0, 100);
 		
 		// Jump
 		

@@ -108,7 +108,7 @@ public class TouchSqueet : MonoBehaviour {
 	}
 
 	void HandleChargeRelease(float timePassed) {
-		if (_chargeReleaseTime < Properties.TotalChargeReleaseTime) {
+		if (_chargeReleaseTime <= Properties.TotalChargeReleaseTime) {
 			_chargeReleaseTime += timePassed;
 			if (_chargeReleaseTime > Properties.TotalChargeReleaseTime) {
 				_chargeReleaseTime = 0;

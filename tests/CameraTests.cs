@@ -71,6 +71,21 @@ public class CameraTests
     }
 
     [Fact]
+    public void ZoomKeepsItsDistanceBehindAFramingThatSitsOffTheOriginAlongZ()
+    {
+        TestScene.ClearUniverse();
+        Host.Reset();
+        Player(Vector3.zero);   // at rest, on the ground (no world: the height is taken from the origin)
+        Transform framing = new GameObject("Framing").transform;
+        framing.position = new Vector3(0f, 0f, 30f);
+        Camera camera = Child<Camera>("Main Camera", framing);
+        camera.transform.localPosition = new Vector3(0f, 0f, -20f);
+        camera.gameObject.AddComponent<CameraZoomOnPlayer>();
+        Host.RunSeconds(5f);
+        Assert.InRange(camera.transform.localPosition.z, -25.5f, -19.5f);
+    }
+
+    [Fact]
     public void PortraitScreensGetThePortraitCameraAndWideOnesTheLandscapeOne()
     {
         Host.Reset();
@@ -243,5 +258,13 @@ public class CameraTests
         Assert.Equal(40, meter.overlaySprite.height);
         Assert.False(old.overlaySprite.renderer.enabled);
         Assert.Equal(0.1f, old.overlaySprite.transform.localScale.x);
+
+        // A ring only a little larger than the fill: the fill still grows to it and turns full-power.
+        meter.bgSprite.height = 60;
+        NGUIHost.Press(meter.touchButton.gameObject, true);
+        Host.SetTouch(0, new Vector2(100f, 300f), Vector2.zero, TouchPhase.Stationary);
+        Host.RunSeconds(2f);
+        Assert.Equal(60, meter.overlaySprite.height);
+        Assert.Equal(meter.fullPowerColour, meter.overlaySprite.color);
     }
 }

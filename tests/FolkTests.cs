@@ -163,8 +163,10 @@ public class FolkTests
         Host.Frame();
         Assert.Equal(0.5f, folk.Control_HorizontalAxis, 3);
         Host.SetAxis("Horizontal", 1f);
+        Host.SetAxis("Vertical", -1f);
         Host.Frame();
         Assert.Equal(1f, folk.Control_HorizontalAxis);
+        Assert.Equal(-1f, folk.Control_VerticalAxis);
 
         Host.SetTouch(0, new Vector2(100f, 100f), Vector2.zero, TouchPhase.Began);
         Host.Frame();
@@ -178,6 +180,7 @@ public class FolkTests
         Host.ButtonDown("Shake");
         Host.Frame();
         Assert.Equal(0f, folk.Control_HorizontalAxis);
+        Assert.Equal(0f, folk.Control_VerticalAxis);
         Assert.False(folk.Control_Charge || folk.Control_Eat || folk.Control_Shake);
     }
 

@@ -226,6 +226,33 @@ public class ShuTests
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void APlantLetGoMidEatGoesBackHomeEvenIfEatIsPressedAgainOnItsWay()
+    {
+        FolkTests.ResetScene();
+        PlantProperties species = Species();
+        WorldInstance earth = FolkTests.World(20f);
+        earth.MyWorldStatus.CellStatus[0].ForcePlant(species.guid, 1f);
+        Host.Frames(earth.NumCells);
+        PlantRoot plant = earth.WorldCells[0].MyPlant;
+        Vector3 home = plant.transform.position;
+        FolkControllerHumanInput input = FolkTests.HumanInput();
+        Shu shu = NewShu(FolkTests.Above(earth.WorldCells[0], 1.5f));
+        shu.gameObject.SetActive(true);
+        FolkTests.Steer(input, shu);
+        Host.Frame();
+
+        Host.ButtonDown("Eat");
+        Host.RunSeconds(0.3f);
+        Host.ButtonUp("Eat");
+        Host.Frame();
+        Host.ButtonDown("Eat");
+        Host.Frame();
+        Host.ButtonUp("Eat");
+        Host.RunSeconds(1f);
+        Assert.True((plant.transform.position - home).magnitude < 1e-3f, plant.transform.position + " " + home);
+    }
+
     // Shu's body as its prefab holds it: coloured renderer and sprites, eyes, a fly spike, quills on the ball and
     // on the tail (a body beside the ball, pushed off and waggled), the tail line, all hung on the given Shu.
     static ShuBody Body(Shu shu)
@@ -554,6 +581,15 @@ public class ShuTests
 
         Assert.Equal(16f + 0.5f * 22f, ball.rigidbody.velocity.y, 0);
         Assert.Contains(Host.Log, l => l.StartsWith("Jump: norm (0.0, 1.0, 0.0), charge 0.5"));
+
+        // A tap pressed and let go within one frame releases no charge; holding charges again after it.
+        Host.RunSeconds(0.5f);
+        Host.KeyDown(KeyCode.Space);
+        Host.KeyUp(KeyCode.Space);
+        Host.Frame();
+        Host.KeyDown(KeyCode.Space);
+        Host.RunSeconds(0.75f);
+        Assert.InRange(ball.transform.localScale.x, 2.2f, 2.3f);
     }
 
     // The long-tail Shu as its scene holds it, left inactive: the main camera in a rig, the long tail with its fill
