@@ -95,6 +95,11 @@ public class LoadingManager : MonoBehaviour
         }
 
         currentTicket = null;
+        // Update picks no ticket from an empty queue, so the blocking drops here.
+        if (waitingTickets.Count == 0)
+        {
+            ShouldBeBlocking = false;
+        }
     }
 
     private void PickNextTicket()

@@ -70,7 +70,7 @@ public class TimeOfDayColouriser : MonoBehaviour
 					// The last entry runs until midnight: next equals i, InverseLerp returns 0 and
 					// the last colour is used. Before the first time nothing matches and the
 					// previous target stays.
-					if (i + 1 == colours.Count || currentHour < times[i + 1])
+					if (i + 1 == colours.Count || i + 1 == times.Count || currentHour < times[i + 1])
 					{
 						int next = (i + 1 < colours.Count && i + 1 < times.Count) ? i + 1 : i;
 						TimeIndex = i;

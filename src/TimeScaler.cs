@@ -17,7 +17,8 @@ public class TimeScaler : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		normalFixedTime = Time.fixedDeltaTime;
+		if (normalFixedTime == -1)
+			normalFixedTime = Time.fixedDeltaTime;
 
 		if (WorldCellStatusManager.MyUpdateMode == UpdateMode.AllCellsPerFrame)
 			Pause();
@@ -39,7 +40,7 @@ public class TimeScaler : MonoBehaviour
 	{
 		if (myMode == TimeScaleMode.Normal && WorldCellStatusManager.MyUpdateMode == UpdateMode.AllCellsPerFrame)
 			Pause();
-		else if (myMode == TimeScaleMode.Paused && WorldCellStatusManager.MyUpdateMode == UpdateMode.AllCellsPerFrame) // should already be paused when KeepUpdate or none is reached.
+		else if (myMode == TimeScaleMode.Paused && WorldCellStatusManager.MyUpdateMode != UpdateMode.AllCellsPerFrame) // should already be paused when KeepUpdate or none is reached.
 			Unpause();
 	}
 

@@ -17,7 +17,7 @@ public class WorldCellManager : MonoBehaviour
 
     int animateCellRadius = 5;
 
-    private WorldCellManager()
+    void Awake()
     {
         if (wcmInstance != null)
         {

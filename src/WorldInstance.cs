@@ -506,9 +506,9 @@ public class WorldInstance : StartUpShutDownBehaviour {
 		
 		//Determine a reference axis
 		Vector3 refAxis = Vector3.up;
-		// The reference axis is swapped only when the point is exactly along up, since a parallel
-		// reference would give a zero cross product.
-		if (Vector3.Dot(refAxis, localPoint.normalized) == 1f) {
+		// The reference axis is swapped only when the point is exactly along up or down, since a
+		// parallel reference would give a zero cross product.
+		if (Mathf.Abs(Vector3.Dot(refAxis, localPoint.normalized)) == 1f) {
 			refAxis = Vector3.right;
 		}
 		

@@ -148,6 +148,7 @@ public class WorldWedgeSoilNoTopMeshMaker:MeshMaker {
 		
 		Vector3 cellPosition = myWorldCell.RootPosition;
 		Vector3 depthOffset = -WorldInstance.SLICE_AXIS.normalized * sliceDepth;
+		Normals[0] = depthOffset.normalized;
 
 		#region set up the vertices in the arrays
 		for(int i=0;i<numSamples;i++) {
@@ -160,7 +161,7 @@ public class WorldWedgeSoilNoTopMeshMaker:MeshMaker {
 			Vertices[arrayIndex] = bottomOutline[i]+depthOffset-cellPosition;
 			Vertices[arrayIndex+1] = vertsOutline[i]+depthOffset-cellPosition;
 		
-			// Normals[0] has not been assigned at this point, so every normal stays zero.
+			// Every vertex shares one normal, along the depth offset, as in the fill mesh.
 			Normals[arrayIndex] = Normals[0];
 			Normals[arrayIndex+1] = Normals[0];
 			

@@ -63,7 +63,40 @@ public class ClockAndEventTests
         int shots = Directory.GetFiles(Application.persistentDataPath, "*.png").Length;
         Host.RunSeconds(1f);
         Assert.True(shots > 0 && shots == Directory.GetFiles(Application.persistentDataPath, "*.png").Length);
+        // A held button starts the capture once.
+        lapse.buttonName = "Time Lapse";
+        Host.ButtonDown("Time Lapse");
+        Host.Frames(4);
+        Host.ButtonUp("Time Lapse");
+        Host.RunSeconds(1f);
+        Assert.True(Directory.GetFiles(Application.persistentDataPath, "*.png").Length > shots);
         TimeController.SetTimeRate(288);
+    }
+
+    [Fact]
+    public void ColoursPastTheLastTimeAreIgnored()
+    {
+        Host.Reset();
+        TimeOfDayColouriser tod = new GameObject("Time Of Day").AddComponent<TimeOfDayColouriser>();
+        tod.cutOutSpriteMaterial = Host.NewMaterial("Cut Out");
+        tod.cutOutJitterSpriteMaterial = Host.NewMaterial("Cut Out Jitter");
+        tod.times = new List<float> { 0, 12 };
+        tod.colours = new List<Color> { Color.black, Color.red, Color.white };
+        TimeController.SetCurrentTime(new DateTime(2014, 5, 1, 15, 0, 0));
+        Host.Frames(2);
+        Assert.Equal(1, TimeOfDayColouriser.TimeIndex);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TimeScaledBeforeTheScalerStartsComesBackToTheNormalStep()
+    {
+        Host.Reset();
+        TimeScaler.ScaleTime(0f);
+        new GameObject("Time Scaler").AddComponent<TimeScaler>();
+        Host.Frame();
+        TimeScaler.ScaleTime(1f);
+        Assert.Equal(0.02f, Time.fixedDeltaTime);
     }
 
     [Fact]

@@ -107,4 +107,16 @@ public class StartTests
         Host.Frame();
         Assert.Equal(LoadingTicketStatus.Loading, tickets[0].Status);
     }
+
+    [Fact]
+    public void BlockingDropsWhenTheLastBlockingTicketFinishes()
+    {
+        WorldTests.ResetScene();
+        WorldCellLoadingTicket ticket = new WorldCellLoadingTicket(new GameObject("Cell").AddComponent<WorldCell>());
+        ticket.InitTicket();
+        Host.Frame();
+        ticket.DoneLoading();
+        Host.Frame();
+        Assert.False(Object.FindObjectOfType<LoadingManager>().ShouldBeBlocking);
+    }
 }

@@ -219,6 +219,8 @@ public class WorldTests
             Assert.Equal(0f, norms[i].z);
             Assert.InRange(Vector3.Dot(norms[i], verts[i].normalized), 0.5f, 1.001f);
         }
+        earth.TracePlanet(180f, 1, 0f, out verts, out norms);
+        Assert.InRange(Vector3.Dot(norms[0], verts[0].normalized), 0.5f, 1.001f);
         Assert.Equal(2, earth.IdentifyCellByPosition(earth.WorldCells[2].MyTransform.position * 2f));
         Assert.Equal(8, earth.IdentifyCellByPosition(earth.WorldCells[8].MyTransform.position * 2f));
         Assert.Equal(30f, earth.GetApproximateDistanceToPlanetSurface(Vector3.up * 40f));
@@ -251,6 +253,7 @@ public class WorldTests
         Vector3 ground = pi.SampleSurfacePointWorld(below.transform.position);
         Assert.InRange((below.transform.position - ground).magnitude, 0f, 1e-3f);
         Assert.InRange((ground - planet.transform.position).magnitude, 8f, 12f);
+        Assert.InRange(Vector3.Dot(pi.SampleNormalForLocalPoint(Vector3.down, 0.3f), pi.SampleNormalForLocalPoint(new Vector3(0.01f, -1f, 0f), 0.3f)), 0.8f, 1.001f);
         Assert.Equal(new Vector3(100f, 20f, 0f), above.transform.position);
         Assert.Equal(pi.SampleSurfacePointWorld(above.transform.position), marker.transform.position);
         Assert.InRange(Vector3.Dot(side.transform.up, Vector3.right), 0.9999f, 1.0001f);
