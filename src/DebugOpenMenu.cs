@@ -23,6 +23,7 @@ public class DebugOpenMenu : MonoBehaviour
 	private bool brDown;
 	private bool tlDown;
 	private bool blDown;
+	private bool bottomHeld; // both bottom corners were held last frame
 
 	private bool showGUI;
 	private GUIStyle guiStyle;
@@ -120,7 +121,7 @@ public class DebugOpenMenu : MonoBehaviour
 		}
 
 		// Flags are cleared every frame, so holding both bottom corners repeats this branch each
-		// frame the hold lasts.
+		// frame the hold lasts; the time is added only on the first frame of the hold.
 		if ((blDown) && (brDown))
 		{
 			if (ApplicationOptions.GameMode == GameMode.InternalDebug)
@@ -130,7 +131,7 @@ public class DebugOpenMenu : MonoBehaviour
 			}
 
 			// For limited debug, in addition to the keyboard shortcut above.
-			if (ApplicationOptions.GameMode == GameMode.LimitedDebug)
+			if (ApplicationOptions.GameMode == GameMode.LimitedDebug && !bottomHeld)
 			{
 				// The label text below must stay in step with this amount.
 				TimeController.Add(60 * 60 * 4);
@@ -139,6 +140,7 @@ public class DebugOpenMenu : MonoBehaviour
 			}
 		}
 
+		bottomHeld = blDown && brDown;
 		trDown = false;
 		brDown = false;
 		tlDown = false;

@@ -302,4 +302,30 @@ public class MenuTests
         Host.Frame();
         Assert.Equal("In Game", flow.ActiveStateName);
     }
+
+    [Fact]
+    public void LimitedDebugAddsFourHoursOncePerHoldOfBothBottomCorners()
+    {
+        Host.Reset();
+        Host.SetScreen(1920, 1080);
+        GameObject debug = TestScene.Inactive("Debug Menu");
+        DebugOpenMenu menu = debug.AddComponent<DebugOpenMenu>();
+        menu.debugCamera = new GameObject("Debug Camera").AddComponent<Camera>();
+        menu.debugUICamera = menu.debugCamera.gameObject.AddComponent<UICamera>();
+        debug.SetActive(true);
+        Options(GameMode.LimitedDebug);
+        System.DateTime start = new System.DateTime(2014, 5, 1, 6, 0, 0);
+        TimeController.SetCurrentTime(start);
+        Vector2 bottomLeft = new Vector2(50f, 30f), bottomRight = new Vector2(1870f, 30f);
+
+        Host.SetTouch(0, bottomLeft, Vector2.zero, TouchPhase.Stationary);
+        Host.SetTouch(1, bottomRight, Vector2.zero, TouchPhase.Stationary);
+        Host.Frames(5);
+        Host.ClearTouches();
+        Host.Frame();
+        Assert.InRange(TimeController.SimulateTime(start), 4 * 3600f, 4 * 3600f + 60f);
+        Corners(bottomLeft, bottomRight);
+        Assert.InRange(TimeController.SimulateTime(start), 8 * 3600f, 8 * 3600f + 60f);
+        ApplicationOptions.GameMode = GameMode.Normal;
+    }
 }
