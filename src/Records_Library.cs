@@ -30,13 +30,7 @@ public class RecordsLibrary
 
     public static bool GlobalContains(string record)
     {
-        try{
-            globalRecord.LookUp(record);
-            return true;
-        }
-        catch(RecordNotFoundException) {
-            return false;
-        }
+        return globalRecord.Contains(record);
     }
 
     public static void GlobalSet(string record, int val)
@@ -66,13 +60,8 @@ public class RecordsLibrary
 
     public bool Contains(string record)
     {
-        try{
-            LookUp(record);
-            return true;
-        }
-        catch(RecordNotFoundException) {
-            return false;
-        }
+        string recordByItself;
+        return LookUpLib(record, out recordByItself)._records.ContainsKey(recordByItself);
     }
     
     public void Set(string record, int val)
@@ -107,8 +96,10 @@ public class RecordsLibrary
 
     protected int LookUpRecord(string recordName)
     {
-        // An absent name throws KeyNotFoundException.
-        return _records[recordName];
+        // An absent name reads as 0, without adding the record.
+        int val;
+        _records.TryGetValue(recordName, out val);
+        return val;
     }
 
     protected RecordsLibrary LookUpLib(string lookUpString, out string recordByItself)
@@ -136,8 +127,7 @@ public class RecordsLibrary
                 recordByItself = lookUpString;
                 return this;
             } else {
-                // Reading a missing record creates it with value 0, so reads also add entries.
-                _records.Add(lookUpString, 0);
+                // A missing record is not added here: SetRecord adds it, and a read gives 0.
                 recordByItself = lookUpString;
                 return this; 
             }

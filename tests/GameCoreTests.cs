@@ -32,6 +32,17 @@ public class GameCoreTests
     }
 
     [Fact]
+    public void MissingRecordIsNotContainedEvenOnceRead()
+    {
+        RecordsLibrary.GlobalSet("story/chapter/visits", 3);
+
+        Assert.True(RecordsLibrary.GlobalContains("story/chapter/visits"));
+        Assert.False(RecordsLibrary.GlobalContains("story/chapter/unseen"));
+        Assert.Equal(0, RecordsLibrary.GlobalValueOfInt("story/chapter/unseen"));
+        Assert.False(RecordsLibrary.GlobalContains("story/chapter/unseen"));
+    }
+
+    [Fact]
     public void JobRunsOnTheWorkerThreadUntilTheGameQuits()
     {
         Host.Reset();
