@@ -46,10 +46,13 @@ public class Entity : MonoBehaviour
     // 二 思 III 皿 器 Public methods
     public void AddTag(string newTag)
     {
-        // The tag goes into the instance list and the static tag index together, so RemoveEntity
-        // later finds the entity under it.
+        // The tag goes into the instance list, and into the static tag index once the entity is
+        // registered (before that, AddNewEntity indexes it in Start), so RemoveEntity later finds
+        // the entity under it once.
         tags.Add(newTag);
-        AddTagForEntity(this, newTag);
+        if(_entitiesByGUID.ContainsKey(guid)) {
+            AddTagForEntity(this, newTag);
+        }
     }
 
     /// <summary>
@@ -262,7 +265,7 @@ public class Entity : MonoBehaviour
         if(entity.uniqueLabel != string.Empty) {
             if(!_entitiesByLabel.ContainsKey(entity.uniqueLabel)) {
                 Debug.Log("There are no entities under label '" + entity.uniqueLabel + "'. Was the entity '" + entity.gameObject.name + "' added correctly?");
-            } else {
+            } else if(_entitiesByLabel[entity.uniqueLabel] == entity) {
                 _entitiesByLabel.Remove(entity.uniqueLabel);
             }
         }

@@ -207,6 +207,20 @@ public class StoryTests
     }
 
     [Fact]
+    public void TagAddedBeforeStartIndexesTheEntityOnce()
+    {
+        Host.Reset();
+        Entity spawned = NewEntity("Spawned", Vector3.zero);
+        spawned.AddTag("Spawned");
+        Host.Frame();
+        Assert.Single(Entity.GetEntitiesByTag("Spawned"));
+
+        Object.Destroy(spawned.gameObject);
+        Host.Frame();
+        Assert.Empty(Entity.GetEntitiesByTag("Spawned"));
+    }
+
+    [Fact]
     public void AnEngagedActorIsNotCastAgainUntilItsBeatEnds()
     {
         Host.Reset();
