@@ -35,7 +35,8 @@ public class LevelBuilder : MonoBehaviour
             {
                 for (int doStepFor = 0; doStepFor < stepsPerUpdate; doStepFor++)
                 {
-                    if (mapBuilder.Step())
+                    // The timer also runs on while ready chambers are left to send after this step.
+                    if (mapBuilder.Step() || mapBuilder.GetChambersReady() > nextChamberToSendToLevel + 1)
                         stepTimer = stepTimeInterval;
                     else
                         print("Done building map.");
