@@ -100,6 +100,7 @@ using UnityEngine;
 		
 			creditsFadeTime = fadeTime;
 			doFadeCredits = true;
+			doFadeInCredits = false;
 		}
 
 		// Fade in the credits
@@ -107,6 +108,7 @@ using UnityEngine;
 		
 		creditsFadeTime = fadeTime;
 		doFadeInCredits = true;
+		doFadeCredits = false;
 	}
 		
 	}

@@ -255,7 +255,7 @@ public class PCTutorials : MonoBehaviour
         if (GameState.inputMode == GameState.InputMode.ShuControl)
         {
             // The timer starts only while the player carries blossoms and is off a plant, which is
-            // when shaking can plant them. Once set, it is never cleared here.
+            // when shaking can plant them. Once set, it is cleared here only when the hint finishes.
             if (myShu.HasMoreBlossoms && myShu.HasPlantUnder == false && shakeTimer == 0f)
             {
                 shakeTimer = Time.time;
@@ -275,6 +275,7 @@ public class PCTutorials : MonoBehaviour
                 shakingFSM.SendEvent("OnHideTutorial");
                 ShakeTutorialCounter();
                 isFinishedShakeTut = true;
+                shakeTimer = 0f;
             }
 
 

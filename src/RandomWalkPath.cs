@@ -194,6 +194,7 @@ public class RandomWalkPath
 			if (steps[i].x == x && steps[i].y == y)	break;
 			temporaryMap.Cell[steps[i].x, steps[i].y] = false;
 			steps.RemoveAt(i);
+			stepCount--;
 		}
 	}
 	
