@@ -30,7 +30,12 @@ public class RecordsLibrary
 
     public static bool GlobalContains(string record)
     {
-        return globalRecord.Contains(record);
+        try{
+            return globalRecord.Contains(record);
+        }
+        catch(RecordNotFoundException) {
+            return false;
+        }
     }
 
     public static void GlobalSet(string record, int val)
@@ -60,8 +65,13 @@ public class RecordsLibrary
 
     public bool Contains(string record)
     {
-        string recordByItself;
-        return LookUpLib(record, out recordByItself)._records.ContainsKey(recordByItself);
+        try{
+            string recordByItself;
+            return LookUpLib(record, out recordByItself)._records.ContainsKey(recordByItself);
+        }
+        catch(RecordNotFoundException) {
+            return false;
+        }
     }
     
     public void Set(string record, int val)
