@@ -267,6 +267,44 @@ public class FsmActionTests
         Assert.Empty(Host.Errors);
     }
 
+    // The effect actions left on "use owner", their default, act on their FSM's own object; the hint fades in again
+    // when its state is entered again.
+    [Fact]
+    public void EffectActionsOnUseOwnerActOnTheirFsmsObjectAndTheHintFadesOnEachEntry()
+    {
+        FolkTests.ResetScene();
+        Shu shu = NewShu(new Vector3(0f, 10f, 0f));
+        ShuBody body = Body(shu);
+        body.gameObject.AddComponent<PlayMakerFSM>().Fsm.AddState("Blink", new ShuBlinkAnimation { minBlinkInterval = 1f, maxBlinkInterval = 1f }, new ShuFaceHide());
+        ParticleSystem dust = Child<ParticleSystem>("Dust", shu.transform);
+        Host.SetParticleTiming(dust, 1f, true, 1f, false);
+        PlayMakerFSM puff = dust.gameObject.AddComponent<PlayMakerFSM>();
+        puff.Fsm.AddState("Play", new ParticleEffectPlay());
+        puff.Fsm.AddState("Playing");
+        puff.Fsm.AddState("Stop", new ParticleEffectStop());
+        Chain(puff, "FINISHED", "Play", "Playing");
+        Chain(puff, "Land", "Playing", "Stop");
+        UILabel hint = new GameObject("Hint Label").AddComponent<UILabel>();
+        PlayMakerFSM tutorial = hint.gameObject.AddComponent<PlayMakerFSM>();
+        tutorial.Fsm.AddState("Hint", new NGUIFadeTextInAndOut { fadeInTime = 0.5f, displayTime = 1f, fadeOutTime = 0.5f });
+        tutorial.Fsm.AddState("Done");
+        Chain(tutorial, "FINISHED", "Hint", "Done");
+        Chain(tutorial, "Again", "Done", "Hint");
+        shu.gameObject.SetActive(true);
+
+        Host.Frame();
+        Assert.True(body.eyes[0].IsPlaying("Eyes Blink") && body.mouth[0].IsPlaying("Mouth Hide"));
+        Assert.True(dust.isPlaying);
+        puff.SendEvent("Land");
+        Assert.False(dust.isPlaying);
+        Host.RunSeconds(2.2f);
+        Assert.Equal("Done", tutorial.ActiveStateName);
+        tutorial.SendEvent("Again");
+        Host.RunSeconds(0.25f);
+        Assert.InRange(hint.alpha, 0.45f, 0.6f);
+        Assert.Empty(Host.Errors);
+    }
+
     // "Use owner" on an object with no folk, and steering with no target: each action finishes on entry, the state
     // moves on, and none is updated after.
     [Fact]

@@ -26,8 +26,8 @@ namespace HutongGames.PlayMaker.Actions
         UILabel label;
         
         /// <summary>
-        /// The phase flags are not reset on entry, so re-entering after a full run skips the fade
-        /// and only sets the alpha to 0.
+        /// The fade in is set back on entry, so re-entering after a full run fades the label in,
+        /// holds it and fades it out again.
         /// </summary>
         bool doFadeIn = true;
         
@@ -39,8 +39,9 @@ namespace HutongGames.PlayMaker.Actions
         
         public override void OnEnter()
         {
-        	label = labelObj.GameObject.Value.GetComponent<UILabel>();
+        	label = Fsm.GetOwnerDefaultTarget(labelObj).GetComponent<UILabel>();
             label.alpha = 0f;
+            doFadeIn = true;
         }
 
         public override void OnUpdate()

@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker.Actions
     
 		public override void OnEnter()
 		{
-            p = particleSystemObj.GameObject.Value.GetComponent<ParticleSystem>();
+            p = Fsm.GetOwnerDefaultTarget(particleSystemObj).GetComponent<ParticleSystem>();
             p.Play();
             
             Finish();

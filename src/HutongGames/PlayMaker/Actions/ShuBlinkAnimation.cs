@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
     
 		public override void OnEnter()
 		{
-			body = gameObject.GameObject.Value.GetComponent<ShuBody>();
+			body = Fsm.GetOwnerDefaultTarget(gameObject).GetComponent<ShuBody>();
 		}
 		
 		public override void OnUpdate()

@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter()
 		{
-			body = animationObj.GameObject.Value.GetComponent<ShuBody>();
+			body = Fsm.GetOwnerDefaultTarget(animationObj).GetComponent<ShuBody>();
 			body.FaceHide();
 			Finish();
 		}

@@ -17,7 +17,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			// The component is looked up again on every entry, so a state can be reused on another
 			// object; a missing ShuBody throws here.
-			body = animationObj.GameObject.Value.GetComponent<ShuBody>();
+			body = Fsm.GetOwnerDefaultTarget(animationObj).GetComponent<ShuBody>();
 			body.DoRotateFace();
 
 			Finish();

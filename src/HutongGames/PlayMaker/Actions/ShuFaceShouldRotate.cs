@@ -25,8 +25,8 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			body = animationObj.GameObject.Value.GetComponent<ShuBody>();
-			myShu = characterObj.GameObject.Value.GetComponent<Shu>();
+			body = Fsm.GetOwnerDefaultTarget(animationObj).GetComponent<ShuBody>();
+			myShu = Fsm.GetOwnerDefaultTarget(characterObj).GetComponent<Shu>();
 		}
 
 		public override void OnUpdate()

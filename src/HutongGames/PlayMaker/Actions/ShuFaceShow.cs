@@ -16,7 +16,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			// Shows the face and finishes in the same frame, so the state can move on at once.
-			body = animationObj.GameObject.Value.GetComponent<ShuBody>();
+			body = Fsm.GetOwnerDefaultTarget(animationObj).GetComponent<ShuBody>();
 			body.FaceAppear();
 
 			Finish();
