@@ -83,9 +83,9 @@ public class MathHelpers
 			semiRegularLittleList[i] = UnityEngine.Random.Range(1f, 1+irregularity);
 			total += semiRegularLittleList[i];
 		}
-		float sum = 0f;
+		float sum = start;
 		for (int i=0; i<num; i++) {
-			sum += Mathf.Lerp(start, end, (semiRegularLittleList[i]/total));
+			sum += (end - start) * (semiRegularLittleList[i]/total);
 			semiRegularLittleList[i] = sum; // write that sum into return array.  no more need for tiny array
 		}
 		return semiRegularLittleList;

@@ -124,4 +124,10 @@ public class MeshMakerTests
         }
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void SemiRegularDistributionSpreadsItsValuesFromItsStartToItsEnd()
+    {
+        Assert.Equal(new[] { 7.5f, 10f, 12.5f, 15f }, MathHelpers.SemiRegularDistribution(5f, 15f, 4, 0f));
+    }
 }
