@@ -178,6 +178,7 @@ public class WebCamera : MonoBehaviour
         if (theCameraTexture != null)
         {
             theCameraTexture.Stop();
+            state = DeviceCameraState.Uninitialised;
         }
     }
     
@@ -188,6 +189,7 @@ public class WebCamera : MonoBehaviour
     {
         if (focus)
         {
+            camViewIsSet = false;
             StartCoroutine("EnableCamera");
         }
     }
@@ -233,6 +235,11 @@ public class WebCamera : MonoBehaviour
         if (foundCamera)
         {
             Debug.Log("Now attempting to init camera device.");
+            if (theCameraTexture != null)
+            {
+                theCameraTexture.Stop();
+                Destroy(theCameraTexture);
+            }
             // The device uses the closest size it supports, so an oversized request asks for its
             // largest.
             theCameraTexture = new WebCamTexture(desiredCameraName, 10000, 10000, 60);
@@ -256,6 +263,11 @@ public class WebCamera : MonoBehaviour
             if (Application.HasUserAuthorization(UserAuthorization.WebCam)) 
             {
                 theCameraTexture.Play();
+                // The size stays 16x16 until the first frame arrives.
+                while (theCameraTexture.width <= 16)
+                {
+                    yield return null;
+                }
                 Debug.Log("Camera started. (" + theCameraTexture.deviceName + ", " + theCameraTexture.width + "x" + theCameraTexture.height + ", filter: " + theCameraTexture.filterMode + ", ansio: " + theCameraTexture.anisoLevel + ")");
                 // Example: 1280x720 gives 1.778.
                 proportion = theCameraTexture.width/(float)theCameraTexture.height;

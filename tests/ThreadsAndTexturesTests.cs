@@ -130,11 +130,15 @@ public class ThreadsAndTexturesTests
     }
 
     // The main camera with the backdrop under it: a plane (10 units, lying in its XZ plane) turned to face it.
-    static MeshRenderer Backdrop(out GameObject backdrop)
+    // A new session sets back the camera state that all WebCameras share.
+    static MeshRenderer Backdrop(out GameObject backdrop, bool newSession = true)
     {
-        WebCamera.state = DeviceCameraState.Uninitialised;
-        WebCamera.theCameraTexture = null;
-        WebCamera.proportion = 1;
+        if (newSession)
+        {
+            WebCamera.state = DeviceCameraState.Uninitialised;
+            WebCamera.theCameraTexture = null;
+            WebCamera.proportion = 1;
+        }
         Host.SetScreen(1024, 768);
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
@@ -174,6 +178,43 @@ public class ThreadsAndTexturesTests
         float height = 500f * (float)Math.Tan(Math.PI / 6) / 5f;
         Assert.Equal(height, plane.transform.localScale.z, 3);
         Assert.Equal(-height * 1280f / 720f, plane.transform.localScale.x, 3);
+    }
+
+    [Fact]
+    public void WhenFocusReturnsTheWebCameraReleasesItsOldFeedAndShowsTheNewOne()
+    {
+        Host.Reset();
+        Host.AddWebCamDevice("Rear", false, 1280, 720);
+        GameObject backdrop;
+        MeshRenderer plane = Backdrop(out backdrop);
+        Host.Frames(2);
+        WebCamTexture first = WebCamera.theCameraTexture;
+
+        Host.Focus(true);
+        Host.Frames(2);
+
+        Assert.False(first.isPlaying);
+        Assert.True(first == null);
+        Assert.True(WebCamera.theCameraTexture.isPlaying);
+        Assert.Same(WebCamera.theCameraTexture, plane.material.mainTexture);
+    }
+
+    [Fact]
+    public void AWebCameraMadeAfterTheLastOneWasDestroyedStartsTheFeedAgain()
+    {
+        Host.Reset();
+        Host.AddWebCamDevice("Rear", false, 1280, 720);
+        GameObject backdrop;
+        Backdrop(out backdrop);
+        Host.Frames(2);
+        UnityEngine.Object.Destroy(backdrop.transform.parent.gameObject);
+        Host.Frame();
+
+        MeshRenderer plane = Backdrop(out backdrop, false);
+        Host.Frames(2);
+
+        Assert.True(WebCamera.theCameraTexture.isPlaying);
+        Assert.Same(WebCamera.theCameraTexture, plane.material.mainTexture);
     }
 
     [Fact]

@@ -76,6 +76,12 @@ namespace UnityEngine
             Scene.Broadcast(Scene.Life.OnApplicationPause, paused);
         }
 
+        // Sends OnApplicationFocus as the player does when the application loses or regains focus.
+        public static void Focus(bool focused)
+        {
+            Scene.Broadcast(Scene.Life.OnApplicationFocus, focused);
+        }
+
         public static void Quit()
         {
             Application.EndSession();
