@@ -16,7 +16,7 @@ public class ScreenTaker : MonoBehaviour
     void Update()
     {
 
-        if (Input.GetKeyDown(screenKey) || (buttonName.Length > 0 && Input.GetButton(buttonName))) 
+        if (Input.GetKeyDown(screenKey) || (buttonName.Length > 0 && Input.GetButtonDown(buttonName))) 
         {
             // superSize multiplies the resolution, so a factor of 8 makes a 1920-wide screen 15360
             // pixels wide.

@@ -16,7 +16,7 @@ public class TimeLapseScreenTaker : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(screenKey) || (buttonName.Length > 0 && Input.GetButton(buttonName)))
+        if (Input.GetKeyDown(screenKey) || (buttonName.Length > 0 && Input.GetButtonDown(buttonName)))
         {
             // The same key both starts and stops capture.
             started = !started;
