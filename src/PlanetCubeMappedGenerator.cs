@@ -31,9 +31,9 @@ public class PlanetCubeMappedGenerator : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // A change less than genDelay after the last build is not rebuilt until a later change
-        // passes this check.
-        if (lastGenTimeStamp + genDelay < instance.LastChangeTimeStamp)
+        // A change less than genDelay after the last built one waits until genDelay has passed
+        // since that one, then is built.
+        if (lastGenTimeStamp < instance.LastChangeTimeStamp && lastGenTimeStamp + genDelay < Time.timeSinceLevelLoad)
         {
             lastGenTimeStamp = instance.LastChangeTimeStamp;
             Regenerate();

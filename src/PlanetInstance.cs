@@ -136,8 +136,8 @@ public class PlanetInstance : MonoBehaviour
 	{
 		Vector3 forwardVector = Vector3.up;
 		// The cross product with a parallel vector is zero, so up is swapped for right when the
-		// point lies exactly along up.
-		if(Vector3.Dot(forwardVector, localPoint.normalized) == 1)
+		// point lies exactly along up or down.
+		if(Mathf.Abs(Vector3.Dot(forwardVector, localPoint.normalized)) == 1)
 		{
 			forwardVector = Vector3.right;
 		}

@@ -29,7 +29,7 @@ public class PlanetSlicedFlatGenerator : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // A stamp is consumed only once a noise module exists, so an empty build never uses it up.
-        if (lastGenTimeStamp + genDelay < instance.LastChangeTimeStamp && instance.NoiseModule != null)
+        if (lastGenTimeStamp < instance.LastChangeTimeStamp && lastGenTimeStamp + genDelay < Time.timeSinceLevelLoad && instance.NoiseModule != null)
         {
             lastGenTimeStamp = instance.LastChangeTimeStamp;
             Regenerate();

@@ -39,7 +39,7 @@ public class PlanetSlicedGenerator : MonoBehaviour
 	void Update()
 	{
 		// Waits for the noise module as well, since MakeEm cannot build slices without it.
-		if (lastGenTimeStamp + genDelay < instance.LastChangeTimeStamp && instance.NoiseModule != null)
+		if (lastGenTimeStamp < instance.LastChangeTimeStamp && lastGenTimeStamp + genDelay < Time.timeSinceLevelLoad && instance.NoiseModule != null)
 		{
 			lastGenTimeStamp = instance.LastChangeTimeStamp;
 			Regenerate();

@@ -244,9 +244,11 @@ public class PlanetSlicedShuStyleGenerator : MonoBehaviour
 	
 	void Update()
 	{
-		if (lastGenTimeStamp + genDelay < instance.LastChangeTimeStamp && instance.NoiseModule != null)
+		if (lastGenTimeStamp < instance.LastChangeTimeStamp && lastGenTimeStamp + genDelay < Time.timeSinceLevelLoad && instance.NoiseModule != null)
 		{
 			lastGenTimeStamp = instance.LastChangeTimeStamp;
+			// Ends a regeneration still running, with its nested coroutines, before the new one.
+			StopAllCoroutines();
 			StartCoroutine(Regenerate());
 		}
 	}

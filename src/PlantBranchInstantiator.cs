@@ -106,12 +106,13 @@ public class PlantBranchInstantiator : StartUpShutDownBehaviour
 
 
         // Before the build finishes, only a flag is set. Clearing the mesh now would be undone
-        // when the coroutine assigns it.
-        if (!IsInstantiated)
+        // when the coroutine assigns it. With no build running and none built, there is nothing
+        // to clear.
+        if (IsPreparing)
         {
             doEarlyCleanUp = true;
         }
-        else
+        else if (IsInstantiated)
         {
             CleanUp();
         }
@@ -119,6 +120,7 @@ public class PlantBranchInstantiator : StartUpShutDownBehaviour
 
     private void CleanUp()
     {
+        Destroy(meshFilter.sharedMesh);
         meshFilter.mesh = null;
 
         IsPrepped = false;

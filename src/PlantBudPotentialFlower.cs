@@ -20,7 +20,7 @@ public class PlantBudPotentialFlower : PlantBudBase {
         RecycleableItem newPlantRec = RecyclingCentre.CreateNew(ThePlantProperties.ResolveTypeToRCName(PlantBudType.Flower), MyTransform.position, MyTransform.rotation, Random.Range(0, 20000));
         if (newPlantRec != null) {
             newPlantRec.MyTransform.parent = MyTransform;
-            newPlantRec.MyTransform.localRotation = MyTransform.rotation;
+            newPlantRec.MyTransform.localRotation = Quaternion.identity;
             activeFlower = newPlantRec.GetComponent<PlantBudFlower>();
             if (activeFlower != null) {
                 activeFlower.Order = Order;

@@ -207,7 +207,7 @@ public static class PlantBudStem {
 				float offshootAngle = 0f;
 				switch (myRoot.ThePlantProperties.offshootAngleType) {
 				case OffshootAngleType.OppositeCurve:
-					offshootAngle = -Mathf.Sign(lastNode.RotationRate.eulerAngles.z) * myRoot.ThePlantProperties.angleDeviationOffshootMin;
+					offshootAngle = -Mathf.Sign(MathHelpers.AngleForceToPlusMinus180(lastNode.RotationRate.eulerAngles.z)) * myRoot.ThePlantProperties.angleDeviationOffshootMin;
 					break;
 				case OffshootAngleType.RandomChoice:
 					offshootAngle = Mathf.Sign(Random.value - 0.5f) * myRoot.ThePlantProperties.angleDeviationOffshootMin;

@@ -87,8 +87,8 @@ public static class PlantDatabase {
 			propertiesByName.Add(properties.plantName, properties);
 		}
 
-		// Custom files load after bundled ones. On a name clash the name map keeps the first
-		// entry, so the later plant is reachable only by GUID.
+		// Custom files load after bundled ones. A file whose GUID is taken already is skipped. On a
+		// name clash the name map keeps the first entry, so the later plant is reachable only by GUID.
 		if (Directory.Exists(CustomPlantsDirectory)) {
 			var files = Directory.GetFiles(CustomPlantsDirectory);
 
@@ -108,6 +108,11 @@ public static class PlantDatabase {
 					xmlReader.Close();
 					reader.Close();
 					fileStream.Close();
+
+					if (propertiesByGuid.ContainsKey(properties.guid)) {
+						Debug.LogWarning("Failed load plant property file " + file + "\nRepeated GUID " + properties.guid);
+						continue;
+					}
 
 					propertiesByGuid.Add(properties.guid, properties);
 

@@ -207,7 +207,7 @@ public class PlantProperties {
 		case PlantBudType.Leaf:
 			return recyclingCentreLeaves;
 		case PlantBudType.Root:
-			return recyclingCentreStems;
+			return recyclingCentreRoots;
 		case PlantBudType.StemContinued:
 			return recyclingCentreStems;
 		case PlantBudType.StemOffshoot:

@@ -217,10 +217,11 @@ public class PlayWithPlanet : PlanetType
                 ////////////////////////////-noise2--------------
         switch (n2)
         {
-            // Nothing leaves slot 0 and n2Scaled as they were. It is only honoured by the early
-            // returns in the combiner below.
+            // Nothing puts a constant 0 in slot 0, which the selector reads; the combiner below
+            // returns n1 alone instead.
             case Noise2Type.Nothing:    
                 const2.Value = 0.0;
+                a_noises2[0] = const2;
                 break;
             case Noise2Type.Billow:           
                 billow2.Frequency   = n2Frequency;
@@ -379,22 +380,22 @@ public class PlayWithPlanet : PlanetType
                 noise2Index = 0;
                 break;
             case Noise2Modifier.Abs:     
-                abs2 = new LibNoise.Unity.Operator.Abs(n2Scaled);
+                abs2 = new LibNoise.Unity.Operator.Abs(a_noises2[0]);
                 a_noises2[1] = abs2;             
                 noise2Index = 1;
                 break;
             case Noise2Modifier.Clamp:   
-                clamp2 = new LibNoise.Unity.Operator.Clamp(n2ModClampMin, n2ModClampMax, n2Scaled);
+                clamp2 = new LibNoise.Unity.Operator.Clamp(n2ModClampMin, n2ModClampMax, a_noises2[0]);
                 a_noises2[2] = clamp2;             
                 noise2Index = 2;
                 break;
             case Noise2Modifier.Invert:
-                invert2 = new LibNoise.Unity.Operator.Invert(n2Scaled);
+                invert2 = new LibNoise.Unity.Operator.Invert(a_noises2[0]);
                 a_noises2[3] = invert2;             
                 noise2Index = 3;
                 break;
             case Noise2Modifier.Exponent: 
-                exp2 = new LibNoise.Unity.Operator.Exponent(n2ModExponent, n2Scaled);
+                exp2 = new LibNoise.Unity.Operator.Exponent(n2ModExponent, a_noises2[0]);
                 a_noises2[4] = exp2;             
                 noise2Index = 4;
                 break;
@@ -408,22 +409,22 @@ public class PlayWithPlanet : PlanetType
                 nCIndex = 0;
                 break;
             case NoiseCModifier.Abs:     
-                absC = new LibNoise.Unity.Operator.Abs(nCScaled);
+                absC = new LibNoise.Unity.Operator.Abs(a_noisesC[0]);
                 a_noisesC[1] = absC;             
                 nCIndex = 1;
                 break;
             case NoiseCModifier.Clamp:   
-                clampC = new LibNoise.Unity.Operator.Clamp(nCModClampMin, nCModClampMax, nCScaled);
+                clampC = new LibNoise.Unity.Operator.Clamp(nCModClampMin, nCModClampMax, a_noisesC[0]);
                 a_noisesC[2] = clampC;             
                 nCIndex = 2;
                 break;
             case NoiseCModifier.Invert: 
-                invertC = new LibNoise.Unity.Operator.Invert(nCScaled);
+                invertC = new LibNoise.Unity.Operator.Invert(a_noisesC[0]);
                 a_noisesC[3] = invertC;             
                 nCIndex = 3;
                 break;
             case NoiseCModifier.Exponent: 
-                expC = new LibNoise.Unity.Operator.Exponent(nCModExponent, nCScaled);
+                expC = new LibNoise.Unity.Operator.Exponent(nCModExponent, a_noisesC[0]);
                 a_noisesC[4] = expC;             
                 nCIndex = 4;
                 break;

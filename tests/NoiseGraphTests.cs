@@ -18,7 +18,7 @@ public class NoiseGraphTests : IDisposable
     }
 
     // A node of a kind the game does not hold: one in and one out slot that keep what they are given. The game's
-    // own nodes refuse every Make*Connection call.
+    // own nodes refuse every Make*Connection call but the Voronoi's out one.
     [Serializable]
     class SlotNode : GraphNode
     {
@@ -73,6 +73,19 @@ public class NoiseGraphTests : IDisposable
         Assert.False(blend.IsComplete);
         Assert.False(GraphHelper.GraphNodeConnectionsAreComplete(blend));
         Assert.Null(blend.CreateModule());
+    }
+
+    [Fact]
+    public void VoronoiKeepsTheNodeItsOutputGoesTo()
+    {
+        VoronoiDefn voronoi = new VoronoiDefn();
+        SlotNode slot = new SlotNode();
+        Assert.False(GraphHelper.GraphNodeConnectionsAreComplete(voronoi));
+        GraphHelper.MakeConnection(voronoi, 0, slot, 0);
+        Assert.Same(slot, voronoi.GetOutConnections()[0]);
+        Assert.Same(voronoi, slot.GetInConnections()[0]);
+        Assert.True(GraphHelper.GraphNodeConnectionsAreComplete(voronoi));
+        Assert.Throws<InvalidConnectionIndexException>(() => voronoi.MakeOutConnection(1, slot));
     }
 
     [Fact]

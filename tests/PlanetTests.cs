@@ -77,6 +77,34 @@ public class PlanetTests
     }
 
     [Fact]
+    public void PlayWithPlanetBlendsWithNoSecondNoiseAndModifiesItsConstants()
+    {
+        Host.Reset();
+        GameObject planet = Planet(typeof(PlayWithPlanet), 100f);
+        PlayWithPlanet play = planet.GetComponent<PlayWithPlanet>();
+        planet.SetActive(true);
+        Host.Frame();
+        float[] alone = Heights(planet);
+
+        // No second noise is a 0 that the control noise blends the first one towards.
+        play.noiseSelector = NoiseSelector.Blend;
+        play.nC = NoiseCType.Perlin;
+        Rebuild(planet, 1);
+        float[] blended = Heights(planet);
+        for (int i = 0; i < alone.Length; i++) Assert.InRange(blended[i], Mathf.Min(alone[i], 100f) - 0.001f, Mathf.Max(alone[i], 100f) + 0.001f);
+
+        // The modifiers take the constants: a control of |-1| blends all the way to the inverted 2.
+        play.n2 = Noise2Type.Const;
+        play.n2ConstValue = 2f;
+        play.n2Modifier = Noise2Modifier.Invert;
+        play.nC = NoiseCType.Const;
+        play.nCConstValue = -1f;
+        play.nCModifier = NoiseCModifier.Abs;
+        Rebuild(planet, 1);
+        Assert.All(Heights(planet), h => Assert.Equal(98f, h, 3));
+    }
+
+    [Fact]
     public void NearestPlanetIsTheOneWhoseSurfaceIsNearest()
     {
         Host.Reset();
@@ -127,11 +155,12 @@ public class PlanetTests
         Assert.Equal(indices, mesh.triangles.Length);
         Assert.NotNull(first.GetComponent<MeshCollider>());
 
-        // A change within genDelay (1 s) of the last build is not built; one after it is.
+        // A change within genDelay (1 s) of the last build waits for it to pass, then is built; one after it is built.
         Rebuild(planet, 5);
         Host.Frames(10);
         Assert.Same(first, planet.transform.GetChild(0));
         Host.RunSeconds(1f);
+        Assert.NotSame(first, planet.transform.GetChild(0));
         Rebuild(planet, 6);
         Host.Frames(10);
         Transform rebuilt = planet.transform.GetChild(0);
@@ -141,6 +170,36 @@ public class PlanetTests
         Assert.Equal(vertices, after.vertices.Length);
         Assert.Equal(indices, after.triangles.Length);
         Assert.NotEqual(mesh.vertices, after.vertices);
+    }
+
+    [Fact]
+    public void ShuStyleGeneratorsDetailsStopWhereThePlanetChangesAgain()
+    {
+        Host.Reset();
+        TestScene.Centre("RC_Rock", Host.NewPrefab("Rock"));
+        GameObject planet = Planet(typeof(BeginnerPlanet01), 100f, typeof(PlanetSlicedShuStyleGenerator));
+        PlanetSlicedShuStyleGenerator generator = planet.GetComponent<PlanetSlicedShuStyleGenerator>();
+        // One row of rocks anywhere, on every 8th outer point: a build places one a frame.
+        generator.detailRCName.Add("RC_Rock");
+        generator.detailPerlinFreq.Add(1f);
+        generator.detailPerlinThreshold.Add(-100f);
+        generator.detailHeightOffsetMin.Add(0f);
+        generator.detailHeightOffsetMax.Add(0f);
+        generator.detailVertStep.Add(8);
+        generator.detailFlattnessSensitivity.Add(0f);
+        generator.detailUnderwater.Add(WaterPlacementType.Anywhere);
+        generator.detailOrientToSurface.Add(false);
+        generator.detailRows.Add(1);
+        generator.detailRowOffset.Add(0f);
+        planet.SetActive(true);
+        Host.RunSeconds(1.5f);
+        Rebuild(planet, 6);
+        int placed = UnityEngine.Object.FindObjectsOfType<RecycleableItem>().Length;
+        Host.RunSeconds(5f);
+
+        // 1264 outer points round a radius-100 planet; the first build placed part of its rocks, the second all.
+        Assert.InRange(placed, 1, 1264 / 8 - 1);
+        Assert.Equal(placed + 1264 / 8, UnityEngine.Object.FindObjectsOfType<RecycleableItem>().Length);
     }
 
     [Fact]

@@ -119,6 +119,7 @@ public class PlantTests : IDisposable
         Assert.Equal(99, PlantDatabase.PropertiesByGuid.Count);
 
         PlantProperties mine = PlantProperties.NewPlant();
+        Assert.Equal("RC_PlantBudRootsMeshed", mine.ResolveTypeToRCName(PlantBudType.Root));
         mine.plantName = "My Fern";
         mine.leafiness = 9;
         mine.colourLeaf = new Color(0.1f, 0.6f, 0.2f);
@@ -173,6 +174,48 @@ public class PlantTests : IDisposable
         Assert.Equal(status.PlantFlowerMaturity[1] == 1f, plant.ActiveFlowers[1].IsBlooming);
         Assert.NotEqual(Quaternion.identity, twister.transform.localRotation);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void FirstBuildRoutinesOppositeCurveBranchesBendAgainstTheCurve()
+    {
+        ResetScene();
+        PlantCentres();
+        PlantProperties species = PlantProperties.NewPlant();
+        species.offshootAngleType = OffshootAngleType.OppositeCurve;
+        species.ChanceOfShoot = new[] { 1f };
+        species.MaxBudOrder = 1;
+        species.MaxBudDepth = 4;
+        PlantRootMeshed plant = RecyclingCentre.CreateNew("RC_PlantBudRootsMeshed").GetComponent<PlantRootMeshed>();
+        plant.Init(species, plant, 0, 1);
+
+        // The side of the curve is picked at random: both come up over these seeds.
+        bool[] sides = new bool[2];
+        for (int seed = 0; seed < 10; seed++)
+        {
+            UnityEngine.Random.seed = seed;
+            foreach (PlantStemNode node in PlantBudStem.InitStemVer1(plant).Nodes.FindAll(n => n.SubStems.Count > 0))
+            {
+                float curve = MathHelpers.AngleForceToPlusMinus180(node.RotationRate.eulerAngles.z);
+                float bend = MathHelpers.AngleForceToPlusMinus180((node.SubStems[0].Nodes[0].Rotation * Quaternion.Inverse(node.Rotation)).eulerAngles.z);
+                Assert.True(curve * bend < 0, curve + " then " + bend);
+                sides[curve < 0 ? 0 : 1] = true;
+            }
+        }
+        Assert.Equal(new[] { true, true }, sides);
+    }
+
+    [Fact]
+    public void BranchesBuiltAfterAShutdownWithNoBuildRunningStayShown()
+    {
+        ResetScene();
+        PlantCentres();
+        PlantRootMeshed plant = RecyclingCentre.CreateNew("RC_PlantBudRootsMeshed").GetComponent<PlantRootMeshed>();
+        plant.plantBranchInstantiator.OnShutDown();
+        plant.Init(PlantDatabase.PropertiesByName["Land Plant 01"], plant, 0, 1);
+        Host.Frames(2);
+        Assert.True(plant.plantBranchInstantiator.IsInstantiated);
+        Assert.NotNull(plant.plantBranchInstantiator.GetComponent<MeshFilter>().sharedMesh);
     }
 
     static PlantDefaultMaker Maker(string plantName)
@@ -405,7 +448,7 @@ public class PlantTests : IDisposable
     }
 
     [Fact]
-    public void ARepeatedShippedGuidIsRenewedAndSavedARepeatedCustomGuidFailsEachLoadAndUnknownNamesAreMissing()
+    public void ARepeatedShippedGuidIsRenewedAndSavedARepeatedCustomGuidIsSkippedAndUnknownNamesAreMissing()
     {
         ResetScene();
         Assert.False(PlantDatabase.PlantExists("Blut"));
@@ -439,8 +482,8 @@ public class PlantTests : IDisposable
         clash.plantName = "Clash";
         clash.SaveAsCustomPlant();
         ReloadDatabase();
-        Assert.Throws<ArgumentException>(() => PlantDatabase.PlantExists("Spitweed"));
-        Assert.Throws<ArgumentException>(() => PlantDatabase.PropertiesByGuid);
+        Assert.Same(PlantDatabase.PropertiesByName["Spitweed"], PlantDatabase.PropertiesByGuid[spitweed]);
+        Assert.False(PlantDatabase.PlantExists("Clash"));
     }
 
     [Fact]

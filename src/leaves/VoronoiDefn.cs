@@ -20,6 +20,7 @@ namespace leaves
         /// cell seeds are placed.
         /// </summary>
         public float displacement = 2.0f;
+        private GraphNode outConnection;
 
         public override LibNoise.Unity.ModuleBase CreateModule()
         {
@@ -36,7 +37,7 @@ namespace leaves
         /// </summary>
         public override GraphNode[] GetOutConnections()
         {
-            return new GraphNode[1];
+            return new GraphNode[] { outConnection };
         }
 
         public override void MakeInConnection(int index, GraphNode connection)
@@ -47,7 +48,9 @@ namespace leaves
 
         public override void MakeOutConnection(int index, GraphNode connection)
         {
-            throw new InvalidConnectionIndexException();
+            if (index != 0)
+                throw new InvalidConnectionIndexException();
+            outConnection = connection;
         }
 
         public override bool IsValidInConnection(int index, GraphNode connection)
