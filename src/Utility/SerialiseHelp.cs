@@ -22,9 +22,10 @@ namespace Utility
 			System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 			// Set before Deserialize so every type named in the stream goes through the check.
 			formatter.Binder = new RestrictedBinder();
-			using (System.IO.Stream stream = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read)) {
-				return (T) formatter.Deserialize(stream);
-			}
+			using System.IO.Stream stream = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
+			T results = (T) formatter.Deserialize(stream);
+			stream.Close();
+			return results;
 		}
 
 		// only lets types of this program and plain system types through when reading a file
