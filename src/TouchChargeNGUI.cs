@@ -97,10 +97,10 @@ public class TouchChargeNGUI : MonoBehaviour
 					// If the overlay is bigger than bg size
 					if ( overlaySprite.height > bgSprite.height )
 					{
-						// Per-frame step = size gap / chargeTime * deltaTime, rounded up. With a
-						// gap of 50, chargeTime 2 and a 60 fps frame, that is about 0.42, which
-						// rounds up to 1, so small gaps or high frame rates still reach the size.
-						overlaySprite.height -= Mathf.CeilToInt( ( startingOverlaySize.x - bgSprite.height ) / chargeTime * Time.deltaTime );
+						// Per-frame step = size gap / chargeTime * deltaTime, cast to int and at
+						// least 1. With a gap of 50, chargeTime 2 and a 60 fps frame, that is about
+						// 0.42, which becomes 1, so small gaps or high frame rates still reach the size.
+						overlaySprite.height -= Mathf.Max( 1, (int)( ( startingOverlaySize.x - bgSprite.height ) / chargeTime * Time.deltaTime ) );
 						overlaySprite.width = overlaySprite.height;
 					}
 					// If the overlay is smaller than the bg size
@@ -117,7 +117,7 @@ public class TouchChargeNGUI : MonoBehaviour
 					// If the overlay is smaller than bg size
 					if ( overlaySprite.height < bgSprite.height )
 					{
-						overlaySprite.height += Mathf.CeilToInt( ( bgSprite.height - startingOverlaySize.x ) / chargeTime * Time.deltaTime );
+						overlaySprite.height += Mathf.Max( 1, (int)( ( bgSprite.height - startingOverlaySize.x ) / chargeTime * Time.deltaTime ) );
 						overlaySprite.width = overlaySprite.height;
 					}
 					// If the overlay is greater than the bg size

@@ -216,9 +216,9 @@ public class CameraTests
         TouchChargeNGUI meter = meterObject.AddComponent<TouchChargeNGUI>();
         meter.root = meterObject.AddComponent<UIRoot>();
         meter.touchButton = new GameObject("Touch Area").AddComponent<UIButton>();
-        meter.bgSprite = Widget<UISprite>("Ring", 400);
-        meter.overlaySprite = Widget<UISprite>("Fill", 40);
-        meter.overlayLabel = Widget<UILabel>("Label", 40);
+        meter.bgSprite = Widget<UISprite>("Ring", 300);
+        meter.overlaySprite = Widget<UISprite>("Fill", 30);
+        meter.overlayLabel = Widget<UILabel>("Label", 30);
         meterObject.SetActive(true);
         // The older meter: tk2d sprites that scale up, placed through the touch camera.
         GameObject oldObject = new GameObject("Touch Charge tk2d");
@@ -235,18 +235,18 @@ public class CameraTests
 
         NGUIHost.Press(meter.touchButton.gameObject, true);
         Host.SetTouch(0, new Vector2(100f, 300f), Vector2.zero, TouchPhase.Stationary);
-        Host.RunSeconds(0.5f);
+        Host.RunSeconds(0.75f);   // half of Shu's charge time
         int halfway = meter.overlaySprite.height;
         float oldHalfway = old.overlaySprite.transform.localScale.x;
         Assert.True(meter.overlaySprite.enabled);
-        Assert.InRange(halfway, 100, 399);
+        Assert.InRange(halfway, 155, 175);   // about half way from 30 to 300
         Assert.Equal(halfway, meter.overlaySprite.width);
         Assert.Equal(800f, meter.overlaySprite.transform.localPosition.y, 3);   // 2048 UI pixels for the screen's 768
         Assert.True(old.overlaySprite.renderer.enabled);
         Assert.InRange(oldHalfway, 0.3f, 0.99f);
 
         Host.RunSeconds(2f);
-        Assert.Equal(400, meter.overlaySprite.height);
+        Assert.Equal(300, meter.overlaySprite.height);
         Assert.Equal(meter.fullPowerColour, meter.overlaySprite.color);
         Assert.Equal(1f, old.overlaySprite.transform.localScale.x);
         Assert.Equal(old.fullPowerColour, old.overlaySprite.color);
@@ -255,7 +255,7 @@ public class CameraTests
         Host.ClearTouches();
         Host.Frame();
         Assert.False(meter.overlaySprite.enabled);
-        Assert.Equal(40, meter.overlaySprite.height);
+        Assert.Equal(30, meter.overlaySprite.height);
         Assert.False(old.overlaySprite.renderer.enabled);
         Assert.Equal(0.1f, old.overlaySprite.transform.localScale.x);
 
