@@ -136,7 +136,7 @@ public class TimeController : MonoBehaviour
 				
 			GameObject timeController = new GameObject("The TIME CONTROLLER");
 
-			staticTimeController = timeController.AddComponent<TimeController>() as TimeController;
+			staticTimeController = timeController.AddComponent<TimeController>();
 
 			
 

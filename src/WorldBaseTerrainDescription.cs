@@ -11,9 +11,9 @@ public class WorldBaseTerrainDescription : PlanetType
     public Material terrainMaterial;
     public Material terrainFillMaterial;
 
-    public float waterLevel = (float)70;
-    public float gravity = (float)15;
-    public float topsoilDepth = (float)5;
+    public float waterLevel = 70f;
+    public float gravity = 15f;
+    public float topsoilDepth = 5f;
 
     public bool overrideWithRandomSeed;
 

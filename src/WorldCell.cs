@@ -127,7 +127,7 @@ public class WorldCell : MonoBehaviour
             if(newPlantRI != null)
             {
                 newPlantRI.MyTransform.localRotation = CellToWorldRotation;
-                MyPlant = newPlantRI.GetComponent<PlantRoot>() as PlantRoot;
+                MyPlant = newPlantRI.GetComponent<PlantRoot>();
                 if (MyPlant == null)
                 {
                     Debug.LogError("Spawned plant but not a plant!");
