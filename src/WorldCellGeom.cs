@@ -243,15 +243,15 @@ public class WorldCellGeom : MonoBehaviour
     for (int i = 0; i < trace.Length; i++)
     {
       // Each entry is the distance to the previous point. The first one wraps to the last.
-      int next = i - 1;
+      int prev = i - 1;
 
-      if (next == trace.Length)
-        next = 0;
+      if (prev == trace.Length)
+        prev = 0;
 
-      if (next == -1)
-        next = trace.Length - 1;
+      if (prev == -1)
+        prev = trace.Length - 1;
 
-      distances[i] = (trace[next] - trace[i]).magnitude;
+      distances[i] = (trace[prev] - trace[i]).magnitude;
     }
 
     return distances;
