@@ -145,13 +145,13 @@ public class PlanetSlicedFlatGenerator : MonoBehaviour {
 				toRotation.SetFromToRotation(new Vector3(0, 1, 0), norm);
 				grass[i] = (GameObject)GameObject.Instantiate(grassPrefab);
 
-				Transform spawnedGrass = meshObjs[i].transform;
+				Transform sliceTransform = meshObjs[i].transform;
                 Transform grassTransform = grass[i].transform;
                 grassTransform.position = spos;
                 grassTransform.rotation = toRotation;
 				// Parented to the slice object, so destroying the slice in ClearEm also removes
 				// its grass.
-				grassTransform.parent = spawnedGrass;
+				grassTransform.parent = sliceTransform;
 			}
 		}
 	}

@@ -143,12 +143,12 @@ public class PlanetSlicedGenerator : MonoBehaviour
 				// blade.
 				grassBlade[i] = Instantiate(grassPrefab, spawnPosition, rot) as GameObject;
 				
-				Transform parent1 = meshObjs[i].transform;
-				Transform parent2 = grassBlade[i].transform;
+				Transform sliceTransform = meshObjs[i].transform;
+				Transform bladeTransform = grassBlade[i].transform;
 	
 				// Parenting to the slice means ClearEm also removes the grass when it destroys the
 				// slice.
-				parent2.parent = parent1;
+				bladeTransform.parent = sliceTransform;
 			}
 		}
 	}

@@ -71,9 +71,9 @@ public static class PlantDatabase {
 		var defaultFiles = Resources.LoadAll(DefaultPlantsDirectoryLoading, typeof(TextAsset));
 
 		for (int i = 0; i < defaultFiles.Length; i++) {
-			var filename = ((TextAsset)defaultFiles[i]).text;
+			var fileText = ((TextAsset)defaultFiles[i]).text;
 
-			var properties = (PlantProperties)serializer.Deserialize(new StringReader(filename));
+			var properties = (PlantProperties)serializer.Deserialize(new StringReader(fileText));
 
 			// A repeated GUID among bundled files gets a fresh GUID and is rewritten. Names must
 			// still be unique, because Add throws on a repeated key.

@@ -154,19 +154,19 @@ public class PlantRoot : PlantBudBase {
     /// set before Init runs. On failure it logs and returns null.
     /// </summary>
     public PlantBudBase CreateDetail(string rcName, Vector3 position, Quaternion rotation, float startLife, float endLife, int order, int depth) {
-        RecycleableItem parentRec = RecyclingCentre.CreateNew(rcName, position, rotation, Random.Range(0, 20000));
-        if (parentRec != null) {
-            PlantBudBase plantBudParent = parentRec.GetComponent<PlantBudBase>();
-            if (plantBudParent != null) {
-                plantBudParent.Order = order;
-                plantBudParent.NodeDepth = depth;
+        RecycleableItem detailRec = RecyclingCentre.CreateNew(rcName, position, rotation, Random.Range(0, 20000));
+        if (detailRec != null) {
+            PlantBudBase detail = detailRec.GetComponent<PlantBudBase>();
+            if (detail != null) {
+                detail.Order = order;
+                detail.NodeDepth = depth;
                 // The parent is assigned first, so the local position and rotation below are
                 // measured from this root.
-                plantBudParent.MyTransform.parent = MyTransform;
-                plantBudParent.MyTransform.localPosition = position;
-                plantBudParent.MyTransform.localRotation = rotation;
-                plantBudParent.Init(ThePlantProperties, this, startLife, endLife);
-                return plantBudParent;
+                detail.MyTransform.parent = MyTransform;
+                detail.MyTransform.localPosition = position;
+                detail.MyTransform.localRotation = rotation;
+                detail.Init(ThePlantProperties, this, startLife, endLife);
+                return detail;
             } else {
                 Debug.LogError("Spawned a child of a plant bud, but the child is not itself a plant bud.");
             }
