@@ -72,7 +72,7 @@ public class PlantBranchInstantiator : StartUpShutDownBehaviour
         for (int i = 0; i < branchCount; i++)
         {
             branchTracings[i] = new BranchTracing(MyRoot.AllStemsFlattened[i]);
-            meshMsToMerge.Add((MeshMaker)branchTracings[i]);
+            meshMsToMerge.Add(branchTracings[i]);
         }
 
         mergedMeshProducer = new Merge(meshMsToMerge);
