@@ -119,7 +119,7 @@ public class PlantRoot : PlantBudBase {
 
     private void ActivateFlowers() {
         //create flower
-        int numF = Mathf.Min(ThePlantProperties.maxFlowers, Mathf.Min(AllStemsFlattenedNoRoots.Count, 7));
+        int numF = Mathf.Min(ThePlantProperties.maxFlowers, Mathf.Min(AllStemsFlattenedNoRoots.Count, PlantBudFlower.MAX_FLOWERS_PER_PLANT));
         ActiveFlowers = new List<PlantBudFlower>();
         for (int i = 0; i < numF; ++i) {
             //place them at the end of the stem
