@@ -89,11 +89,11 @@ public class TouchSqueet : MonoBehaviour {
 			return;
 		}
 
-		var down = (Input.GetMouseButtonUp(1) ||
+		var released = (Input.GetMouseButtonUp(1) ||
 					Input.GetKeyUp(KeyCode.DownArrow) ||
 					Input.GetKeyUp(KeyCode.Space));
 
-		if (down) {
+		if (released) {
 			_timeSinceJumpRequested = 0;
 			var normalisedCharge = NormalisedCharge();
 			_jumpNormalisedCharge = normalisedCharge;
