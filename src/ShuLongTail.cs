@@ -93,20 +93,20 @@ public class ShuLongTail : Folk
 			Unfreeze();
 
 			Vector3 pushVector = GetPushVector();
-			Vector3 currentMoveForceX = Vector3.Project(rigidbody.velocity, LastPlanetTangent);
+			Vector3 currentMoveVelocityX = Vector3.Project(rigidbody.velocity, LastPlanetTangent);
 
 			// Push is applied below the speed limit, or when it opposes the current motion, so
 			// steering back is always possible.
-			if( currentMoveForceX.magnitude < Properties.SpeedLimitX || Vector3.Dot(currentMoveForceX, pushVector) < 0){
+			if( currentMoveVelocityX.magnitude < Properties.SpeedLimitX || Vector3.Dot(currentMoveVelocityX, pushVector) < 0){
 				rigidbody.AddForce(pushVector * Properties.MaxLeftRightPush * rigidbody.mass);
 			}
             
-			Vector3 normoff = new Vector3(0, 0, -Control_HorizontalAxis);
+			Vector3 torqueDirection = new Vector3(0, 0, -Control_HorizontalAxis);
 			// Torque blends from MaxTorqueWhenSmall at full charge to MaxTorqueWhenLarge with no
 			// charge.
-			float damping = Properties.MaxTorqueWhenSmall + InversedNormalisedCharge() * (Properties.MaxTorqueWhenLarge - Properties.MaxTorqueWhenSmall);
+			float torqueToApply = Properties.MaxTorqueWhenSmall + InversedNormalisedCharge() * (Properties.MaxTorqueWhenLarge - Properties.MaxTorqueWhenSmall);
             
-			rigidbody.AddTorque(normoff * damping);
+			rigidbody.AddTorque(torqueDirection * torqueToApply);
 		}
 		else if (!Control_Charge && MyJumpState == JumpState.NotJumping)
 		{
@@ -128,10 +128,10 @@ public class ShuLongTail : Folk
 
 	void AdjustProperties()
 	{
-		float chargeTime = NormalisedCharge();
+		float normalisedCharge = NormalisedCharge();
 
 		// Full charge gives size factor 0 (small) and no charge gives 1 (large).
-		LastSizeFactor = 1 - chargeTime;
+		LastSizeFactor = 1 - normalisedCharge;
 
 		transform.localScale = Vector3.one * Mathf.Lerp(Properties.SmallSize, Properties.LargeSize, LastSizeFactor);
 		rigidbody.mass = Mathf.Lerp(Properties.SmallMass, Properties.LargeMass, LastSizeFactor);
@@ -161,12 +161,12 @@ public class ShuLongTail : Folk
 					_chargeTime = Properties.TotalChargeTime;
 			}
 
-			Vector3 tmp = Input.mousePosition;
+			Vector3 mousePos = Input.mousePosition;
 			// The screen z is set to the camera-to-tail depth so the mouse converts to a world
 			// point on the tail's plane.
-			tmp = new Vector3(tmp.x, tmp.y, shuTail.transform.position.z - shuCam.transform.position.z);
+			mousePos = new Vector3(mousePos.x, mousePos.y, shuTail.transform.position.z - shuCam.transform.position.z);
 			Debug.Log(shuTail.transform.position.z);
-			Vector3 worldPos = shuCam.ScreenToWorldPoint(tmp);
+			Vector3 worldPos = shuCam.ScreenToWorldPoint(mousePos);
 
 			shuTail.transform.position = new Vector3(worldPos.x, worldPos.y, shuTail.transform.position.z);
 
