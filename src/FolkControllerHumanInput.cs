@@ -50,12 +50,12 @@ public class FolkControllerHumanInput : FolkController
 			}
 			MyFolk.Control_Eat = Input.GetButton ("Eat") || IsTouchingShuCam;
 			Quaternion processedAccel = Quaternion.FromToRotation (accel, Vector3.down);
-			float count = MathHelpers.AngleForceToPlusMinus180 (processedAccel.eulerAngles.z); // rotation on screen is euler "z"
+			float tilt = MathHelpers.AngleForceToPlusMinus180 (processedAccel.eulerAngles.z); // rotation on screen is euler "z"
 			// Tilt under the min angle maps to 0 and tilt at or above the max maps to full. For
 			// example, with defaults 4..15, a 9.5 degree tilt gives about 0.5 in the opposite
 			// sign.
-			count = -Mathf.InverseLerp (accelMinAngle, accelMaxAngle, Mathf.Abs (count)) * Mathf.Sign (count);
-			MyFolk.Control_HorizontalAxis = count;
+			tilt = -Mathf.InverseLerp (accelMinAngle, accelMaxAngle, Mathf.Abs (tilt)) * Mathf.Sign (tilt);
+			MyFolk.Control_HorizontalAxis = tilt;
 			MyFolk.Control_HorizontalAxis += Input.GetAxis ("Horizontal"); // wrap keys / override accel
 			MyFolk.Control_HorizontalAxis = Mathf.Clamp (MyFolk.Control_HorizontalAxis, -1f, 1f);
 
