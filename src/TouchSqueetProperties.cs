@@ -48,22 +48,22 @@ public class TouchSqueetProperties
   
   public static TouchSqueetProperties Load ()
   {
-    TouchSqueetProperties report;
+    TouchSqueetProperties loadedProperties;
 
     if (File.Exists(_propertiesFile))
     {
       Stream stream = File.OpenRead(_propertiesFile);
       var serializer = new XmlSerializer(typeof(TouchSqueetProperties));
       // Malformed XML makes Deserialize throw.
-      report = (TouchSqueetProperties)serializer.Deserialize(stream);
+      loadedProperties = (TouchSqueetProperties)serializer.Deserialize(stream);
       stream.Close();
     }
     else
     {
-      report = Default();
+      loadedProperties = Default();
     }
 
-    return report;
+    return loadedProperties;
   }
 
   public static TouchSqueetProperties Default ()
