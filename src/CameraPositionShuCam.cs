@@ -16,8 +16,8 @@ public class CameraPositionShuCam : MonoBehaviour
 
     //---------------------------------------------------------
 
-    public static float ShakeCamWidth { get; private set; }
-    public static float ShakeCamHeight { get; private set; }
+    public static float ShuCamWidth { get; private set; }
+    public static float ShuCamHeight { get; private set; }
 
     //---------------------------------------------------------
 
@@ -28,19 +28,19 @@ public class CameraPositionShuCam : MonoBehaviour
         // Portrait Mode
         if(Screen.height > Screen.width)
         {
-            ShakeCamWidth = camWidth;
-            ShakeCamHeight = ShakeCamWidth * Screen.width / Screen.height;
+            ShuCamWidth = camWidth;
+            ShuCamHeight = ShuCamWidth * Screen.width / Screen.height;
 
-            cameraRef.rect = new Rect(0.0f, 0.0f, ShakeCamWidth, ShakeCamHeight);
+            cameraRef.rect = new Rect(0.0f, 0.0f, ShuCamWidth, ShuCamHeight);
         }
         else      // Landscape Mode
         {
-            ShakeCamHeight = camHeight;
+            ShuCamHeight = camHeight;
             // Portrait and landscape size from the shorter side's fraction, so the viewport stays
             // square in pixels.
-            ShakeCamWidth = ShakeCamHeight * Screen.height / Screen.width;
+            ShuCamWidth = ShuCamHeight * Screen.height / Screen.width;
 
-            cameraRef.rect = new Rect(0.0f, 0.0f, ShakeCamWidth, ShakeCamHeight);
+            cameraRef.rect = new Rect(0.0f, 0.0f, ShuCamWidth, ShuCamHeight);
         }
     }
 }

@@ -17,13 +17,13 @@ public class PositionOverShuCam : MonoBehaviour {
 	
 	void Update () {
 
-		// Recalculates each frame until the shake camera reports a non-zero size, then stops once
+		// Recalculates each frame until the Shu camera reports a non-zero size, then stops once
 		// xScale is set.
 		if(xScale == 0.0f){
 
 			// Calculate appropriate horizontal and vertical scale for box collider and background
-			xScale = CameraPositionShuCam.ShakeCamWidth * Screen.width * pixelRatio;
-			yScale = CameraPositionShuCam.ShakeCamHeight * Screen.height * pixelRatio;
+			xScale = CameraPositionShuCam.ShuCamWidth * Screen.width * pixelRatio;
+			yScale = CameraPositionShuCam.ShuCamHeight * Screen.height * pixelRatio;
 
 			// Once calculation is done, set the object appropriately
 			if(xScale != 0.0f && yScale != 0.0f){

@@ -49,8 +49,8 @@ public class PositionUIButtonOverShuCam : MonoBehaviour {
 
 	void PositionCollider ( ) {
 
-			xScale = (CameraPositionShuCam.ShakeCamWidth*Screen.width*pixelRatio);
-			yScale = (CameraPositionShuCam.ShakeCamHeight*Screen.height*pixelRatio);
+			xScale = (CameraPositionShuCam.ShuCamWidth*Screen.width*pixelRatio);
+			yScale = (CameraPositionShuCam.ShuCamHeight*Screen.height*pixelRatio);
 		
 			if(xScale!=0 && yScale!=0) {
 				
