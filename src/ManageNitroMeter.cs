@@ -44,7 +44,7 @@ public class ManageNitroMeter : MonoBehaviour {
 		}else{ 		// Manage the bar if Shu is around
 
 			// Compare
-			float compareValue = myShu.NitroStored / 1.0f;
+			float compareValue = myShu.NitroStored / Shu.NITRO_MAX_STORED;
 		
 			// Set the target size
 			if(compareValue <= 0.0f){
@@ -89,7 +89,7 @@ public class ManageNitroMeter : MonoBehaviour {
 		if(myShu != null){	// If Shu is found
 
 			// Same function as used when decreasing or zero-ing the bar
-			float compareValue = myShu.NitroStored / 1.0f;
+			float compareValue = myShu.NitroStored / Shu.NITRO_MAX_STORED;
 
 			if(compareValue <= 0.0f){
 				fill.localScale = new Vector3(fill.localScale.x, 0.01f, fill.localScale.z);
