@@ -102,7 +102,7 @@ public class RobotSpawnModel : MonoBehaviour
         // 99 - 15 = 84. pathPos must stay below 1 for the index to be valid.
         float pathPos = robotSpacing * robotsSpawned +
             robotSpacingEndBuffer +
-            (((float)UnityEngine.Random.value) * robotSpacingRandomness) - robotSpacingRandomness * 0.5f;
+            (UnityEngine.Random.value * robotSpacingRandomness) - robotSpacingRandomness * 0.5f;
 
         int pathIndex = path.Steps.Count - 1 - (int)(path.Steps.Count * pathPos);
 

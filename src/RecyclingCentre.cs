@@ -72,7 +72,7 @@ public class RecyclingCentre : MonoBehaviour {
 		}
 
 		if (item == null) {
-			item = (RecycleableItem)Instantiate(prefab);
+			item = Instantiate(prefab);
 			item.MyRecyclingCentre = this;
 		}
 
