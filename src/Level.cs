@@ -172,14 +172,14 @@ public class Level : MonoBehaviour
             // On a null result the cursor does not move, so the same cell is tried again on every
             // step until creation succeeds.
             bool complete = true;
-            var gameObject = RecyclingCentre.CreateNew(recyclingCentreToUse, cellMapContexts[nextChamberToFill].GetCellInContext(next.x, next.y));
-            if (gameObject == null)
+            var item = RecyclingCentre.CreateNew(recyclingCentreToUse, cellMapContexts[nextChamberToFill].GetCellInContext(next.x, next.y));
+            if (item == null)
             {
                 complete = false;
             }
             else
             {
-                levelItemsByChamber[nextChamberToFill].Add(gameObject);
+                levelItemsByChamber[nextChamberToFill].Add(item);
             }
 
             if (complete)
@@ -206,14 +206,14 @@ public class Level : MonoBehaviour
             string recyclingCentreToUse = floraPicker.PickRecyclingCentre(cellMapContexts[nextChamberToFill].CellMap, next);
 
             bool complete = true;
-            var gameObject = RecyclingCentre.CreateNew(recyclingCentreToUse, cellMapContexts[nextChamberToFill].GetCellInContext(next.x, next.y));
-            if (gameObject == null)
+            var item = RecyclingCentre.CreateNew(recyclingCentreToUse, cellMapContexts[nextChamberToFill].GetCellInContext(next.x, next.y));
+            if (item == null)
             {
                 complete = false;
             }
             else
             {
-                levelItemsByChamber[nextChamberToFill].Add(gameObject);
+                levelItemsByChamber[nextChamberToFill].Add(item);
             }
 
             if (complete)

@@ -60,10 +60,10 @@ public class RobotSpawnModel : MonoBehaviour
         Vector3 spawnPosition = GetNextSpawnLocation(context, path);
 
         // spawn the robot
-        var gameObject = RecyclingCentre.CreateNew(roboRecyclingCentre, spawnPosition);
+        var robot = RecyclingCentre.CreateNew(roboRecyclingCentre, spawnPosition);
         // A failed creation is not counted and the method returns true, so the caller tries again.
         // The position is rolled again next time.
-        if (gameObject != null)
+        if (robot != null)
         {
             robotsSpawned++;
 
