@@ -60,10 +60,10 @@ public class RobotSpawnModel : MonoBehaviour
         Vector3 spawnPosition = GetNextSpawnLocation(context, path);
 
         // spawn the robot
-        var gameObject = RecyclingCentre.CreateNew(roboRecyclingCentre, spawnPosition);
+        var robot = RecyclingCentre.CreateNew(roboRecyclingCentre, spawnPosition);
         // A failed creation is not counted and the method returns true, so the caller tries again.
         // The position is rolled again next time.
-        if (gameObject != null)
+        if (robot != null)
         {
             robotsSpawned++;
 
@@ -102,7 +102,7 @@ public class RobotSpawnModel : MonoBehaviour
         // 99 - 15 = 84. pathPos must stay below 1 for the index to be valid.
         float pathPos = robotSpacing * robotsSpawned +
             robotSpacingEndBuffer +
-            (((float)UnityEngine.Random.value) * robotSpacingRandomness) - robotSpacingRandomness * 0.5f;
+            (UnityEngine.Random.value * robotSpacingRandomness) - robotSpacingRandomness * 0.5f;
 
         int pathIndex = path.Steps.Count - 1 - (int)(path.Steps.Count * pathPos);
 
