@@ -49,7 +49,7 @@ public class ThreadedJobManager : MonoBehaviour
 
             GameObject jobManager = new GameObject("X. Threaded Job Manager");
 
-            myThreadedJobManager = jobManager.AddComponent<ThreadedJobManager>() as ThreadedJobManager;
+            myThreadedJobManager = jobManager.AddComponent<ThreadedJobManager>();
         }
 
     }
