@@ -40,7 +40,7 @@ namespace HutongGames.PlayMaker.Actions
 					timer = Time.time;
 			
 				// Example: stopped at 10.0 with waitTime 3, the face hides on the first still
-				// frame after 13.0, and only if ShuRotateFace agrees.
+				// frame after 13.0, and only if ShouldRotateFace agrees.
 				if(Time.time - timer > waitTime && body.ShouldRotateFace())
 				{
 					body.FaceHide();
