@@ -1,8 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The cameras that follow Shu (J25), the Shu thumbnail camera and the UI laid over it (J26), the touch-charge
-// meters (J28).
+// The cameras that follow Shu, the Shu thumbnail camera and the UI laid over it, the touch-charge meters.
 public class CameraTests
 {
     // Shu as the scene holds it: tagged Player, the driver, with its collider (and the rigidbody and custom gravity

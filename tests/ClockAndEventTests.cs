@@ -6,7 +6,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
-// The game clock (J06), the game events (J29) and the event save data (J30).
+// The game clock, the game events and the event save data.
 public class ClockAndEventTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The tilt (J27) pushing a rigidbody through the physics stand-in's fixed steps.
+// The tilt pushing a rigidbody through the physics stand-in's fixed steps.
 public class EnginePhysicsTests
 {
     [Fact]

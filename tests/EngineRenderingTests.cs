@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The Shu thumbnail camera (J26) squaring its viewport, seen through the camera stand-in's mappings.
+// The Shu thumbnail camera squaring its viewport, seen through the camera stand-in's mappings.
 public class EngineRenderingTests
 {
     [Theory]

@@ -3,8 +3,7 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
-// The folk: core and controllers (J17) with the human input rules and the collision kinds, looks (J23), flying
-// steering (J24).
+// The folk: core and controllers with the human input rules and the collision kinds, looks, flying steering.
 public class FolkTests
 {
     // A fresh scene (WorldTests.ResetScene), input given to Shu.

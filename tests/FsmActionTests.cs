@@ -3,7 +3,7 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
-// The game's PlayMaker actions in the FSMs a scene holds: the folk actions (J55) and the effect actions (J56).
+// The game's PlayMaker actions in the FSMs a scene holds: the folk actions and the effect actions.
 public class FsmActionTests
 {
     // An action's target as a scene names it: "specify game object", by an FSM variable or by the object itself.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The mesh makers (J49): rings and the makers that turn, move, scale, twist and relabel a source.
+// The mesh makers: rings and the makers that turn, move, scale, twist and relabel a source.
 public class MeshMakerTests
 {
     static void AssertClose(Vector3 expected, Vector3 actual)

@@ -3,7 +3,7 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
-// Meteorites (J31) and the powers and effects they bring (J32).
+// Meteorites and the powers and effects they bring.
 public class MeteoriteTests
 {
     // A meteorite whose spawner counts down in game time; its FSM lands it when the crash effect plays.

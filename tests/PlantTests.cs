@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The plants: species database (J11), growth (J12), tools (J13), procedural tree (J14), grass (J15), hybrids (J16).
+// The plants: species database, growth, tools, procedural tree, grass, hybrids.
 public class PlantTests : IDisposable
 {
     // The growth mode and the always-healthy garden are options the scene sets; other areas' tests expect the defaults.

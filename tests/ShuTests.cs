@@ -4,8 +4,8 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
-// Shu: movement (J18), garden actions and the green-thumb UI (J19), body visuals (J20), the tuning editors and the
-// TouchSqueet prototype (J21), the long-tail Shu (J22).
+// Shu: movement, garden actions and the green-thumb UI, body visuals, the tuning editors and the TouchSqueet
+// prototype, the long-tail Shu.
 public class ShuTests
 {
     // Shu as the main scene holds it, left inactive for the caller to finish: "Shu Folk" tagged Player, driving the

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The sky and stars (J47) and the backgrounds (J48).
+// The sky and stars and the backgrounds.
 public class SkyTests
 {
     static Camera MainCamera(Vector3 position)

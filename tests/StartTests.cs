@@ -2,7 +2,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
-// The start and the app setup (J01): options, loading tickets, the quit key.
+// The start and the app setup: options, loading tickets, the quit key.
 public class StartTests
 {
     [Fact]

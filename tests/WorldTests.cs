@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The world: its runtime (J02), geometry build (J03), surface sampling (J04), garden and save (J05).
+// The world: its runtime, geometry build, surface sampling, garden and save.
 public class WorldTests
 {
     // A fresh scene with no world registered; the folk lists and the options the game keeps in statics are cleared.
