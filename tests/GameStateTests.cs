@@ -84,7 +84,7 @@ public class GameStateTests
         Host.Reset();
         EventTestScene.Clear();
         GameState.inputMode = GameState.InputMode.ShuControl;
-        // Nothing in the game's code selects this touch mode (see the report); the test starts in it.
+        // Nothing in the game's code selects this touch mode; the test starts in it.
         GameState.uiTouchMode = GameState.UITouchMode.CameraTouchControls;
         Shu shu = EventTestScene.Shu(new Vector3(0f, 40f, 0f));
         GameObject powers = TestScene.Inactive("Meteorite Powers");
