@@ -70,7 +70,7 @@ namespace UnityEngine
             }
         }
 
-        // Unity 4's old name for activeSelf, still used by some scripts.
+        // Unity 4's old property, still used by some scripts: reads as activeInHierarchy, sets as SetActive.
         public bool active
         {
             get { return activeInHierarchy; }

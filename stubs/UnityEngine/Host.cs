@@ -70,7 +70,7 @@ namespace UnityEngine
             }
         }
 
-        // Sends OnApplicationPause and OnApplicationQuit as the player does.
+        // Sends OnApplicationPause as the player does when the application is paused or resumed.
         public static void Pause(bool paused)
         {
             Scene.Broadcast(Scene.Life.OnApplicationPause, paused);
