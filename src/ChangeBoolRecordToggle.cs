@@ -7,8 +7,8 @@ public class ChangeBoolRecordToggle : Performance
     
     public override float LumpUpdate(float timePassed)
     {
-        // Any value other than 1 reads as false and so flips to 1. A missing record is created at
-        // 0 and then set to 1.
+        // Any value other than 1 reads as false and so flips to 1. A missing record reads as 0 and
+        // so is set to 1.
         RecordsLibrary.GlobalSet(Record, !RecordsLibrary.GlobalValueOfBool(Record));
         return timePassed;
     }

@@ -20,27 +20,26 @@ public class SimpleMoverSideStepOneActorForAnother: Performance {
 	}
 	
 	public override float LumpUpdate(float timePassed) {
-        // These "Distance" variables hold positions: the obstacle and the target.
-        Vector3 sideSteppingDistance = Actors[actorToSideStep].transform.position;
-		Vector3 targetActorDistance = Actors[targetActor].transform.position;
-        Vector3 desiredTargetMovePoint = targetActorDistance;
-        Vector3 distanceBetweenTargetAndSideStepper = targetActorDistance - simpleMover.transform.position; 
-        Vector3 distanceBetweenDirectionVectorAndSideStepper = sideSteppingDistance - simpleMover.transform.position;
+        Vector3 sideSteppingPosition = Actors[actorToSideStep].transform.position;
+		Vector3 targetActorPosition = Actors[targetActor].transform.position;
+        Vector3 desiredTargetMovePoint = targetActorPosition;
+        Vector3 distanceBetweenTargetAndSideStepper = targetActorPosition - simpleMover.transform.position; 
+        Vector3 distanceBetweenDirectionVectorAndSideStepper = sideSteppingPosition - simpleMover.transform.position;
 
 		Vector3 distanceNormalised = distanceBetweenTargetAndSideStepper.normalized;
         // Closest point to the obstacle on the line from the mover toward the target.
         Vector3 directionVector = Vector3.Dot(distanceBetweenDirectionVectorAndSideStepper, distanceNormalised) * distanceNormalised + simpleMover.transform.position;
-        Vector3 sideDistance = directionVector - sideSteppingDistance;
+        Vector3 sideDistance = directionVector - sideSteppingPosition;
 
         // Mover (0,0,0), target (10,0,0), obstacle (5,1,0), keep 2: the closest point (5,0,0) is 1
         // away, so the move point becomes (5,-1,0).
         if (sideDistance.magnitude < distanceToKeepWithSideStep)
        	{
-        	desiredTargetMovePoint =  sideDistance.normalized * distanceToKeepWithSideStep + sideSteppingDistance;
+        	desiredTargetMovePoint =  sideDistance.normalized * distanceToKeepWithSideStep + sideSteppingPosition;
         }
         else{
         	// Otherwise the mover heads straight for the target.
-        	desiredTargetMovePoint =  targetActorDistance;
+        	desiredTargetMovePoint =  targetActorPosition;
         }  
 		
 		simpleMover.TargetMovePoint = desiredTargetMovePoint;	
