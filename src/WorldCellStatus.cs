@@ -39,7 +39,7 @@ public class WorldCellStatus
 
     public WorldCellStatus()
     {
-        PlantFlowerMaturity = new float[7];
+        PlantFlowerMaturity = new float[PlantBudFlower.MAX_FLOWERS_PER_PLANT];
     }
 
     public void TryToPlaceSeed(Guid seedID, bool force, bool putInStasis)

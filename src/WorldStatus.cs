@@ -271,7 +271,7 @@ public class WorldStatus
                         }
                         break;
                     case "PlantFlowerMaturity":
-                        if (flowerIndex >= 0 && flowerIndex < 7)
+                        if (flowerIndex >= 0 && flowerIndex < PlantBudFlower.MAX_FLOWERS_PER_PLANT)
                         {
                             try
                             {
@@ -434,8 +434,8 @@ public class WorldStatus
             }
             worldFileWriter.WriteLine(line);
 
-            // Seven slots, matching the flowerIndex < 7 check in LoadFromFile.
-            for (int n = 0; n < 7; ++n)
+            // One slot per flower a plant holds, matching the flowerIndex check in LoadFromFile.
+            for (int n = 0; n < PlantBudFlower.MAX_FLOWERS_PER_PLANT; ++n)
             {
                 line = "PlantFlowerMaturity" + n;
                 foreach (var x in CellStatus)
